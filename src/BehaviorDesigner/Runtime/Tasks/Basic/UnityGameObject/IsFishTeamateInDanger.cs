@@ -1,0 +1,49 @@
+using UnityEngine;
+using BehaviorDesigner.Runtime;
+using BehaviorDesigner.Runtime.Tasks;
+
+namespace BehaviorDesigner.Runtime.Tasks.Basic.UnityGameObject
+{
+    [TaskCategory("Dev/Conditional")]
+    [TaskDescription("Returns Success if the has fish in teamate, otherwise Failure.")]
+    public class IsFishTeamateInDanger : Conditional
+    {
+
+        private PlayerController playerController;
+
+        public IsFishTeamateInDanger()
+        {
+
+        }
+        public override void OnAwake()
+        {
+            playerController = GetComponent<PlayerController>();
+        }
+        public override TaskStatus OnUpdate()
+        {
+            if (GameController.instance.currentFishPlayer == null)
+                return TaskStatus.Failure;
+
+            PlayerController player = GameController.instance.currentFishPlayer;
+            bool isFishTeamateInDanger = false;
+
+            foreach (var p in GameController.instance.totalPlayers)
+            {
+
+                // The holder's team is not checked, so an enemy holding the fish is also tested,
+                // and the holder itself counts as its own enemy.
+                if (p.team != playerController.team) //check Enemy Or not.
+                {
+                    if (Vector3.Dot(p.transform.forward, (player.transform.position - p.transform.position).normalized) > 0.8f &&
+                    Vector3.Distance(p.transform.position, player.transform.position) < 20)
+                    {
+                        isFishTeamateInDanger = true;
+                        break;
+                    }
+                }
+            }
+
+            return isFishTeamateInDanger ? TaskStatus.Success : TaskStatus.Failure;
+        }
+    }
+}

@@ -1,0 +1,43 @@
+using UnityEngine;
+using System.Linq;
+using System;
+using BehaviorDesigner.Runtime;
+using BehaviorDesigner.Runtime.Tasks;
+namespace BehaviorDesigner.Runtime.Tasks.Basic.UnityGameObject
+{
+    [TaskCategory("Dev/Action")]
+    public class SelectEnemy_AttackClosestPlayer : Action
+    {
+        [Tooltip("the enemy target")]
+        public SharedGameObject target;
+
+        PlayerController playerController;
+        public override void OnAwake()
+        {
+            playerController = GetComponent<PlayerController>();
+
+        }
+
+
+        public override TaskStatus OnUpdate()
+        {
+            var order = GameController.instance.totalPlayers.Where(a => a.team != playerController.team&&a.canControl).OrderBy(a => Vector3.Distance(transform.position, a.transform.position));
+
+            var select = order.FirstOrDefault();
+            // When nobody matches, the previous target.Value stays, so the task can still succeed
+            // with an old target.
+            if (select)
+                target.Value = select.gameObject;
+
+            if(target.Value==null)
+                return TaskStatus.Failure;
+            else
+                return TaskStatus.Success;
+        }
+
+        public override void OnReset()
+        {
+            target.Value = null;
+        }
+    }
+}

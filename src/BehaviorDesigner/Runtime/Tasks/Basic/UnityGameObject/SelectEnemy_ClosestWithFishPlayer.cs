@@ -1,0 +1,41 @@
+using UnityEngine;
+using System.Linq;
+using BehaviorDesigner.Runtime;
+using BehaviorDesigner.Runtime.Tasks;
+namespace BehaviorDesigner.Runtime.Tasks.Basic.UnityGameObject
+{
+    [TaskCategory("Dev/Action")]
+    public class SelectEnemy_ClosestWithFishPlayer : Action
+    {
+        [Tooltip("the enemy target")]
+        public SharedGameObject target;
+
+        PlayerController playerController;
+        public override void OnAwake()
+        {
+            playerController = GetComponent<PlayerController>();
+        }
+
+        public override TaskStatus OnUpdate()
+        {
+            // Fails only when the fish is missing; an empty candidate list still falls through to
+            // the stale-target check.
+            if (GameController.instance.fish == null)
+                return TaskStatus.Failure;
+
+            var order = GameController.instance.totalPlayers.Where(a => a.team != playerController.team&&a.canControl).OrderBy(a => Vector3.Distance(GameController.instance.fish.transform.position, a.transform.position));
+            var select = order.FirstOrDefault();
+            if (select)
+                target.Value = select.gameObject;
+
+            if(target.Value==null)
+                return TaskStatus.Failure;
+            else
+                return TaskStatus.Success;
+        }
+        public override void OnReset()
+        {
+            target.Value = null;
+        }
+    }
+}

@@ -1,0 +1,39 @@
+using UnityEngine;
+using System.Linq;
+using BehaviorDesigner.Runtime;
+using BehaviorDesigner.Runtime.Tasks;
+namespace BehaviorDesigner.Runtime.Tasks.Basic.UnityGameObject
+{
+    [TaskCategory("Dev/Action")]
+    public class SelectTeamate_DefensePlayer : Action
+    {
+        [Tooltip("the enemy target")]
+        public SharedGameObject target;
+
+        PlayerController playerController;
+        public override void OnAwake()
+        {
+            playerController = GetComponent<PlayerController>();
+        }
+
+
+        public override TaskStatus OnUpdate()
+        {
+            var order = GameController.instance.totalPlayers.Where(a => a.team == playerController.team && a!=playerController && a.attackType==3).OrderBy(a => Vector3.Distance(transform.position, a.transform.position));
+
+            var select = order.FirstOrDefault();
+            if (select)
+                target.Value = select.gameObject;
+
+            // Without a match, an earlier target value may still give Success.
+            if(target.Value==null)
+                return TaskStatus.Failure;
+            else
+                return TaskStatus.Success;
+        }
+        public override void OnReset()
+        {
+            target.Value = null;
+        }
+     }
+}

@@ -1,0 +1,36 @@
+using UnityEngine;
+using System.Linq;
+using BehaviorDesigner.Runtime;
+using BehaviorDesigner.Runtime.Tasks;
+namespace BehaviorDesigner.Runtime.Tasks.Basic.UnityGameObject
+{
+    [TaskCategory("Dev/Action")]
+    public class SelectTeamate_HasFishPlayer : Action
+    {
+        [Tooltip("the enemy target")]
+        public SharedGameObject target;
+
+        PlayerController playerController;
+        public override void OnAwake()
+        {
+            playerController = GetComponent<PlayerController>();
+        }
+        public override TaskStatus OnUpdate()
+        {
+            var order = GameController.instance.totalPlayers.Where(a => a.team == playerController.team&&a!=playerController&&a.hasFish).OrderBy(a => Vector3.Distance(transform.position, a.transform.position));
+            var select = order.FirstOrDefault();
+            if (select)
+                target.Value = select.gameObject;
+
+            // If no teammate holds the fish, the old target is kept and may still give Success.
+            if(target.Value==null)
+                return TaskStatus.Failure;
+            else
+                return TaskStatus.Success;
+        }
+        public override void OnReset()
+        {
+            target.Value = null;
+        }
+    }
+}

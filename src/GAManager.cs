@@ -1,0 +1,120 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+
+/// <summary>
+/// Wraps Umeng Analytics as a single persistent object; events are sent under numeric ids.
+/// </summary>
+public class GAManager : MonoBehaviour {
+	static GAManager manager;
+	public static GAManager Instance {
+		get {
+			if (manager == null) {
+				manager = new GameObject ("GAManager").AddComponent<GAManager> ();
+			} 			
+			return manager;
+		} 	
+	}
+
+	 public void Awake () {
+		if (manager == null) {
+			manager = this;
+			DontDestroyOnLoad(gameObject);
+		} else if (manager != this) {
+			Destroy(gameObject);
+		}
+	}
+
+	// Use this for initialization
+	public void Start () {
+		Init ();
+	}
+
+	public void Init () {
+		Umeng.Analytics.Start ();
+		Umeng.Analytics.SetLogEnabled (false);
+		// The device's unique identifier is used as the analytics profile id.
+		Umeng.GA.ProfileSignIn (SystemInfo.deviceUniqueIdentifier);
+		Umeng.Analytics.Event ("101");
+	}
+
+
+	public void SetPenguinsCount () {
+		var dic = new Dictionary<string, string>();
+		if (Home.userData != null) {
+			// When no user data is loaded the event is still sent, only without the count.
+			dic.Add("totalPenguinsCount", Home.userData.penguins.Count().ToString());
+		}
+		Umeng.Analytics.Event("106", dic);
+	}
+
+	public void SetTotalStarCount () {
+		
+		var dic = new Dictionary<string, string>();
+		if (Home.userData != null) {
+			dic.Add ("totalStarCount", Home.userData.starsData.Sum().ToString());
+		}
+		Umeng.Analytics.Event("105", dic);
+	}
+
+	public void RecordNewAccount () {
+		Umeng.Analytics.Event("104");	
+	}
+
+	/// <summary>
+	/// Sets the reported user level from the argument but records the level count from the saved
+	/// data, which can differ.
+	/// </summary>
+	public void SetLevel (int level) {
+		Umeng.GA.SetUserLevel (level);
+		var dic = new Dictionary<string, string>();
+		if (Home.userData != null) {
+			dic.Add("currentLevelCount", Home.userData.currentLevel.ToString());
+		}
+		Umeng.Analytics.Event("107", dic);
+	}
+
+	public void StartLevel (string level) {
+		Umeng.GA.StartLevel (level.ToString ());
+	}
+
+	public void FailedLevel (string level) {
+		Umeng.GA.FailLevel (level.ToString ());
+	}
+
+	public void FinishedLevel (string level) {
+		Umeng.GA.FinishLevel (level.ToString ());
+	}
+
+	public void GANewBieGuideLevel1 () {
+		Umeng.Analytics.Event ("102");	
+	}
+
+	public void GANewBieGuideLevel2 () {
+		Umeng.Analytics.Event ("103");
+	}
+
+	/// <summary>
+	/// Analytics sessions pause and resume with the app. On resume the time since startup is sent,
+	/// which includes time spent paused.
+	/// </summary>
+	void OnApplicationPause (bool isPause) {
+		Debug.Log ("Umeng:OnApplicationPause" + isPause);
+		if (isPause) { 
+			Umeng.Analytics.onPause ();
+		} else {
+			Umeng.Analytics.onResume ();
+			var dic = new Dictionary<string, string>();
+			dic.Add("totalOnlineTime", Time.realtimeSinceStartup.ToString());
+			Umeng.Analytics.Event("100", dic);
+		}
+	}
+
+	/// <summary>
+	/// Signs the profile off before ending the analytics process.
+	/// </summary>
+	void OnApplicationQuit () {
+		Umeng.GA.ProfileSignOff ();
+		Umeng.Analytics.onKillProcess ();
+	}
+}
