@@ -260,7 +260,7 @@ public class Map : MonoBehaviour
         foreach (PenguinData pd in Home.userData.penguins)
         {
             GameObject go = Instantiate(defaultActorItem, defaultActorItem.transform.parent);
-            PenguinDataSingleItem item = go.GetComponentInChildren<PenguinDataSingleItem>();
+            PenguinDataSingleItem item = go.GetComponentInChildren<PenguinDataSingleItem>(true);
             // The item sits two levels below the template root, and that root is what gets
             // enabled.
             item.transform.parent.parent.gameObject.SetActive(true);

@@ -536,7 +536,7 @@ public class PlayerController : MonoBehaviour
                 // fish must be generated.
                 if (playerController.hasFish)
                 {
-                    GameController.instance.GenerateFish();
+                    GameController.instance.GenerateFish(-1);
                 }
                
                 Destroy(playerController.gameObject);

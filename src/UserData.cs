@@ -1,7 +1,6 @@
 using LitJson;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.Networking;
 
 /// <summary>
 /// Player save, written to JSON with LitJson.

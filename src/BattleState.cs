@@ -1,0 +1,7 @@
+public enum BattleState
+{
+    None,
+    Wait,
+    Online,
+    Offline
+}

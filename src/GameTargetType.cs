@@ -1,0 +1,8 @@
+public enum GameTargetType
+{
+    none,
+    collection,
+    limitPlayerNum,
+    limitTime,
+    limitWeight
+}

@@ -1,0 +1,6 @@
+public enum OffMeshLinkMoveMethod
+{
+    NormalSpeed,
+    Parabola,
+    JumpJump
+}

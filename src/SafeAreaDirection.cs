@@ -1,0 +1,5 @@
+public enum SafeAreaDirection
+{
+    left_right,
+    top_down
+}

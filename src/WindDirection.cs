@@ -1,0 +1,8 @@
+public enum WindDirection
+{
+    up,
+    down,
+    left,
+    right,
+    none
+}
