@@ -29,5 +29,47 @@ public static class TestEnvironment
         }
         Directory.CreateDirectory(Application.persistentDataPath);
         PlayerPrefs.DeleteAll();
+        Home.userData = null;
+        Home.newPenguin = Home.newHat = Home.newFurniture = false;
+        GameController.Reset();
+    }
+
+    /// <summary>
+    /// Writes a save as the scripts do and starts the game in a scene, as the start does.
+    /// </summary>
+    public static Host Start(string scene, UserData save = null)
+    {
+        if (save != null)
+        {
+            UserDataManager.CreateUserData();
+            UserDataManager.SaveUserData(save);
+        }
+        Host host = new Host();
+        host.Start(scene, 1);
+        return host;
+    }
+
+    public static UserData NewSave(int currentLevel, params int[] stars)
+    {
+        UserData save = new UserData();
+        save.Init();
+        save.currentLevel = currentLevel;
+        for (int i = 0; i < stars.Length; i++)
+        {
+            save.starsData[i] = stars[i];
+        }
+        return save;
+    }
+
+    public static bool Active(string path)
+    {
+        GameObject go = Host.Find(path, true);
+        Assert.NotNull(go);
+        return go.activeInHierarchy;
+    }
+
+    public static string Text(string path)
+    {
+        return Host.Find(path, true).GetComponent<UnityEngine.UI.Text>().text;
     }
 }

@@ -11,7 +11,7 @@ namespace DG.Tweening
         readonly float duration;
         readonly int createdFrame = Time.frameCount;
         float delay;
-        float elapsed;
+        double elapsed;
         int loops = 1;
         LoopType loopType;
         bool unscaled;
@@ -145,13 +145,13 @@ namespace DG.Tweening
                     }
                 }
                 elapsed += dt;
-                bool complete = loops >= 0 && elapsed >= duration * loops;
+                bool complete = loops >= 0 && elapsed >= duration * loops - 1e-6;
                 int loop = Mathf.Max(loops, 1) - 1;
                 float fraction = 1f;
                 if (!complete && duration > 0f)
                 {
                     loop = (int)(elapsed / duration);
-                    fraction = elapsed / duration - loop;
+                    fraction = (float)(elapsed / duration - loop);
                 }
                 bool backward = loopType == LoopType.Yoyo && loop % 2 == 1;
                 apply(Evaluate(backward ? 1f - fraction : fraction));

@@ -11,8 +11,8 @@ namespace MovementEffects
             internal System.Action action;
             internal System.Action onDone;
             internal string tag;
-            internal float elapsed;
-            internal float next;
+            internal double elapsed;
+            internal double next;
             // 0 for a single delayed call.
             internal float period;
             internal float timeframe;
@@ -104,14 +104,14 @@ namespace MovementEffects
                 {
                     if (call.period <= 0f)
                     {
-                        if (call.elapsed >= call.next)
+                        if (call.elapsed >= call.next - 1e-6)
                         {
                             calls.Remove(call);
                             call.action();
                         }
                         continue;
                     }
-                    while (!call.killed && call.elapsed >= call.next && call.next <= call.timeframe)
+                    while (!call.killed && call.elapsed >= call.next - 1e-6 && call.next <= call.timeframe)
                     {
                         call.next += call.period;
                         call.action();

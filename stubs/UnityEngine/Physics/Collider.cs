@@ -36,8 +36,8 @@ namespace UnityEngine
         internal Box BoxAround(Vector3 center, Vector3 halfSize)
         {
             Vector3 scale = transform.lossyScale;
-            scale = new Vector3(Mathf.Abs(scale.x), Mathf.Abs(scale.y), Mathf.Abs(scale.z));
-            return new Box(transform.position + Vector3.Scale(center, transform.lossyScale), Vector3.Scale(halfSize, scale));
+            Vector3 size = new Vector3(Mathf.Abs(scale.x), Mathf.Abs(scale.y), Mathf.Abs(scale.z));
+            return new Box(transform.position + Vector3.Scale(center, scale), Vector3.Scale(halfSize, size));
         }
     }
 
