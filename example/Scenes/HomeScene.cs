@@ -1,5 +1,5 @@
 // Builds "Home2": the stage (GameController on the home level) where the saved penguins come out,
-// the furniture awards, and the hats panel whose buttons drag hats onto the stage.
+// the button to the map, the furniture awards, and the hats panel whose buttons drag hats onto the stage.
 using BehaviorDesigner.Runtime;
 using BehaviorDesigner.Runtime.Tasks;
 using BehaviorDesigner.Runtime.Tasks.Basic.UnityGameObject;
@@ -14,6 +14,9 @@ public static class HomeScene
     {
         var spawns = new[] { new Vector3(-4f, 0f, 0f), new Vector3(-2f, 0f, 3f), new Vector3(0f, 0f, 0f), new Vector3(2f, 0f, 3f), new Vector3(4f, 0f, 0f) };
         GameController gc = StageScene.Build(LevelType.main, spawns, spawns);
+        var toMap = Button("MapBtn", gc.TopPanel.transform.parent, 1800f, 100f).gameObject.AddComponent<ClickCall>();
+        toMap.target = gc.gameObject;
+        toMap.method = "GotoMapScene";
 
         var floor = Make("Stage", null, typeof(BoxCollider), typeof(NavMeshSurface), typeof(NavMeshBake));
         floor.transform.position = new Vector3(0f, -0.5f, 0f);

@@ -1,9 +1,196 @@
-// Builds "Level1".."Level23". For now a battle scene holds only the singletons; the battle field
-// (stage, kings, spawn points, water, fish) is another job's.
+// Builds "Level1".."Level23": the shared stage on the level's number, the ice field with its
+// NavMesh, the water around it, the two kings, the fish, a snow patch, and what the level's data
+// asks for (the guide on levels 1 and 2, collection stars, wind shelters on windy levels).
+using BehaviorDesigner.Runtime;
+using BehaviorDesigner.Runtime.Tasks;
+using BehaviorDesigner.Runtime.Tasks.Basic.UnityGameObject;
+using BehaviorDesigner.Runtime.Tasks.Movement;
+using UnityEngine;
+using UnityEngine.AI;
+using UnityEngine.UI;
+using static SceneKit;
+
 public static class LevelScene
 {
+    // The field spans x -40..40 and z -40..40 with its top at y 0. Team 1 holds the +z half (where
+    // its fish is thrown in) and team 2 the -z half; each king stands at the far end of its half.
+    const float KingZ = 32f;
+    static readonly Vector3[] Team1Spawns = { new Vector3(0f, 0f, 14f), new Vector3(-8f, 0f, 14f), new Vector3(8f, 0f, 14f) };
+    static readonly Vector3[] Team2Spawns = { new Vector3(0f, 0f, -14f), new Vector3(8f, 0f, -14f), new Vector3(-8f, 0f, -14f) };
+
     public static void Build(int level)
     {
-        SceneKit.Singletons();
+        LevelData data = UserDataManager.GetMapData()[level];
+        GameController gc = StageScene.Build((LevelType)level, Team1Spawns, Team2Spawns);
+        foreach (GameObject prefab in gc.prefabPlayers)
+        {
+            prefab.GetComponent<BehaviorTree>().rootTask = BattleTree();
+        }
+
+        var ground = Make("Ground", null, typeof(BoxCollider), typeof(NavMeshSurface), typeof(NavMeshBake));
+        ground.transform.position = new Vector3(0f, -1f, 0f);
+        ground.GetComponent<BoxCollider>().size = new Vector3(80f, 2f, 80f);
+        ground.GetComponent<NavMeshSurface>().collectObjects = CollectObjects.Children;
+        Water(new Vector3(0f, 0f, 50f), new Vector3(120f, 20f, 20f));
+        Water(new Vector3(0f, 0f, -50f), new Vector3(120f, 20f, 20f));
+        Water(new Vector3(50f, 0f, 0f), new Vector3(20f, 20f, 80f));
+        Water(new Vector3(-50f, 0f, 0f), new Vector3(20f, 20f, 80f));
+        King("Team1King", KingZ);
+        King("Team2King", -KingZ);
+
+        gc.generateFishPosition = Make("FishPosition", null).transform;
+        gc.generateFishPosition.position = new Vector3(0f, 2f, 0f);
+        gc.fishPrefab = FishPrefab();
+
+        // A snow patch where penguins walk in snow, with a snow pile that a penguin runs through.
+        Trigger("SnowArea", new Vector3(-30f, 0f, -20f), new Vector3(10f, 4f, 10f), typeof(SnowAreaTrigger));
+        Trigger("SnowPile", new Vector3(-30f, 0f, -20f), new Vector3(1.5f, 2f, 1.5f), typeof(DestroyOnTrigger));
+
+        Transform ui = gc.TopPanel.transform.parent;
+        if (level <= 2)
+        {
+            Guide(ui);
+        }
+        if (data.target.targetType == GameTargetType.collection)
+        {
+            for (int i = 0; i < data.target.level3_value; i++)
+            {
+                Trigger("CollectionStar" + i, new Vector3(0f, 0f, 4f - 10f * i), new Vector3(1.5f, 2f, 1.5f), typeof(CollectionObject))
+                    .GetComponent<CollectionObject>().id = i;
+            }
+        }
+        if (data.hasWind)
+        {
+            Make("WindBg", gc.transform.parent, typeof(AudioSource));
+            Shelter("SafeAreaLR", new Vector3(-20f, 0f, 6f), SafeAreaDirection.left_right, new Vector3(4f, 0f, 0f));
+            Shelter("SafeAreaTD", new Vector3(20f, 0f, 6f), SafeAreaDirection.top_down, new Vector3(0f, 0f, 4f));
+        }
+    }
+
+    // A trigger box standing on the ice (its bottom at the object's position).
+    static GameObject Trigger(string name, Vector3 position, Vector3 size, params System.Type[] components)
+    {
+        var go = Make(name, null, components);
+        go.transform.position = position;
+        var box = go.AddComponent<BoxCollider>();
+        box.isTrigger = true;
+        box.center = new Vector3(0f, size.y * 0.5f, 0f);
+        box.size = size;
+        return go;
+    }
+
+    // Water whose top lies half a unit below the ice.
+    static void Water(Vector3 position, Vector3 size)
+    {
+        var water = Trigger("Water", position - new Vector3(0f, size.y + 0.5f, 0f), size, typeof(DeathWater));
+        water.layer = LayerMask.NameToLayer(LayerConstant.Water);
+    }
+
+    // A king: a trigger with the animator, the effects and one fat stage per fish eaten.
+    static void King(string name, float z)
+    {
+        var go = Trigger(name, new Vector3(0f, 0f, z), new Vector3(5f, 4f, 5f), typeof(Animator), typeof(TeamKing));
+        go.tag = name;
+        var king = go.GetComponent<TeamKing>();
+        king.animator = go.GetComponent<Animator>();
+        king.fishNearByFx = Make("FishNearByFx", go.transform);
+        king.eatFishFx = Make("EatFishFx", go.transform);
+        king.levelFatKing = new GameObject[3];
+        for (int i = 0; i < 3; i++)
+        {
+            king.levelFatKing[i] = Make("Fat" + i, go.transform);
+        }
+        king.crashFx1 = Make("CrashFx1", go.transform);
+        king.crashFx2 = Make("CrashFx2", go.transform);
+        king.crashFx3 = Make("CrashFx3", go.transform);
+    }
+
+    // The fish: a body with a solid box, and a child with the Fish script, its pick-up trigger, its
+    // sound and the shine it hides while carried.
+    static GameObject FishPrefab()
+    {
+        var fish = Prefab("Fish", typeof(Rigidbody), typeof(BoxCollider));
+        fish.layer = LayerMask.NameToLayer(LayerConstant.Fish);
+        fish.GetComponent<BoxCollider>().size = new Vector3(1f, 0.5f, 1f);
+        var body = Make("FishBody", fish.transform, typeof(BoxCollider), typeof(AudioSource), typeof(Fish));
+        body.layer = fish.layer;
+        body.GetComponent<BoxCollider>().isTrigger = true;
+        body.GetComponent<BoxCollider>().size = new Vector3(2f, 2f, 2f);
+        var script = body.GetComponent<Fish>();
+        script.fishBg1 = new AudioClip();
+        script.fishBg2 = new AudioClip();
+        script.fishBg3 = new AudioClip();
+        Make("Shine", body.transform);
+        return fish;
+    }
+
+    // A wind shelter: a rock with a safe zone on each side along its axis, shown while the wind
+    // blows along that axis.
+    static void Shelter(string name, Vector3 position, SafeAreaDirection direction, Vector3 offset)
+    {
+        var area = Make(name, null, typeof(WindSafeArea)).GetComponent<WindSafeArea>();
+        area.transform.position = position;
+        area.direction = direction;
+        area.left_down_SafeZone = Zone(area.transform, position - offset);
+        area.right_up_SafeZone = Zone(area.transform, position + offset);
+    }
+
+    static GameObject Zone(Transform area, Vector3 position)
+    {
+        var zone = Trigger("SafeZone", position, new Vector3(6f, 4f, 8f), typeof(WindSafeTrigger));
+        zone.transform.SetParent(area, true);
+        zone.GetComponent<WindSafeTrigger>().currentSafePlayers = new System.Collections.Generic.List<PlayerController>();
+        return zone;
+    }
+
+    // The battle guide over the HUD: its own copies of the controls, an animator, and the step
+    // guide (four pictures and texts, and the button that steps through them).
+    static void Guide(Transform ui)
+    {
+        var guide = Ui("LevelGuide", ui, typeof(Animator), typeof(LevelGuide)).GetComponent<LevelGuide>();
+        Transform t = guide.transform;
+        guide.MoveJoystick = Ui("GuideMoveJoystick", t, 300f, 250f);
+        guide.SwitchBtn = Ui("GuideSwitchBtn", t, 1800f, 500f);
+        guide.ThrowJoystick = Ui("GuideThrowJoystick", t, 1450f, 350f);
+        guide.AttackBtn = Ui("GuideAttackBtn", t, 1600f, 150f);
+        guide.JumpBtn = Ui("GuideJumpBtn", t, 1750f, 150f);
+        guide.TopPanel = Ui("GuideTopPanel", t, 960f, 1000f);
+        guide.gamePlayGuide = Off(Ui("GamePlayGuide", t, typeof(Image)));
+        guide.gamePlayGuideImgs = new GameObject[4];
+        guide.gamePlayGuideTexts = new GameObject[4];
+        for (int i = 0; i < 4; i++)
+        {
+            guide.gamePlayGuideImgs[i] = Ui("GuideImg" + i, guide.gamePlayGuide.transform, typeof(Image));
+            guide.gamePlayGuideTexts[i] = Text("GuideText" + i, guide.gamePlayGuide.transform, "").gameObject;
+            guide.gamePlayGuideImgs[i].SetActive(i == 0);
+            guide.gamePlayGuideTexts[i].SetActive(i == 0);
+        }
+        guide.gamePlayGuideBtn = Button("GamePlayGuideBtn", guide.gamePlayGuide.transform, 960f, 200f);
+    }
+
+    // AI penguins throw a fish they hold toward the enemy king, chase an enemy carrier, go for a
+    // loose fish, else stand. A chase or a run for the fish stops once its condition fails.
+    static Task BattleTree()
+    {
+        var king = new SharedVector3();
+        var aim = new SharedVector2();
+        var fish = new SharedGameObject();
+        var shoot = new Sequence();
+        shoot.AddChild(new HasFishOnSelf());
+        shoot.AddChild(new SetEnemyKingTarget { team = new SharedInt(), targetPosition = king });
+        shoot.AddChild(new SetThrowDirection { targetPosition = king, throwDirection = aim });
+        shoot.AddChild(new ThrowFish { throwDirection = aim });
+        var chase = new Sequence { abortType = AbortType.Self };
+        chase.AddChild(new HasFishOnEnemy());
+        chase.AddChild(new SprintAttack_AttackFishPlayer());
+        var seek = new Sequence { abortType = AbortType.Self };
+        seek.AddChild(new HasFishOnGround { targetGameObject = fish });
+        seek.AddChild(new FollowTarget { target = fish, moveDistance = 0f });
+        var root = new Selector();
+        root.AddChild(shoot);
+        root.AddChild(chase);
+        root.AddChild(seek);
+        root.AddChild(new IdleAction());
+        return root;
     }
 }

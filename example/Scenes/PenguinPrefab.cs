@@ -19,7 +19,7 @@ public static class PenguinPrefab
         capsule.radius = 0.5f;
 
         Make("AudioSourcePrefab", go.transform, typeof(AudioSource));
-        Make("Agent", go.transform, typeof(NavMeshAgent), typeof(AgentLinkMover), typeof(AgentTypeSelector));
+        Make("Agent", go.transform, typeof(NavMeshAgent), typeof(AgentLinkMover), typeof(AgentTypeSelector), typeof(ClickToMove));
         Make("Shadow", go.transform, typeof(ConstantDownProjector));
 
         var pc = go.GetComponent<PlayerController>();

@@ -12,7 +12,7 @@ public static class StageScene
     {
         Singletons();
         Camera();
-        var minimap = Make("CameraSmallMap", null, typeof(Camera));
+        var minimap = Make("CameraSmallMap", null, typeof(Camera), typeof(SmallMapCamera));
         minimap.transform.position = new Vector3(0f, 100f, 0f);
         minimap.transform.rotation = Quaternion.Euler(90f, 0f, 0f);
 
@@ -42,18 +42,20 @@ public static class StageScene
         gc.team2Scores = Icons("Team2Fish", top, 3);
         gc.team1FillImg = Image("Team1Fill", top);
         gc.team2FillImg = Image("Team2Fill", top);
-        gc.windUITips = Ui("WindTips", ui, 960f, 800f, typeof(Animator)).GetComponent<Animator>();
+        gc.windUITips = Off(Ui("WindTips", ui, 960f, 800f, typeof(Animator))).GetComponent<Animator>();
         gc.gameStartCountDown = Off(Ui("CountDown", ui, typeof(Text)));
         gc.gameOver = Off(Ui("GameOver", ui, typeof(Text)));
         gc.moveArea = Ui("MoveArea", ui, 300f, 250f);
 
         gc.SwitchBtn = Ui("SwitchBtn", ui, 1800f, 500f);
         Button("Switch", gc.SwitchBtn.transform, 1800f, 500f);
-        gc.JumpBtn = SkillButton("JumpBtn", ui, 1750f, 150f, "jump_skillMask", "jump_Num");
-        gc.SprintBtn = SkillButton("SprintBtn", ui, 1600f, 150f, "sprintAttack_skillMask", null);
-        gc.BoomAttackBtn = SkillButton("BoomAttackBtn", ui, 1600f, 300f, "boomAttack_skillMask", null);
-        gc.SnowAttackBtn = SkillButton("SnowAttackBtn", ui, 1750f, 300f, "snowAttack_skillMask", "snowAttack_Num");
-        gc.AntiAttackBtn = SkillButton("AntiAttackBtn", ui, 1450f, 150f, "antiAttack_skillMask", null);
+        // The skill buttons share a parent, which the battle guide hides as a whole.
+        Transform skills = Ui("SkillBtns", ui, 1600f, 200f).transform;
+        gc.JumpBtn = SkillButton("JumpBtn", skills, 1750f, 150f, "jump_skillMask", "jump_Num");
+        gc.SprintBtn = SkillButton("SprintBtn", skills, 1600f, 150f, "sprintAttack_skillMask", null);
+        gc.BoomAttackBtn = SkillButton("BoomAttackBtn", skills, 1600f, 300f, "boomAttack_skillMask", null);
+        gc.SnowAttackBtn = SkillButton("SnowAttackBtn", skills, 1750f, 300f, "snowAttack_skillMask", "snowAttack_Num");
+        gc.AntiAttackBtn = SkillButton("AntiAttackBtn", skills, 1450f, 150f, "antiAttack_skillMask", null);
         gc.MoveJoystick = Ui("MoveJoystick", gc.moveArea.transform, typeof(Image), typeof(ETCJoystick));
         gc.ThrowJoystick = Ui("ThrowJoystick", ui, 1450f, 350f, typeof(Image), typeof(ETCJoystick));
 
@@ -89,6 +91,7 @@ public static class StageScene
         {
             gc.prefabPlayers[type] = PenguinPrefab.Build(type);
         }
+        StageTools.Build(gc, minimap);
         return gc;
     }
 

@@ -172,7 +172,7 @@ namespace BehaviorDesigner.Runtime
         }
 
         // Children end before their parents.
-        static void EndRunning(Task task)
+        internal static void EndRunning(Task task)
         {
             ParentTask parent = task as ParentTask;
             if (parent != null)

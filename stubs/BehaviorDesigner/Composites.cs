@@ -13,8 +13,15 @@ namespace BehaviorDesigner.Runtime.Tasks
         }
     }
 
+    public enum AbortType
+    {
+        None,
+        Self
+    }
+
     public abstract class Composite : ParentTask
     {
+        public AbortType abortType;
         protected int currentChild;
 
         public override void OnStart()
@@ -23,11 +30,21 @@ namespace BehaviorDesigner.Runtime.Tasks
         }
     }
 
-    // Runs its children in order: fails on the first failure, succeeds when all succeed.
+    // Runs its children in order: fails on the first failure, succeeds when all succeed. With a Self
+    // abort, the conditionals before a running child are checked again each tick, and one that no
+    // longer succeeds ends that child and fails the sequence.
     public class Sequence : Composite
     {
         public override TaskStatus OnUpdate()
         {
+            for (int i = 0; abortType == AbortType.Self && i < currentChild; i++)
+            {
+                if (children[i] is Conditional && children[i].Run() != TaskStatus.Success)
+                {
+                    BehaviorTree.EndRunning(children[currentChild]);
+                    return TaskStatus.Failure;
+                }
+            }
             for (; currentChild < children.Count; currentChild++)
             {
                 TaskStatus status = children[currentChild].Run();

@@ -1,6 +1,7 @@
 // Stand-in for UnityEngine's ParticleSystem (the emission and force-over-lifetime values; no particles).
 namespace UnityEngine
 {
+    [RequireComponent(typeof(ParticleSystemRenderer))]
     public class ParticleSystem : Component
     {
         private MinMaxCurve rateOverTime = 10f;

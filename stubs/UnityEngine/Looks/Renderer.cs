@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's Renderer, MeshRenderer and SkinnedMeshRenderer (materials and sorting; nothing is drawn).
+// Stand-in for UnityEngine's Renderer, MeshRenderer, SkinnedMeshRenderer and ParticleSystemRenderer (materials and sorting; nothing is drawn).
 namespace UnityEngine
 {
     public class Renderer : Component
@@ -29,6 +29,10 @@ namespace UnityEngine
     }
 
     public class SkinnedMeshRenderer : Renderer
+    {
+    }
+
+    public class ParticleSystemRenderer : Renderer
     {
     }
 }
