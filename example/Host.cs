@@ -234,9 +234,26 @@ public class Host
         }
         var text = go.GetComponent<Text>();
         var image = go.GetComponent<Image>();
+        var gc = GameController.instance;
+        var arrow = go.GetComponent<RectTransform>();
+        bool isArrow = gc != null && arrow != null && (arrow == gc.arrow_fish || arrow == gc.arrrow_king || arrow == gc.arrow_windzone);
         output.WriteLine(name + ": " + (go.activeInHierarchy ? "active" : "inactive")
             + (image != null && !image.enabled ? " (image off)" : "")
+            + (image != null && image.fillAmount < 1f ? " fill " + image.fillAmount.ToString("F2", Inv) : "")
+            + (isArrow ? " at " + Vec2(arrow.anchoredPosition3D) + " angle " + Mathf.RoundToInt(arrow.GetChild(0).localEulerAngles.z) : "")
             + (text != null ? " \"" + text.text + "\"" : ""));
+    }
+
+    // Where the minimap icon of a penguin or the fish sits on the minimap.
+    static string MapIcon(GameObject target)
+    {
+        var icon = UnityEngine.Object.FindObjectsOfType<SmallMapItem>().FirstOrDefault(a => a.target == target);
+        return icon != null ? " map " + Vec2(icon.GetComponent<RectTransform>().anchoredPosition3D) : "";
+    }
+
+    static string Vec2(Vector3 v)
+    {
+        return "(" + v.x.ToString("F0", Inv) + ", " + v.y.ToString("F0", Inv) + ")";
     }
 
     void State(TextWriter output)
@@ -255,14 +272,22 @@ public class Host
             {
                 var pc = players[i];
                 output.WriteLine("penguin " + i + ": team " + pc.team + " type " + pc.type + " at " + Vec(pc.transform.position)
+                    + " facing " + Mathf.RoundToInt(pc.transform.eulerAngles.y)
                     + " fish " + (pc.hasFish ? "yes" : "no") + " control " + (pc.playerControl ? "yes" : "no")
-                    + (pc.gameObject.activeInHierarchy ? "" : " hidden"));
+                    + (pc.isSlide ? " sliding" : "") + (pc.dizzinessFx.activeSelf ? " dizzy" : "")
+                    + (pc.gameObject.activeInHierarchy ? "" : " hidden") + MapIcon(pc.gameObject));
             }
             if (gc.fish != null)
             {
                 var holder = gc.currentFishPlayer;
                 output.WriteLine("fish: at " + Vec(gc.fish.transform.position) + " holder "
-                    + (holder != null ? "penguin " + players.IndexOf(holder) : "none"));
+                    + (holder != null ? "penguin " + players.IndexOf(holder) : "none") + MapIcon(gc.fish.gameObject));
+            }
+            var follow = Camera.main != null ? Camera.main.GetComponent<CameraFollow>() : null;
+            if (follow != null)
+            {
+                output.WriteLine("camera: at " + Vec(follow.transform.position) + " following "
+                    + (follow.target != null ? "penguin " + players.IndexOf(follow.target) : "none"));
             }
         }
         if (Map.instance != null)

@@ -1528,7 +1528,7 @@ public class PlayerController : MonoBehaviour
             PlaySound(throwSnowBallClip);
             // The ball spawns 0.2 s after the fire trigger. It uses the facing at that moment, not
             // at the press.
-            var obj = Instantiate(snowBallPrefab, spawnSnowBallTransform.transform.position, Quaternion.identity);
+            var obj = Instantiate(snowBallPrefab, spawnSnowBallTransform.transform.position, transform.rotation);
             var snowBallRigidbody = obj.GetComponent<Rigidbody>();
             snowBallRigidbody.velocity = transform.forward * 20;
 

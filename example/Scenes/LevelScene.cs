@@ -1,5 +1,5 @@
 // Builds "Level1".."Level23": the shared stage on the level's number, the ice field with its
-// NavMesh, the water around it, the two kings, the fish, a snow patch, and what the level's data
+// NavMesh and an ice floe, a tree, the water around it, the two kings, the fish, a snow patch, and what the level's data
 // asks for (the guide on levels 1 and 2, collection stars, wind shelters on windy levels).
 using BehaviorDesigner.Runtime;
 using BehaviorDesigner.Runtime.Tasks;
@@ -31,6 +31,10 @@ public static class LevelScene
         ground.transform.position = new Vector3(0f, -1f, 0f);
         ground.GetComponent<BoxCollider>().size = new Vector3(80f, 2f, 80f);
         ground.GetComponent<NavMeshSurface>().collectObjects = CollectObjects.Children;
+        // Broken ice moves to the NPC layer, which the NavMesh leaves out.
+        ground.GetComponent<NavMeshSurface>().layerMask = ~(1 << LayerMask.NameToLayer(LayerConstant.NPC));
+        Ice(ground.transform);
+        Tree(new Vector3(-20f, 0f, 14f));
         Water(new Vector3(0f, 0f, 50f), new Vector3(120f, 20f, 20f));
         Water(new Vector3(0f, 0f, -50f), new Vector3(120f, 20f, 20f));
         Water(new Vector3(50f, 0f, 0f), new Vector3(20f, 20f, 80f));
@@ -77,6 +81,27 @@ public static class LevelScene
         box.center = new Vector3(0f, size.y * 0.5f, 0f);
         box.size = size;
         return go;
+    }
+
+    // An ice floe at the field's edge over the water, part of the NavMesh; a boom attack breaks it.
+    static void Ice(Transform ground)
+    {
+        var ice = Make("Ice", ground, typeof(BoxCollider), typeof(MeshRenderer));
+        ice.layer = LayerMask.NameToLayer(LayerConstant.Ice);
+        ice.transform.position = new Vector3(44f, -0.5f, 14f);
+        ice.GetComponent<BoxCollider>().size = new Vector3(8f, 1f, 8f);
+        ice.GetComponent<Renderer>().sharedMaterial = new Material(Shader.Find("Standard")) { name = "Ice" };
+    }
+
+    // A tree too tall to jump over: airborne penguins bounce off it.
+    static void Tree(Vector3 position)
+    {
+        var tree = Make("Tree", null, typeof(BoxCollider));
+        tree.tag = TagConstant.Tree;
+        tree.layer = LayerMask.NameToLayer(LayerConstant.Tree);
+        tree.transform.position = position;
+        tree.GetComponent<BoxCollider>().center = new Vector3(0f, 3f, 0f);
+        tree.GetComponent<BoxCollider>().size = new Vector3(2f, 6f, 2f);
     }
 
     // Water whose top lies half a unit below the ice.
@@ -168,29 +193,48 @@ public static class LevelScene
         guide.gamePlayGuideBtn = Button("GamePlayGuideBtn", guide.gamePlayGuide.transform, 960f, 200f);
     }
 
-    // AI penguins throw a fish they hold toward the enemy king, chase an enemy carrier, go for a
-    // loose fish, else stand. A chase or a run for the fish stops once its condition fails.
+    // AI penguins evade a penguin rushing at them (jump or sprint aside, as the level's intentions
+    // allow) and throw a fish they hold toward the enemy king. When an enemy carries the fish they
+    // sprint at it as the level's attack intention says, else cut it off; they escort a team mate who
+    // carries it, and go for a loose fish unless the level makes them miss it; else they stand. The
+    // evasion and the attack take over from the branches after them whenever they can run; a chase,
+    // an escort or a run for the fish stops once its first condition fails.
     static Task BattleTree()
     {
         var king = new SharedVector3();
         var aim = new SharedVector2();
         var fish = new SharedGameObject();
-        var shoot = new Sequence();
-        shoot.AddChild(new HasFishOnSelf());
-        shoot.AddChild(new SetEnemyKingTarget { team = new SharedInt(), targetPosition = king });
-        shoot.AddChild(new SetThrowDirection { targetPosition = king, throwDirection = aim });
-        shoot.AddChild(new ThrowFish { throwDirection = aim });
-        var chase = new Sequence { abortType = AbortType.Self };
-        chase.AddChild(new HasFishOnEnemy());
-        chase.AddChild(new SprintAttack_AttackFishPlayer());
-        var seek = new Sequence { abortType = AbortType.Self };
-        seek.AddChild(new HasFishOnGround { targetGameObject = fish });
-        seek.AddChild(new FollowTarget { target = fish, moveDistance = 0f });
-        var root = new Selector();
-        root.AddChild(shoot);
-        root.AddChild(chase);
-        root.AddChild(seek);
-        root.AddChild(new IdleAction());
-        return root;
+        var carrier = new SharedGameObject();
+        var danger = new SharedGameObject();
+        var aside = new SharedVector3();
+        var dodge = Seq(AbortType.None, new CanEvadeSprint(), new SetEvadeDirection { evadeTarget = danger, evadeDirection = aside },
+            new CanSprint { targetDirection = aside }, new SprintAction { sprintDirection = aside });
+        var evade = Seq(AbortType.LowerPriority, new IsSelfInDanger { evadeTarget = danger },
+            Sel(Seq(AbortType.None, new CanEvadeJump(), new JumpAction()), dodge));
+        var shoot = Seq(AbortType.None, new HasFishOnSelf(), new SetEnemyKingTarget { team = new SharedInt(), targetPosition = king },
+            new SetThrowDirection { targetPosition = king, throwDirection = aim }, new ThrowFish { throwDirection = aim });
+        var attack = Seq(AbortType.LowerPriority, new HasFishOnEnemy(), new HasAttackIntention(),
+            Seq(AbortType.Self, new HasFishOnEnemy(), new SprintAttack_AttackFishPlayer()));
+        var chase = Seq(AbortType.Self, new HasFishOnEnemy(), new SelectEnemy_HasFishPlayer { target = carrier },
+            new InterceptAction { target = carrier });
+        var escort = Seq(AbortType.Self, new HasFishOnTeamate(),
+            Sel(Seq(AbortType.None, new IsFishTeamateInDanger(), new SprintAttack_ProtectTeamate()), new FollowFishTeamate()));
+        var seek = Seq(AbortType.Self, new HasFishOnGround { targetGameObject = fish },
+            Sel(Seq(AbortType.None, new ShouldMissingFish(), new GotoClosestNavMeshPoint()), new FollowTarget { target = fish, moveDistance = 0f }));
+        return Sel(evade, shoot, attack, chase, escort, seek, new IdleAction());
+    }
+
+    static Task Seq(AbortType abort, params Task[] children)
+    {
+        var sequence = new Sequence { abortType = abort };
+        sequence.children.AddRange(children);
+        return sequence;
+    }
+
+    static Task Sel(params Task[] children)
+    {
+        var selector = new Selector();
+        selector.children.AddRange(children);
+        return selector;
     }
 }

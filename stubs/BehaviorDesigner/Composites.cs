@@ -16,7 +16,8 @@ namespace BehaviorDesigner.Runtime.Tasks
     public enum AbortType
     {
         None,
-        Self
+        Self,
+        LowerPriority
     }
 
     public abstract class Composite : ParentTask
@@ -57,11 +58,24 @@ namespace BehaviorDesigner.Runtime.Tasks
         }
     }
 
-    // Runs its children in order: succeeds on the first success, fails when all fail.
+    // Runs its children in order: succeeds on the first success, fails when all fail. While a child
+    // runs, each earlier child with a LowerPriority abort is tried again every tick, and one that
+    // then succeeds or runs ends the running child and takes its place.
     public class Selector : Composite
     {
         public override TaskStatus OnUpdate()
         {
+            for (int i = 0; i < currentChild; i++)
+            {
+                TaskStatus status = children[i] is Composite branch && branch.abortType == AbortType.LowerPriority
+                    ? children[i].Run() : TaskStatus.Failure;
+                if (status == TaskStatus.Success || status == TaskStatus.Running)
+                {
+                    BehaviorTree.EndRunning(children[currentChild]);
+                    currentChild = i;
+                    return status;
+                }
+            }
             for (; currentChild < children.Count; currentChild++)
             {
                 TaskStatus status = children[currentChild].Run();
