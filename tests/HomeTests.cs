@@ -173,6 +173,13 @@ public class HomeTests
         Assert.Equal(penguin.position + Vector3.up, penguin.Find("Shadow").position);
         Assert.True(Quaternion.Euler(90f, 0f, 0f) == penguin.Find("Shadow").rotation);
 
+        GameObject splash = Object.Instantiate(gc.prefabPlayers[4].GetComponent<PlayerController>().snowBallPrefab.GetComponent<SnowBall>().hitFx);
+        Rigidbody lump = splash.GetComponentInChildren<Rigidbody>();
+        host.Wait(0.4f);
+        Assert.True(lump.isKinematic);
+        host.Wait(0.2f);
+        Assert.False(lump.isKinematic);
+
         Input.mousePosition = Camera.main.WorldToScreenPoint(new Vector3(6f, 0f, 6f));
         Input.SetMouseButtonDown(0);
         host.Frame();

@@ -68,6 +68,8 @@ public static class PenguinPrefab
         snowBall.GetComponent<BoxCollider>().size = new Vector3(0.5f, 0.5f, 0.5f);
         snowBall.GetComponent<BoxCollider>().isTrigger = true;
         snowBall.GetComponent<SnowBall>().hitFx = Fx(type, "SnowBallHitFx");
+        // A lump of the splash hangs still for a moment, then falls.
+        Make("Lump", snowBall.GetComponent<SnowBall>().hitFx.transform, typeof(Rigidbody), typeof(DelayRigidbodyActive));
         pc.snowBallPrefab = snowBall;
 
         var circles = go.GetComponent<HatAndCircles>();
