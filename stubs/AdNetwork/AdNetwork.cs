@@ -5,11 +5,6 @@ namespace AdNetwork
 {
     public static class AdNetwork
     {
-        public static bool IsReady()
-        {
-            return false;
-        }
-
         public static void Cache()
         {
             Debug.Log("[AdNetwork] Cache: no ads to load");

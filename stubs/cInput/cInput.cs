@@ -32,16 +32,4 @@ public static class cInput
         float value;
         return axes.TryGetValue(description, out value) ? value : 0f;
     }
-
-    // Host only: the named input counts as pressed down during the next frame.
-    public static void SetKeyDown(string description)
-    {
-        keysDown.Add(description);
-    }
-
-    // Host only: the axis stays at this value until set again.
-    public static void SetAxis(string description, float value)
-    {
-        axes[description] = value;
-    }
 }

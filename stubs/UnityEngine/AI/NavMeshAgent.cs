@@ -4,16 +4,12 @@ namespace UnityEngine.AI
     public class NavMeshAgent : Behaviour
     {
         public float speed = 3.5f;
-        public float angularSpeed = 120f;
         public float stoppingDistance;
-        public float radius = 0.5f;
         public float height = 2f;
         public float baseOffset;
         public int agentTypeID;
         public int areaMask = NavMesh.AllAreas;
         public bool autoTraverseOffMeshLink = true;
-        public bool updatePosition = true;
-        public bool updateRotation = true;
         public bool isStopped;
         bool m_HasPath;
         Vector3 m_Destination;
@@ -29,9 +25,6 @@ namespace UnityEngine.AI
         // No off-mesh links exist.
         public bool isOnOffMeshLink { get { return false; } }
         public OffMeshLinkData currentOffMeshLinkData { get { return new OffMeshLinkData(); } }
-
-        public bool hasPath { get { return m_HasPath; } }
-        public bool pathPending { get { return false; } }
 
         public Vector3 destination
         {
@@ -72,8 +65,6 @@ namespace UnityEngine.AI
                 return p;
             }
         }
-
-        public Vector3 steeringTarget { get { return m_HasPath ? m_Destination : footPosition; } }
 
         public float remainingDistance { get { return m_HasPath ? Vector3.Distance(footPosition, m_Destination) : 0f; } }
 

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's Component, Behaviour and MonoBehaviour (scripts, coroutines, Invoke).
+// Stand-in for UnityEngine's Component, Behaviour and MonoBehaviour (scripts, coroutines).
 using System;
 using System.Collections;
 
@@ -25,20 +25,13 @@ namespace UnityEngine
 
         public bool CompareTag(string tag) { return m_GameObject.CompareTag(tag); }
         public T GetComponent<T>() { return m_GameObject.GetComponent<T>(); }
-        public Component GetComponent(Type type) { return m_GameObject.GetComponent(type); }
         public T[] GetComponents<T>() { return m_GameObject.GetComponents<T>(); }
         public T GetComponentInChildren<T>(bool includeInactive = false) { return m_GameObject.GetComponentInChildren<T>(includeInactive); }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return m_GameObject.GetComponentsInChildren<T>(includeInactive); }
-        public T GetComponentInParent<T>() { return m_GameObject.GetComponentInParent<T>(); }
 
         public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
         {
             m_GameObject.SendMessage(methodName, value, options);
-        }
-
-        public void BroadcastMessage(string methodName, object parameter = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            m_GameObject.BroadcastMessage(methodName, parameter, options);
         }
     }
 
@@ -76,29 +69,9 @@ namespace UnityEngine
             return Engine.StartCoroutine(this, routine);
         }
 
-        public void StopCoroutine(Coroutine routine)
-        {
-            if (routine != null) Engine.StopCoroutine(routine);
-        }
-
-        public void StopCoroutine(IEnumerator routine)
-        {
-            Engine.StopCoroutines(this, routine);
-        }
-
         public void StopAllCoroutines()
         {
             Engine.StopCoroutines(this, null);
-        }
-
-        public void Invoke(string methodName, float time)
-        {
-            Engine.AddInvoke(this, methodName, time);
-        }
-
-        public static void print(object message)
-        {
-            Debug.Log(message);
         }
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for the Unity player loop: life cycle, frames, coroutines, Invoke, Destroy, messages.
+// Stand-in for the Unity player loop: life cycle, frames, coroutines, Destroy, messages.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -21,7 +21,6 @@ namespace UnityEngine
             Engine.Raise(BeforeUpdate);
             Engine.RunStarts();
             Engine.RunMessage(Engine.Update);
-            Engine.RunInvokes();
             Engine.RunCoroutines(false);
             Engine.RunMessage(Engine.LateUpdate);
             Engine.Raise(AfterUpdate);
@@ -55,20 +54,11 @@ namespace UnityEngine
         static readonly List<Behaviour> s_Behaviours = new List<Behaviour>();
         static readonly List<Behaviour> s_StartQueue = new List<Behaviour>();
         static readonly List<Coroutine> s_Coroutines = new List<Coroutine>();
-        static readonly List<Invocation> s_Invokes = new List<Invocation>();
         static readonly List<KeyValuePair<Object, double>> s_Destroys = new List<KeyValuePair<Object, double>>();
         static readonly HashSet<Object> s_Dying = new HashSet<Object>();
         static readonly Dictionary<Type, MethodInfo[]> s_Methods = new Dictionary<Type, MethodInfo[]>();
         static readonly Dictionary<(Type, string), MethodInfo[]> s_Receivers = new Dictionary<(Type, string), MethodInfo[]>();
         static List<GameObject> s_Built;
-
-        class Invocation
-        {
-            internal MonoBehaviour target;
-            internal string method;
-            internal double time;
-            internal int frame;
-        }
 
         internal static void Raise(Action handlers)
         {
@@ -125,20 +115,6 @@ namespace UnityEngine
         internal static void ActivateCopy(GameObject root)
         {
             if (IsLive(root) && root.activeInHierarchy) ActivateTree(root);
-        }
-
-        // Removes a hierarchy from the scene: it becomes an asset (a prefab), found by nothing and never updated.
-        internal static void MakeAsset(GameObject root)
-        {
-            root.m_SceneHandle = AssetHandle;
-            foreach (GameObject go in Gather(root))
-            {
-                s_Objects.Remove(go);
-                foreach (Component c in go.m_Components)
-                {
-                    if (c is Behaviour b) Forget(b);
-                }
-            }
         }
 
         static void Activate(Behaviour b)
@@ -339,7 +315,7 @@ namespace UnityEngine
             return none;
         }
 
-        // ---- coroutines and Invoke ----
+        // ---- coroutines ----
 
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
@@ -423,39 +399,6 @@ namespace UnityEngine
             foreach (Coroutine c in s_Coroutines.ToArray())
             {
                 if (c.m_Owner == (object)owner && (routine == null || c.m_Routine == routine)) StopCoroutine(c);
-            }
-        }
-
-        internal static void AddInvoke(MonoBehaviour target, string methodName, float time)
-        {
-            s_Invokes.Add(new Invocation { target = target, method = methodName, time = Time.s_Time + time, frame = Time.frameCount });
-        }
-
-        internal static void RunInvokes()
-        {
-            foreach (Invocation inv in s_Invokes.ToArray())
-            {
-                if (inv.frame >= Time.frameCount || Time.s_Time < inv.time - 1e-6) continue;
-                s_Invokes.Remove(inv);
-                if (inv.target.m_Destroyed) continue;
-                MethodInfo m = null;
-                for (Type t = inv.target.GetType(); m == null && t != typeof(MonoBehaviour); t = t.BaseType)
-                {
-                    m = t.GetMethod(inv.method, AnyInstance, null, Type.EmptyTypes, null);
-                }
-                if (m == null)
-                {
-                    Debug.LogError("Trying to Invoke method: " + inv.target.GetType().Name + "." + inv.method + " couldn't be called.");
-                    continue;
-                }
-                try
-                {
-                    m.Invoke(inv.target, null);
-                }
-                catch (TargetInvocationException e)
-                {
-                    Debug.LogException(e.InnerException);
-                }
             }
         }
 
@@ -559,7 +502,6 @@ namespace UnityEngine
             if (b is MonoBehaviour mb)
             {
                 StopCoroutines(mb, null);
-                s_Invokes.RemoveAll(inv => inv.target == (object)mb);
             }
         }
 
@@ -580,7 +522,6 @@ namespace UnityEngine
         {
             s_StartQueue.Clear();
             s_Coroutines.Clear();
-            s_Invokes.Clear();
             s_Destroys.Clear();
         }
     }

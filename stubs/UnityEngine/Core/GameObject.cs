@@ -136,13 +136,6 @@ namespace UnityEngine
             return result.ToArray();
         }
 
-        public Component[] GetComponents(Type type)
-        {
-            List<Component> result = new List<Component>();
-            Collect(this, type, result, false, true);
-            return result.ToArray();
-        }
-
         public T GetComponentInChildren<T>(bool includeInactive = false)
         {
             return (T)(object)GetComponentInChildren(typeof(T), includeInactive);
@@ -160,17 +153,6 @@ namespace UnityEngine
             List<T> result = new List<T>();
             Collect(this, typeof(T), result, true, includeInactive);
             return result.ToArray();
-        }
-
-        public T GetComponentInParent<T>()
-        {
-            for (Transform t = m_Transform; t != null; t = t.m_Parent)
-            {
-                if (!t.m_GameObject.activeInHierarchy) continue;
-                Component c = t.m_GameObject.GetComponent(typeof(T));
-                if (c != null) return (T)(object)c;
-            }
-            return default(T);
         }
 
         static void Collect<T>(GameObject go, Type type, List<T> result, bool children, bool includeInactive)
@@ -241,12 +223,6 @@ namespace UnityEngine
                 if (!go.m_Destroyed && go.m_Tag == tag && go.activeInHierarchy) result.Add(go);
             }
             return result.ToArray();
-        }
-
-        public static GameObject FindWithTag(string tag)
-        {
-            GameObject[] all = FindGameObjectsWithTag(tag);
-            return all.Length > 0 ? all[0] : null;
         }
     }
 }

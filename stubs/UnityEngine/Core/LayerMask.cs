@@ -9,12 +9,6 @@ namespace UnityEngine
         static int s_NextLayer = 8;
         int m_Mask;
 
-        public int value
-        {
-            get { return m_Mask; }
-            set { m_Mask = value; }
-        }
-
         public static implicit operator int(LayerMask mask) { return mask.m_Mask; }
         public static implicit operator LayerMask(int intVal) { return new LayerMask { m_Mask = intVal }; }
 
@@ -24,26 +18,6 @@ namespace UnityEngine
             if (s_NextLayer > 31) return -1;
             s_Layers[layerName] = s_NextLayer;
             return s_NextLayer++;
-        }
-
-        public static string LayerToName(int layer)
-        {
-            foreach (KeyValuePair<string, int> pair in s_Layers)
-            {
-                if (pair.Value == layer) return pair.Key;
-            }
-            return "";
-        }
-
-        public static int GetMask(params string[] layerNames)
-        {
-            int mask = 0;
-            foreach (string n in layerNames)
-            {
-                int layer = NameToLayer(n);
-                if (layer >= 0) mask |= 1 << layer;
-            }
-            return mask;
         }
     }
 }

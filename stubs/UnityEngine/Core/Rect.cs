@@ -42,7 +42,5 @@ namespace UnityEngine
             get { return m_Direction; }
             set { m_Direction = value.normalized; }
         }
-
-        public Vector3 GetPoint(float distance) { return m_Origin + m_Direction * distance; }
     }
 }

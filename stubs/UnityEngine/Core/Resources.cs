@@ -10,33 +10,18 @@ namespace UnityEngine
     {
         readonly byte[] m_Bytes;
 
-        public TextAsset(string text) : this(Encoding.UTF8.GetBytes(text))
-        {
-        }
-
         internal TextAsset(byte[] bytes)
         {
             m_Bytes = bytes;
         }
 
-        public string text { get { return Encoding.UTF8.GetString(m_Bytes); } }
         public byte[] bytes { get { return m_Bytes; } }
     }
 
     public static class Resources
     {
-        static readonly Dictionary<string, Object> s_Registered = new Dictionary<string, Object>();
-
-        // Host: provides an asset (a prefab) under a path. A GameObject leaves the scene and becomes a prefab.
-        public static void Register(string path, Object obj)
-        {
-            if (obj is GameObject go) Engine.MakeAsset(go);
-            s_Registered[path] = obj;
-        }
-
         public static T Load<T>(string path) where T : Object
         {
-            if (s_Registered.TryGetValue(path, out Object obj)) return obj as T;
             if (typeof(T) != typeof(TextAsset) && typeof(T) != typeof(Object)) return null;
             foreach (string ext in new[] { ".txt", ".json", ".bytes" })
             {
@@ -69,7 +54,6 @@ namespace UnityEngine
         public byte[] bytes { get; private set; }
         public string error { get; private set; }
         public bool isDone { get { return true; } }
-        public string text { get { return bytes != null ? Encoding.UTF8.GetString(bytes) : ""; } }
         public override bool keepWaiting { get { return !isDone; } }
 
         public void Dispose()

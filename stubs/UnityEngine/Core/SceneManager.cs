@@ -11,7 +11,6 @@ namespace UnityEngine.SceneManagement
         internal int m_BuildIndex;
 
         public string name { get { return m_Name; } }
-        public int buildIndex { get { return m_BuildIndex; } }
         public bool IsValid() { return handle != Engine.AssetHandle; }
     }
 

@@ -11,7 +11,6 @@ namespace UnityEngine
         static int s_FrameCount;
         static float s_TimeScale = 1f;
 
-        public static float time { get { return (float)s_Time; } }
         public static float unscaledTime { get { return (float)s_UnscaledTime; } }
         public static float deltaTime { get { return s_DeltaTime; } }
         public static float unscaledDeltaTime { get { return (float)FrameSeconds; } }

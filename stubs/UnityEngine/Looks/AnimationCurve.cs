@@ -5,12 +5,6 @@ namespace UnityEngine
     {
         public float time;
         public float value;
-
-        public Keyframe(float time, float value)
-        {
-            this.time = time;
-            this.value = value;
-        }
     }
 
     public class AnimationCurve

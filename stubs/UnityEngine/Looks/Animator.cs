@@ -55,19 +55,6 @@ namespace UnityEngine
             Parameters[name] = value;
         }
 
-        public bool GetBool(string name)
-        {
-            float value;
-            return Parameters.TryGetValue(name, out value) && value != 0f;
-        }
-
-        public float GetFloat(string name)
-        {
-            float value;
-            Parameters.TryGetValue(name, out value);
-            return value;
-        }
-
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
         {
             Own();

@@ -23,8 +23,6 @@ namespace UnityEngine
         public float pitch = 1f;
         public bool loop;
         private float m_Volume = 1f;
-        private bool playing;
-        private float startTime;
 
         public float volume
         {
@@ -32,25 +30,9 @@ namespace UnityEngine
             set { m_Volume = Mathf.Clamp01(value); }
         }
 
-        public bool isPlaying
-        {
-            get
-            {
-                // Sound runs in real time: a clip that does not loop ends after its length (at its pitch).
-                return playing && clip != null && enabled && gameObject.activeInHierarchy
-                    && (loop || Time.unscaledTime - startTime < clip.length / Mathf.Abs(pitch));
-            }
-        }
-
+        // No sound is made.
         public void Play()
         {
-            playing = true;
-            startTime = Time.unscaledTime;
-        }
-
-        public void Stop()
-        {
-            playing = false;
         }
 
         public void PlayOneShot(AudioClip clip, float volumeScale = 1f)

@@ -36,12 +36,6 @@ namespace UnityEngine
                 constantMax = max;
             }
 
-            public float constant
-            {
-                get { return constantMax; }
-                set { constantMax = value; }
-            }
-
             public static implicit operator MinMaxCurve(float constant)
             {
                 return new MinMaxCurve(constant);

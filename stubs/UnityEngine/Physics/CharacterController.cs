@@ -21,8 +21,6 @@ namespace UnityEngine
         public float stepOffset = 0.3f;
         bool m_IsGrounded;
 
-        public bool isGrounded { get { return m_IsGrounded; } }
-
         internal override Box WorldBox()
         {
             return BoxAround(center, new Vector3(radius, Mathf.Max(height * 0.5f, radius), radius));
@@ -67,10 +65,7 @@ namespace UnityEngine
         }
 
         public Collider collider { get { return m_Collider; } }
-        public GameObject gameObject { get { return m_Collider.gameObject; } }
-        public Transform transform { get { return m_Collider.transform; } }
         public Vector3 point { get { return m_Point; } }
         public Vector3 normal { get { return m_Normal; } }
-        public Vector3 moveDirection { get { return m_MoveDirection; } }
     }
 }

@@ -18,10 +18,7 @@ namespace UnityEngine
         internal float m_Distance;
 
         public Collider collider { get { return m_Collider; } }
-        public Transform transform { get { return m_Collider != null ? m_Collider.transform : null; } }
         public Vector3 point { get { return m_Point; } }
-        public Vector3 normal { get { return m_Normal; } }
-        public float distance { get { return m_Distance; } }
     }
 
     public static class Physics

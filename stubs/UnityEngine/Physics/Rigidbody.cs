@@ -11,8 +11,6 @@ namespace UnityEngine
 
     public enum CollisionDetectionMode
     {
-        Discrete = 0,
-        Continuous = 1,
         ContinuousDynamic = 2
     }
 
@@ -87,7 +85,6 @@ namespace UnityEngine
             m_Collider = collider;
         }
 
-        public Collider collider { get { return m_Collider; } }
         public GameObject gameObject { get { return m_Collider.gameObject; } }
     }
 }
