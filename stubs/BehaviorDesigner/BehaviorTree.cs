@@ -1,7 +1,6 @@
 // Stand-in for Behavior Designer's BehaviorTree component (ticks its task tree once a frame).
 using System;
 using System.Collections.Generic;
-using System.Reflection;
 using BehaviorDesigner.Runtime.Tasks;
 using UnityEngine;
 
@@ -11,9 +10,14 @@ namespace BehaviorDesigner.Runtime
     {
         public Task rootTask;
         public bool startWhenEnabled = true;
+        // Runtime state, which a copy made by Instantiate does not take over.
+        [NonSerialized]
         internal bool isExecuting;
+        [NonSerialized]
         bool started;
+        [NonSerialized]
         bool resumeOnEnable;
+        [NonSerialized]
         bool tasksAwoken;
 
         public void EnableBehavior()
@@ -103,56 +107,18 @@ namespace BehaviorDesigner.Runtime
             }
         }
 
-        // The tasks belong to one tree. A graph bound to another tree is cloned (each shared variable
-        // once); one bound under another instance id is this tree's copy made by Instantiate. Either
-        // way the tasks are bound to this tree and its run starts afresh, OnAwake included.
+        // The tasks belong to this tree: a graph not bound to it yet (a new one, or this tree's copy
+        // made by Instantiate, whose runtime state starts afresh) is bound here.
         void ClaimGraph()
         {
-            if (rootTask == null || (ReferenceEquals(rootTask.owner, this) && rootTask.ownerId == GetInstanceID()))
+            if (rootTask == null || ReferenceEquals(rootTask.owner, this))
             {
                 return;
-            }
-            if (!ReferenceEquals(rootTask.owner, null) && !ReferenceEquals(rootTask.owner, this))
-            {
-                rootTask = Clone(rootTask, new Dictionary<SharedVariable, SharedVariable>());
             }
             foreach (Task task in All(rootTask))
             {
                 task.Bind(this);
             }
-            isExecuting = false;
-            started = false;
-            resumeOnEnable = false;
-            tasksAwoken = false;
-        }
-
-        static Task Clone(Task task, Dictionary<SharedVariable, SharedVariable> shared)
-        {
-            Task copy = task.ShallowCopy();
-            for (Type type = copy.GetType(); type != typeof(Task); type = type.BaseType)
-            {
-                foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                {
-                    SharedVariable variable = typeof(SharedVariable).IsAssignableFrom(field.FieldType) ? (SharedVariable)field.GetValue(copy) : null;
-                    if (variable == null)
-                    {
-                        continue;
-                    }
-                    SharedVariable variableCopy;
-                    if (!shared.TryGetValue(variable, out variableCopy))
-                    {
-                        variableCopy = variable.Copy();
-                        shared[variable] = variableCopy;
-                    }
-                    field.SetValue(copy, variableCopy);
-                }
-            }
-            ParentTask parent = copy as ParentTask;
-            if (parent != null)
-            {
-                parent.children = parent.children.ConvertAll(child => Clone(child, shared));
-            }
-            return copy;
         }
 
         static IEnumerable<Task> All(Task task)

@@ -3,15 +3,7 @@ using UnityEngine;
 
 namespace BehaviorDesigner.Runtime
 {
-    public abstract class SharedVariable
-    {
-        internal SharedVariable Copy()
-        {
-            return (SharedVariable)MemberwiseClone();
-        }
-    }
-
-    public abstract class SharedVariable<T> : SharedVariable
+    public abstract class SharedVariable<T>
     {
         public T Value { get; set; }
     }

@@ -15,8 +15,9 @@ namespace BehaviorDesigner.Runtime.Tasks
     {
         protected GameObject gameObject;
         protected Transform transform;
+        [System.NonSerialized]
         internal BehaviorTree owner;
-        internal int ownerId;
+        [System.NonSerialized]
         internal bool isRunning;
 
         public virtual void OnAwake()
@@ -52,15 +53,9 @@ namespace BehaviorDesigner.Runtime.Tasks
         internal void Bind(BehaviorTree tree)
         {
             owner = tree;
-            ownerId = tree.GetInstanceID();
             isRunning = false;
             gameObject = tree.gameObject;
             transform = tree.transform;
-        }
-
-        internal Task ShallowCopy()
-        {
-            return (Task)MemberwiseClone();
         }
 
         // One tick: starts the task if needed, updates it and ends it once it is no longer running.

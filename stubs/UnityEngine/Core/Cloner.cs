@@ -100,8 +100,8 @@ namespace UnityEngine
             return go;
         }
 
-        // The core's own types keep their state themselves; engine and plug-in types copy every field,
-        // scripts only what Unity serialises.
+        // The core's own types keep their state themselves; engine and plug-in types copy every field
+        // but their [NonSerialized] runtime state, scripts only what Unity serialises.
         static void CopyFields(object src, object dst, Type type, Dictionary<object, object> map)
         {
             for (Type t = type; t != null && t != typeof(object) && t != typeof(ValueType) && !IsCore(t); t = t.BaseType)
@@ -109,7 +109,7 @@ namespace UnityEngine
                 bool all = t.Assembly == s_Stubs;
                 foreach (FieldInfo f in t.GetFields(AnyInstance))
                 {
-                    if (all ? !IsListener(f.FieldType) : IsSerialized(f)) f.SetValue(dst, CopyValue(f.GetValue(src), map));
+                    if (all ? !IsListener(f.FieldType) && !f.IsNotSerialized : IsSerialized(f)) f.SetValue(dst, CopyValue(f.GetValue(src), map));
                 }
             }
         }

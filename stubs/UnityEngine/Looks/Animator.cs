@@ -5,33 +5,14 @@ namespace UnityEngine
 {
     public class Animator : Behaviour
     {
+        // Runtime state: a copy made by Instantiate starts afresh, as in Unity.
+        [System.NonSerialized]
         private string state;
-        private Dictionary<string, float> parameters;
-        private int owner;
-
-        // A copy made by Instantiate starts afresh, as in Unity: no state, no parameters.
-        private Dictionary<string, float> Parameters
-        {
-            get
-            {
-                Own();
-                return parameters;
-            }
-        }
-
-        private void Own()
-        {
-            if (owner != GetInstanceID())
-            {
-                owner = GetInstanceID();
-                state = null;
-                parameters = new Dictionary<string, float>();
-            }
-        }
+        [System.NonSerialized]
+        private Dictionary<string, float> parameters = new Dictionary<string, float>();
 
         public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity)
         {
-            Own();
             state = stateName;
         }
 
@@ -42,22 +23,21 @@ namespace UnityEngine
 
         public void SetTrigger(string name)
         {
-            Parameters[name] = 1f;
+            parameters[name] = 1f;
         }
 
         public void SetBool(string name, bool value)
         {
-            Parameters[name] = value ? 1f : 0f;
+            parameters[name] = value ? 1f : 0f;
         }
 
         public void SetFloat(string name, float value)
         {
-            Parameters[name] = value;
+            parameters[name] = value;
         }
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
         {
-            Own();
             return new AnimatorStateInfo(state);
         }
     }
