@@ -14,6 +14,8 @@ public static class Program
         {
             host.Execute(line, Console.Out);
         }
+        // As the player does when the game quits.
+        UnityEngine.PlayerPrefs.Save();
         Console.Out.Flush();
         return 0;
     }

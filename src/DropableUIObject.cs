@@ -23,7 +23,7 @@ public class DropableUIObject : MonoBehaviour, IDropHandler
             return;
         }
         PenguinData data = dropped.data;
-        int index = SlotIndex();
+        int index = transform.GetSiblingIndex();
 
         // A slot holds one card and a penguin sits in one slot: the cards they had are taken out.
         foreach (PenguinDataSingleItem card in transform.parent.GetComponentsInChildren<PenguinDataSingleItem>())
@@ -54,19 +54,6 @@ public class DropableUIObject : MonoBehaviour, IDropHandler
             OnDropAction(index, data);
         }
         ShowListMask(data, true);
-    }
-
-    int SlotIndex()
-    {
-        Transform list = transform.parent;
-        for (int i = 0; i < list.childCount; i++)
-        {
-            if (list.GetChild(i) == transform)
-            {
-                return i;
-            }
-        }
-        return -1;
     }
 
     static void ShowListMask(PenguinData data, bool show)

@@ -46,7 +46,7 @@ namespace Umeng
         protected static void Write(string call)
         {
             string line = "[Umeng] " + call;
-            Console.Error.WriteLine(line);
+            Debug.Log(line);
             GA.log.Add(line);
         }
     }

@@ -1,35 +1,18 @@
-// Stand-in for cInput (named gamepad keys and axes; none pressed unless the host says so).
-using System.Collections.Generic;
-using UnityEngine;
-
+// Stand-in for cInput (named gamepad keys and axes): there is no gamepad here, so none is pressed.
 public static class cInput
 {
-    static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
-    static readonly HashSet<string> keysDown = new HashSet<string>();
-
-    static cInput()
-    {
-        EngineLoop.AfterUpdate += keysDown.Clear;
-        EngineLoop.OnReset += () =>
-        {
-            axes.Clear();
-            keysDown.Clear();
-        };
-    }
-
     public static bool GetKeyDown(string description)
     {
-        return keysDown.Contains(description);
+        return false;
     }
 
     public static bool GetButtonDown(string description)
     {
-        return keysDown.Contains(description);
+        return false;
     }
 
     public static float GetAxis(string description)
     {
-        float value;
-        return axes.TryGetValue(description, out value) ? value : 0f;
+        return 0f;
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's PlayerPrefs (kept in memory, saved as PlayerPrefs.json in persistentDataPath).
+// Stand-in for UnityEngine's PlayerPrefs (kept in memory; Save writes PlayerPrefs.json in persistentDataPath).
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
@@ -11,7 +11,7 @@ namespace UnityEngine
         static Dictionary<string, string> s_Values;
         static string s_File;
 
-        // Each value is kept as its kind's letter and its text: "i:3", "f:0.5", "s:text".
+        // Each value is kept as its kind's letter and its text: "i:3", "f:0.5".
         static Dictionary<string, string> Values
         {
             get
@@ -36,7 +36,6 @@ namespace UnityEngine
         static void Set(string key, char kind, string text)
         {
             Values[key] = kind + ":" + text;
-            Save();
         }
 
         public static int GetInt(string key, int defaultValue = 0)
@@ -58,7 +57,6 @@ namespace UnityEngine
         public static void DeleteAll()
         {
             Values.Clear();
-            Save();
         }
 
         public static void Save()

@@ -5,13 +5,11 @@ namespace UnityEngine
     {
         const double FrameSeconds = 1.0 / 60.0;
         internal static double s_Time;
-        static double s_UnscaledTime;
         static double s_LevelLoadTime;
         static float s_DeltaTime;
         static int s_FrameCount;
         static float s_TimeScale = 1f;
 
-        public static float unscaledTime { get { return (float)s_UnscaledTime; } }
         public static float deltaTime { get { return s_DeltaTime; } }
         public static float unscaledDeltaTime { get { return (float)FrameSeconds; } }
         public static float fixedDeltaTime { get; set; } = 0.02f;
@@ -30,7 +28,6 @@ namespace UnityEngine
             s_FrameCount++;
             s_DeltaTime = (float)(FrameSeconds * s_TimeScale);
             s_Time += FrameSeconds * s_TimeScale;
-            s_UnscaledTime += FrameSeconds;
         }
 
         internal static void LevelLoaded()
@@ -40,7 +37,7 @@ namespace UnityEngine
 
         internal static void Reset()
         {
-            s_Time = s_UnscaledTime = s_LevelLoadTime = 0;
+            s_Time = s_LevelLoadTime = 0;
             s_DeltaTime = 0f;
             s_FrameCount = 0;
             s_TimeScale = 1f;

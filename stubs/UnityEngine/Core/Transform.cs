@@ -96,6 +96,11 @@ namespace UnityEngine
         public void SetAsFirstSibling() { SetSiblingIndex(0); }
         public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
 
+        public int GetSiblingIndex()
+        {
+            return m_Parent == null ? 0 : m_Parent.m_Children.IndexOf(this);
+        }
+
         public void SetSiblingIndex(int index)
         {
             if (m_Parent == null) return;

@@ -19,7 +19,6 @@ namespace UnityEngine
         public float radius = 0.5f;
         public float height = 2f;
         public float stepOffset = 0.3f;
-        bool m_IsGrounded;
 
         internal override Box WorldBox()
         {
@@ -39,10 +38,9 @@ namespace UnityEngine
             {
                 flags |= contact.normal.y > 0.5f ? CollisionFlags.Below : contact.normal.y < -0.5f ? CollisionFlags.Above : CollisionFlags.Sides;
             }
-            m_IsGrounded = (flags & CollisionFlags.Below) != 0;
             foreach (PhysicsWorld.Contact contact in contacts)
             {
-                ControllerColliderHit hit = new ControllerColliderHit(contact.collider, contact.point, contact.normal, motion.normalized);
+                ControllerColliderHit hit = new ControllerColliderHit(contact.collider, contact.point, contact.normal);
                 gameObject.SendMessage("OnControllerColliderHit", hit, SendMessageOptions.DontRequireReceiver);
             }
             return flags;
@@ -54,14 +52,12 @@ namespace UnityEngine
         readonly Collider m_Collider;
         readonly Vector3 m_Point;
         readonly Vector3 m_Normal;
-        readonly Vector3 m_MoveDirection;
 
-        internal ControllerColliderHit(Collider collider, Vector3 point, Vector3 normal, Vector3 moveDirection)
+        internal ControllerColliderHit(Collider collider, Vector3 point, Vector3 normal)
         {
             m_Collider = collider;
             m_Point = point;
             m_Normal = normal;
-            m_MoveDirection = moveDirection;
         }
 
         public Collider collider { get { return m_Collider; } }

@@ -14,8 +14,6 @@ namespace UnityEngine
     {
         internal Collider m_Collider;
         internal Vector3 m_Point;
-        internal Vector3 m_Normal;
-        internal float m_Distance;
 
         public Collider collider { get { return m_Collider; } }
         public Vector3 point { get { return m_Point; } }
@@ -75,13 +73,11 @@ namespace UnityEngine
             {
                 Box box = c.WorldBox();
                 if (radius > 0f && (box.Closest(origin) - origin).sqrMagnitude < radius * radius) continue;
-                if (!box.Grown(radius).Ray(origin, dir, out float distance, out Vector3 normal) || distance > best) continue;
+                if (!box.Grown(radius).Ray(origin, dir, out float distance) || distance > best) continue;
                 Vector3 at = origin + dir * distance;
                 best = distance;
                 found = true;
                 hitInfo.m_Collider = c;
-                hitInfo.m_Distance = distance;
-                hitInfo.m_Normal = normal;
                 hitInfo.m_Point = radius > 0f ? box.Closest(at) : at;
             }
             return found;

@@ -49,11 +49,10 @@ namespace UnityEngine
         }
 
         // Distance along a unit ray to where it enters the box; a ray that starts inside does not hit.
-        public bool Ray(Vector3 origin, Vector3 dir, out float distance, out Vector3 normal)
+        public bool Ray(Vector3 origin, Vector3 dir, out float distance)
         {
             float enter = float.NegativeInfinity, exit = float.PositiveInfinity;
             int axis = -1;
-            normal = Vector3.zero;
             distance = 0f;
             for (int a = 0; a < 3; a++)
             {
@@ -74,7 +73,6 @@ namespace UnityEngine
             }
             if (axis < 0 || enter < 0f || enter > exit) return false;
             distance = enter;
-            normal[axis] = dir[axis] > 0f ? -1f : 1f;
             return true;
         }
     }
