@@ -63,13 +63,7 @@ public static class HomeScene
     static Task HatTree()
     {
         var hat = new SharedGameObject();
-        var go = new Sequence();
-        go.AddChild(new HasHatsOnGround());
-        go.AddChild(new SelectHat { target = hat });
-        go.AddChild(new FollowTarget { target = hat, moveDistance = 0.5f });
-        var root = new Selector();
-        root.AddChild(go);
-        root.AddChild(new IdleAction());
-        return root;
+        return Sel(Seq(AbortType.None, new HasHatsOnGround(), new SelectHat { target = hat },
+            new FollowTarget { target = hat, moveDistance = 0.5f }), new IdleAction());
     }
 }

@@ -223,18 +223,4 @@ public static class LevelScene
             Sel(Seq(AbortType.None, new ShouldMissingFish(), new GotoClosestNavMeshPoint()), new FollowTarget { target = fish, moveDistance = 0f }));
         return Sel(evade, shoot, attack, chase, escort, seek, new IdleAction());
     }
-
-    static Task Seq(AbortType abort, params Task[] children)
-    {
-        var sequence = new Sequence { abortType = abort };
-        sequence.children.AddRange(children);
-        return sequence;
-    }
-
-    static Task Sel(params Task[] children)
-    {
-        var selector = new Selector();
-        selector.children.AddRange(children);
-        return selector;
-    }
 }

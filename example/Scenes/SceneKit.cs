@@ -1,5 +1,6 @@
-// Small helpers the scene builders share: objects, UI pieces, prefabs and the singletons.
+// Small helpers the scene builders share: objects, UI pieces, prefabs, the singletons and tree composites.
 using System;
+using BehaviorDesigner.Runtime.Tasks;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -126,5 +127,20 @@ public static class SceneKit
                 Make(music, audio.transform, typeof(AudioSource)).GetComponent<AudioSource>().loop = true;
             }
         }
+    }
+
+    // Behaviour-tree composites, built as Behavior Designer's editor would.
+    public static Task Seq(AbortType abort, params Task[] children)
+    {
+        var sequence = new Sequence { abortType = abort };
+        sequence.children.AddRange(children);
+        return sequence;
+    }
+
+    public static Task Sel(params Task[] children)
+    {
+        var selector = new Selector();
+        selector.children.AddRange(children);
+        return selector;
     }
 }

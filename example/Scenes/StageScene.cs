@@ -106,8 +106,11 @@ public static class StageScene
         var follow = cam.GetComponent<CameraFollow>();
         follow.limitRect = new Vector4(-60f, 60f, 60f, -60f);
         follow.deathMask = Make("DeathMask", cam.transform);
-        Transform weather = Make("Weather", cam.transform).transform;
+        Transform weather = Make("Weather", cam.transform, typeof(EffectDepth)).transform;
         weather.SetAsFirstSibling();
+        // The effects draw above the field.
+        weather.GetComponent<EffectDepth>().SortingLayerName = "Effect";
+        weather.GetComponent<EffectDepth>().SortingOrder = 5;
         Make("Snow", weather, typeof(ParticleSystem));
         foreach (string wind in new[] { "RightWind", "LeftWind", "DownWind", "UpWind" })
         {
@@ -128,7 +131,9 @@ public static class StageScene
 
     public static GameObject Fx(string name)
     {
-        return Prefab(name, typeof(ParticleSystem), typeof(ParticalDepth));
+        GameObject fx = Prefab(name, typeof(ParticleSystem), typeof(ParticalDepth));
+        fx.GetComponent<ParticalDepth>().order = 5;
+        return fx;
     }
 
     static GameObject[] Icons(string name, Transform parent, int count)

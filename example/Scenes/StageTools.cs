@@ -1,6 +1,5 @@
 // What the shared stage adds for the settings, the screenshot and the scene helpers: the settings
-// panel's controls, ScreenCapture on the minimap camera, a thumb on each menu star, and the sorting
-// order of the effects.
+// panel's controls, ScreenCapture on the minimap camera and a thumb on each menu star.
 using UnityEngine;
 using UnityEngine.UI;
 using static SceneKit;
@@ -26,15 +25,6 @@ public static class StageTools
         foreach (Image star in gc.levelStars)
         {
             Ui("Thumb", star.transform, typeof(Image), typeof(ThumbUtility));
-        }
-
-        // The effects draw above the field: the weather and every effect prefab made so far.
-        var weather = UnityEngine.Camera.main.transform.GetChild(0).gameObject.AddComponent<EffectDepth>();
-        weather.SortingLayerName = "Effect";
-        weather.SortingOrder = 5;
-        foreach (ParticalDepth fx in Prefabs.GetComponentsInChildren<ParticalDepth>(true))
-        {
-            fx.order = 5;
         }
     }
 

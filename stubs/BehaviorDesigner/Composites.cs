@@ -6,11 +6,6 @@ namespace BehaviorDesigner.Runtime.Tasks
     public abstract class ParentTask : Task
     {
         public List<Task> children = new List<Task>();
-
-        public void AddChild(Task child)
-        {
-            children.Add(child);
-        }
     }
 
     public enum AbortType
