@@ -184,8 +184,9 @@ public class PlayTests
         Host host = Level(3, 0, 0);
         PlayerController me = Put(Penguin(1, 0), -30f, 30f), mate = Put(Penguin(1, 0, 1), 30f, 30f);
         PlayerController enemy = Put(Penguin(2, 0), 0f, -10f), other = Put(Penguin(2, 0, 1), -30f, -30f);
-        // An enemy goes for a loose fish near it, picks it up and throws it toward Team1King; our
-        // team mate does the same toward Team2King.
+        // An enemy goes for a loose fish near it (the level never makes it miss), picks it up and
+        // throws it toward Team1King; our team mate does the same toward Team2King.
+        Gc.levelData.missingFishProbality = 0;
         Drop(0f, -14f);
         WaitUntil(host, () => Gc.currentFishPlayer == enemy, 1.5f);
         WaitUntil(host, () => Gc.currentFishPlayer == null, 0.2f);

@@ -59,11 +59,13 @@ public static class HomeScene
         }
     }
 
-    // Home penguins go for a hat on the ground that they don't wear, else stand idle.
+    // Home penguins go for a hat on the ground that they don't wear; while the hats panel is open
+    // with no hat down they stand and wait for one; else they idle.
     static Task HatTree()
     {
         var hat = new SharedGameObject();
         return Sel(Seq(AbortType.None, new HasHatsOnGround(), new SelectHat { target = hat },
-            new FollowTarget { target = hat, moveDistance = 0.5f }), new IdleAction());
+            new FollowTarget { target = hat, moveDistance = 0.5f }),
+            Seq(AbortType.Self, new HasHatPanelOpen(), new StandIdle()), new IdleAction());
     }
 }

@@ -193,12 +193,18 @@ public static class LevelScene
         guide.gamePlayGuideBtn = Button("GamePlayGuideBtn", guide.gamePlayGuide.transform, 960f, 200f);
     }
 
-    // AI penguins evade a penguin rushing at them (jump or sprint aside, as the level's intentions
-    // allow) and throw a fish they hold toward the enemy king. When an enemy carries the fish they
-    // sprint at it as the level's attack intention says, else cut it off; they escort a team mate who
-    // carries it, and go for a loose fish unless the level makes them miss it; else they stand. The
-    // evasion and the attack take over from the branches after them whenever they can run; a chase,
-    // an escort or a run for the fish stops once its first condition fails.
+    // The battle tree of every penguin. Until the match starts, or while the penguin can't act, it
+    // does nothing; once the match is over it stands. Off the NavMesh it heads for a point on it.
+    // Else, the first branch that can run: evade a penguin rushing at it (jump or sprint aside, as
+    // the level's intentions allow); boom (type 3) or throw a snowball (type 4) at an enemy in front;
+    // holding the fish, throw it at the enemy king (at once near him, to a team mate nearby when
+    // enemies rush at it, else after a short aim); sprint at an enemy carrier near our king, or as
+    // the level's attack intention says, else cut it off; guard a team mate who carries the fish;
+    // then play its part by the team mates' styles: with a defender (style 3) among them it goes
+    // forward, for the fish or at the closest enemy; without one it defends, going for the fish
+    // only on our side and else standing near our king or guarding a team mate; alone, it goes for
+    // the fish. A branch takes over from the ones after it whenever it can run, and stops once
+    // the condition that it holds on fails (the parts of the style branches likewise).
     static Task BattleTree()
     {
         var king = new SharedVector3();
@@ -207,20 +213,66 @@ public static class LevelScene
         var carrier = new SharedGameObject();
         var danger = new SharedGameObject();
         var aside = new SharedVector3();
+        var ahead = new SharedGameObject();
+        var foe = new SharedGameObject();
+        var carrierMate = new SharedGameObject();
+        var mate = new SharedGameObject();
+        var matePosition = new SharedVector3();
+        var home = new SharedVector3();
+
+        // Goes for a loose fish: misses it as the level says, leaves it to a team mate who goes for
+        // it (and blocks the enemy nearest to it), picks it up within reach, else runs to it.
+        Task Seek()
+        {
+            var blocked = new SharedGameObject();
+            return Seq(AbortType.Both, new HasFishOnGround { targetGameObject = fish }, Sel(
+                Seq(AbortType.None, new ShouldMissingFish(), new GotoClosestNavMeshPoint()),
+                Seq(AbortType.Self, new HasTeamateSeekingFish(), new SelectTeamate_SeekingFishPlayer { target = new SharedGameObject() },
+                    new SelectEnemy_ClosestWithFishPlayer { target = blocked }, new InterceptAction { target = blocked }),
+                Seq(AbortType.LowerPriority, new DistanceCheck { dis = 2f, target = fish }, new StoreFish { fish = fish, storeFishProperty = new SharedBool() }),
+                new FollowTarget { target = fish, moveDistance = 0f }));
+        }
+
         var dodge = Seq(AbortType.None, new CanEvadeSprint(), new SetEvadeDirection { evadeTarget = danger, evadeDirection = aside },
             new CanSprint { targetDirection = aside }, new SprintAction { sprintDirection = aside });
         var evade = Seq(AbortType.LowerPriority, new IsSelfInDanger { evadeTarget = danger },
-            Sel(Seq(AbortType.None, new CanEvadeJump(), new JumpAction()), dodge));
-        var shoot = Seq(AbortType.None, new HasFishOnSelf(), new SetEnemyKingTarget { team = new SharedInt(), targetPosition = king },
-            new SetThrowDirection { targetPosition = king, throwDirection = aim }, new ThrowFish { throwDirection = aim });
+            Sel(Seq(AbortType.None, new CanEvadeJump(), new CanJump { randomProbability = 1f }, new JumpAction()), dodge));
+        // The sphere cast ahead runs every third frame.
+        var skill = Seq(AbortType.LowerPriority, new ModFPSValueBy(), new IsEnemyFrontOfMe { target = ahead }, Sel(
+            Seq(AbortType.None, new CanBoomAttack { target = ahead }, new SendMessage { message = "BoomAttack" }),
+            Seq(AbortType.None, new CanSnowAttack { target = ahead }, new SnowAttack { target = ahead })));
+        var shoot = Seq(AbortType.Both, new HasFishOnSelf(), new SetEnemyKingTarget { team = new SharedInt(), targetPosition = king }, Sel(
+            Seq(AbortType.None, new IsFishInDistance2TheirKing(), new SetThrowDirection { targetPosition = king, throwDirection = aim }, new ThrowFish { throwDirection = aim }),
+            Seq(AbortType.None, new IsBeSurrounded(), new HasTeamateNearBy { teamateNearbyPosition = matePosition },
+                new SetThrowDirection { targetPosition = matePosition, throwDirection = aim }, new ThrowFish { throwDirection = aim }),
+            Seq(AbortType.LowerPriority, new ModFPSValueBy(), new SetThrowDirection { targetPosition = king, throwDirection = aim }, new ThrowFish { throwDirection = aim }),
+            new UpdateThrowDirection { targetPosition = king, throwDirection = aim }));
+        var defend = Seq(AbortType.LowerPriority, new HasFishOnEnemy(), new IsFishInDistance2OurKing(),
+            new SelectEnemy_AttackFishPlayer { target = carrier }, new CanSprint { target = carrier },
+            Seq(AbortType.Self, new HasFishOnEnemy(), new SprintAttack_AttackFishPlayer()));
         var attack = Seq(AbortType.LowerPriority, new HasFishOnEnemy(), new HasAttackIntention(),
             Seq(AbortType.Self, new HasFishOnEnemy(), new SprintAttack_AttackFishPlayer()));
-        var chase = Seq(AbortType.Self, new HasFishOnEnemy(), new SelectEnemy_HasFishPlayer { target = carrier },
+        var chase = Seq(AbortType.Both, new HasFishOnEnemy(), new SelectEnemy_HasFishPlayer { target = carrier },
             new InterceptAction { target = carrier });
-        var escort = Seq(AbortType.Self, new HasFishOnTeamate(),
-            Sel(Seq(AbortType.None, new IsFishTeamateInDanger(), new SprintAttack_ProtectTeamate()), new FollowFishTeamate()));
-        var seek = Seq(AbortType.Self, new HasFishOnGround { targetGameObject = fish },
-            Sel(Seq(AbortType.None, new ShouldMissingFish(), new GotoClosestNavMeshPoint()), new FollowTarget { target = fish, moveDistance = 0f }));
-        return Sel(evade, shoot, attack, chase, escort, seek, new IdleAction());
+        var escort = Seq(AbortType.Both, new HasFishOnTeamate(), Sel(
+            Seq(AbortType.None, new IsFishTeamateInDanger(), new SprintAttack_ProtectTeamate()),
+            Seq(AbortType.None, new SelectTeamate_HasFishPlayer { target = carrierMate }, new SelectEnemy_ProtectTeamate { target = new SharedGameObject() },
+                new ProtectAction { target = carrierMate }),
+            new FollowFishTeamate()));
+        // With water ahead it cuts the enemy off along the NavMesh instead of rushing straight at it.
+        var forward = Seq(AbortType.Self, new SelectTeamate_DefensePlayer { target = new SharedGameObject() }, Sel(Seek(),
+            Seq(AbortType.Self, new HasEnemyInDistance(), new SelectEnemy_AttackClosestPlayer { target = foe }, Sel(
+                Seq(AbortType.None, new IsWaterAheadOfMe(), new InterceptAction { target = foe }),
+                new SprintAttack_AttackClosetPlayer()))));
+        var guard = Seq(AbortType.Self, new SelectTeamate_UnDefensePlayer { target = mate }, Sel(
+            Seq(AbortType.Both, new IsFishInDistance2OurKing { distance = 50f }, Seek()),
+            Seq(AbortType.Both, new IsSeekingFish(), Seek()),
+            Seq(AbortType.Self, new SetSelfKingTarget { team = new SharedInt(), targetPosition = home },
+                new DistanceCheck { dis = 25f, targetPosition = home }, new StandIdle()),
+            new ProtectAction { target = mate }));
+        var play = Sel(evade, skill, shoot, defend, attack, chase, escort, forward, guard, Seek(), new IdleAction());
+        return Sel(Seq(AbortType.LowerPriority, new GameEnd(), new StandIdle()),
+            Seq(AbortType.Self, new GameStart(), new CanControl(), new HasEnemy(),
+                Sel(Seq(AbortType.Self, new IsOnNavMesh(), play), new GotoClosestNavMeshPoint())));
     }
 }

@@ -12,7 +12,8 @@ namespace BehaviorDesigner.Runtime.Tasks
     {
         None,
         Self,
-        LowerPriority
+        LowerPriority,
+        Both
     }
 
     public abstract class Composite : ParentTask
@@ -27,13 +28,13 @@ namespace BehaviorDesigner.Runtime.Tasks
     }
 
     // Runs its children in order: fails on the first failure, succeeds when all succeed. With a Self
-    // abort, the conditionals before a running child are checked again each tick, and one that no
+    // (or Both) abort, the conditionals before a running child are checked again each tick, and one that no
     // longer succeeds ends that child and fails the sequence.
     public class Sequence : Composite
     {
         public override TaskStatus OnUpdate()
         {
-            for (int i = 0; abortType == AbortType.Self && i < currentChild; i++)
+            for (int i = 0; (abortType == AbortType.Self || abortType == AbortType.Both) && i < currentChild; i++)
             {
                 if (children[i] is Conditional && children[i].Run() != TaskStatus.Success)
                 {
@@ -54,7 +55,7 @@ namespace BehaviorDesigner.Runtime.Tasks
     }
 
     // Runs its children in order: succeeds on the first success, fails when all fail. While a child
-    // runs, each earlier child with a LowerPriority abort is tried again every tick, and one that
+    // runs, each earlier child with a LowerPriority (or Both) abort is tried again every tick, and one that
     // then succeeds or runs ends the running child and takes its place.
     public class Selector : Composite
     {
@@ -62,7 +63,7 @@ namespace BehaviorDesigner.Runtime.Tasks
         {
             for (int i = 0; i < currentChild; i++)
             {
-                TaskStatus status = children[i] is Composite branch && branch.abortType == AbortType.LowerPriority
+                TaskStatus status = children[i] is Composite branch && (branch.abortType == AbortType.LowerPriority || branch.abortType == AbortType.Both)
                     ? children[i].Run() : TaskStatus.Failure;
                 if (status == TaskStatus.Success || status == TaskStatus.Running)
                 {

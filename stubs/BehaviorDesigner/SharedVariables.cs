@@ -33,6 +33,11 @@ namespace BehaviorDesigner.Runtime
         public static implicit operator SharedFloat(float value) { return new SharedFloat { Value = value }; }
     }
 
+    public class SharedString : SharedVariable<string>
+    {
+        public static implicit operator SharedString(string value) { return new SharedString { Value = value }; }
+    }
+
     public class SharedBool : SharedVariable<bool>
     {
         public static implicit operator SharedBool(bool value) { return new SharedBool { Value = value }; }
