@@ -105,6 +105,24 @@ public class HomeTests
         Assert.Equal((0.5f, 0, 1, 0), (PlayerPrefs.GetFloat("bgVolume"), PlayerPrefs.GetInt("shadowOn"), PlayerPrefs.GetInt("cnLanguage"), PlayerPrefs.GetInt("engLanguage")));
     }
 
+    // A settings control sets its value and saves it; the two languages exclude each other.
+    [Fact]
+    public void SettingControlSetsAndSavesItsValue()
+    {
+        Host host = Start("Home2");
+        Host.Find("SettingPanel", true).SetActive(true);
+        foreach (string name in new[] { "Sound1", "English", "Chinese" })
+        {
+            Host.Find(name, true).GetComponent<Button>().onClick.Invoke();
+        }
+        host.Frame();
+        Assert.Equal((0.25f, false, true), (AudioManager.Instance.clipVolume, LanguageManager.Instance.engLanguage, LanguageManager.Instance.cnLanguage));
+        Assert.Equal(new[] { true, false }, new[] { "Chinese", "English" }.Select(c => Host.Find(c + "/Check", true).GetComponent<Image>().enabled));
+        string saved = File.ReadAllText(Path.Combine(Application.persistentDataPath, "PlayerPrefs.json"));
+        Assert.Contains("\"clipVolume\":\"f:0.25\"", saved);
+        Assert.Contains("\"engLanguage\":\"i:0\"", saved);
+    }
+
     // Every fade works on the volume divided by bgVolume, so its targets scale with the saved level.
     [Fact]
     public void MusicVolumesScaleWithTheMusicSetting()

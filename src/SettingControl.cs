@@ -1,5 +1,5 @@
-// Stand-in for a settings slider or toggle with its On Value Changed entry set in the inspector: a
-// click sets the setting to this control's value and saves it; its check shows while the value holds.
+// A control of the settings panel (a music or sound level, shadows on or off, a language): a click
+// sets the setting to this control's value and saves it; its check shows while the value holds.
 using UnityEngine;
 using UnityEngine.UI;
 
