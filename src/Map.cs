@@ -569,6 +569,7 @@ public class Map : MonoBehaviour
             AudioManager.Instance.SetHomeMusic();
             Home.newFurniture = false;
             Home.newPenguin = false;
+            Home.newHat = false;
             StartCoroutine(LoadScene("Home2"));
         }
     }

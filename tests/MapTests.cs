@@ -37,6 +37,22 @@ public class MapTests
         Assert.Equal("Home2", SceneManager.GetActiveScene().name);
     }
 
+    // The new-hat tip shows on the first map visit after a won hat, not again after going home.
+    [Fact]
+    public void NewHatTipShowsOnceAfterAWonHat()
+    {
+        Home.newHat = true;
+        Host host = Start("Map", NewSave(5));
+        host.Wait(1.5f);
+        Assert.True(Active("NewHatTips"));
+        foreach (string line in new[] { "click BackBtn", "wait 6", "click MapBtn", "wait 4" })
+        {
+            host.Execute(line, System.IO.TextWriter.Null);
+        }
+        Assert.Equal("Map", SceneManager.GetActiveScene().name);
+        Assert.False(Active("NewHatTips"));
+    }
+
     [Fact]
     public void FreshSaveOpensLevelOneOnlyAndTheBannerShowsOnce()
     {
