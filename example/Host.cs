@@ -12,8 +12,8 @@ using UnityEngine.UI;
 public class Host
 {
     static readonly CultureInfo Inv = CultureInfo.InvariantCulture;
-    static readonly string[] Commands = { "wait", "click", "key", "press", "move", "aim", "throw", "drag", "show", "state" };
-    static readonly int[] Arity = { 1, 1, 1, 1, 2, 2, 0, 2, 1, 0 };
+    static readonly string[] Commands = { "wait", "click", "key", "press", "move", "aim", "throw", "drag", "show", "state", "background" };
+    static readonly int[] Arity = { 1, 1, 1, 1, 2, 2, 0, 2, 1, 0, 0 };
     Vector2 aim;
     bool aiming;
 
@@ -116,12 +116,25 @@ public class Host
                 case "state":
                     State(output);
                     break;
+                case "background":
+                    // As a phone does: the game goes to the background and comes back.
+                    EngineLoop.Pause(true);
+                    EngineLoop.Pause(false);
+                    Frame();
+                    break;
             }
         }
         catch (Exception e)
         {
             Debug.LogException(e);
         }
+    }
+
+    // As the player does when the game quits: OnApplicationQuit, then PlayerPrefs are written.
+    public void Quit()
+    {
+        EngineLoop.Quit();
+        PlayerPrefs.Save();
     }
 
     static ETCJoystick ThrowJoystick()

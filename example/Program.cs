@@ -14,8 +14,7 @@ public static class Program
         {
             host.Execute(line, Console.Out);
         }
-        // As the player does when the game quits.
-        UnityEngine.PlayerPrefs.Save();
+        host.Quit();
         Console.Out.Flush();
         return 0;
     }

@@ -140,6 +140,20 @@ public class HomeTests
         Assert.Equal(0.25f, PlayerPrefs.GetFloat("bgVolume"));
     }
 
+    // The engine's pause and quit messages reach the analytics: online time on resume, sign-off on quit.
+    [Fact]
+    public void AnalyticsReportResumePauseAndQuit()
+    {
+        Host host = Start("Home2");
+        Assert.Equal("[Umeng] Event 100 totalOnlineTime=0.016666668", Umeng.GA.log[1]);
+        host.Wait(1f);
+        Umeng.GA.log.Clear();
+        host.Execute("background", TextWriter.Null);
+        host.Quit();
+        Assert.Equal(new[] { "onPause", "onResume", "Event 100 totalOnlineTime=1.0166667", "ProfileSignOff", "onKillProcess" },
+            Umeng.GA.log.Select(l => l.Substring(8)));
+    }
+
     [Fact]
     public void F2WritesABlankPngOfTheScreenFromTheMinimapCamera()
     {

@@ -40,6 +40,18 @@ namespace UnityEngine
             SceneManagement.SceneManager.Reset();
             Engine.Raise(OnReset);
         }
+
+        // The player going to the background (true) or coming back (false).
+        public static void Pause(bool paused)
+        {
+            Engine.SendToAll("OnApplicationPause", paused);
+        }
+
+        // The player quitting.
+        public static void Quit()
+        {
+            Engine.SendToAll("OnApplicationQuit", null);
+        }
     }
 
     internal static class Engine
@@ -123,6 +135,8 @@ namespace UnityEngine
             {
                 b.m_Awoken = true;
                 Call(b, Awake);
+                // As the player does when an object starts: the game is not paused.
+                if (b is MonoBehaviour mb && !b.m_Destroyed) Send(mb, "OnApplicationPause", false);
             }
             if (b.m_Destroyed || !b.m_Enabled || b.m_OnEnableCalled || !b.m_GameObject.activeInHierarchy) return;
             b.m_OnEnableCalled = true;
@@ -268,20 +282,33 @@ namespace UnityEngine
             bool found = false;
             foreach (Component c in go.m_Components.ToArray())
             {
-                if (!(c is MonoBehaviour mb) || mb.m_Destroyed) continue;
-                MethodInfo m = Receiver(c.GetType(), methodName, value);
-                if (m == null) continue;
-                found = true;
-                try
-                {
-                    m.Invoke(mb, m.GetParameters().Length == 0 ? null : new[] { value });
-                }
-                catch (TargetInvocationException e)
-                {
-                    Debug.LogException(e.InnerException);
-                }
+                if (c is MonoBehaviour mb && !mb.m_Destroyed && Send(mb, methodName, value)) found = true;
             }
             return found;
+        }
+
+        // The message to every behaviour on an active object.
+        internal static void SendToAll(string methodName, object value)
+        {
+            foreach (Behaviour b in s_Behaviours.ToArray())
+            {
+                if (b is MonoBehaviour mb && mb.m_Awoken && !mb.m_Destroyed && mb.m_GameObject.activeInHierarchy) Send(mb, methodName, value);
+            }
+        }
+
+        static bool Send(MonoBehaviour mb, string methodName, object value)
+        {
+            MethodInfo m = Receiver(mb.GetType(), methodName, value);
+            if (m == null) return false;
+            try
+            {
+                m.Invoke(mb, m.GetParameters().Length == 0 ? null : new[] { value });
+            }
+            catch (TargetInvocationException e)
+            {
+                Debug.LogException(e.InnerException);
+            }
+            return true;
         }
 
         static MethodInfo Receiver(Type type, string methodName, object value)
