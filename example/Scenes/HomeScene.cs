@@ -18,9 +18,12 @@ public static class HomeScene
         toMap.target = gc.gameObject;
         toMap.method = "GotoMapScene";
 
+        // The stage spans the camera's limits: it lies under every point of the hats panel that the
+        // camera shows on a 16:9 or 4:3 screen, so a hat let go lands, with room for the penguin
+        // that runs to it.
         var floor = Make("Stage", null, typeof(BoxCollider), typeof(NavMeshSurface), typeof(NavMeshBake));
         floor.transform.position = new Vector3(0f, -0.5f, 0f);
-        floor.GetComponent<BoxCollider>().size = new Vector3(40f, 1f, 40f);
+        floor.GetComponent<BoxCollider>().size = new Vector3(120f, 1f, 120f);
 
         // One object per furniture award, named "<kind>_<kind>_<id>".
         Transform awards = Make("Awards", null, typeof(AwardsManager)).transform;
