@@ -12,8 +12,8 @@ using UnityEngine.UI;
 public class Host
 {
     static readonly CultureInfo Inv = CultureInfo.InvariantCulture;
-    static readonly string[] Commands = { "wait", "click", "key", "press", "move", "aim", "throw", "drag", "show", "state", "background" };
-    static readonly int[] Arity = { 1, 1, 1, 1, 2, 2, 0, 2, 1, 0, 0 };
+    static readonly string[] Commands = { "wait", "click", "key", "press", "move", "aim", "throw", "drag", "show", "state", "background", "tap" };
+    static readonly int[] Arity = { 1, 1, 1, 1, 2, 2, 0, 2, 1, 0, 0, 2 };
     Vector2 aim;
     bool aiming;
 
@@ -66,8 +66,8 @@ public class Host
         float x = 0f, z = 0f;
         KeyCode key = KeyCode.None;
         if (args != p.Length - 1
-            || (p[0] == "wait" || p[0] == "move" || p[0] == "aim") && !float.TryParse(p[1], NumberStyles.Float, Inv, out x)
-            || (p[0] == "move" || p[0] == "aim") && !float.TryParse(p[2], NumberStyles.Float, Inv, out z)
+            || (p[0] == "wait" || p[0] == "move" || p[0] == "aim" || p[0] == "tap") && !float.TryParse(p[1], NumberStyles.Float, Inv, out x)
+            || (p[0] == "move" || p[0] == "aim" || p[0] == "tap") && !float.TryParse(p[2], NumberStyles.Float, Inv, out z)
             || p[0] == "key" && !Enum.TryParse(p[1], true, out key))
         {
             output.WriteLine("bad command: " + line);
@@ -120,6 +120,12 @@ public class Host
                     // As a phone does: the game goes to the background and comes back.
                     EngineLoop.Pause(true);
                     EngineLoop.Pause(false);
+                    Frame();
+                    break;
+                case "tap":
+                    // The mouse button pressed at the screen point (x, y) in the next frame.
+                    Input.mousePosition = new Vector3(x, z, 0f);
+                    Input.SetMouseButtonDown(0);
                     Frame();
                     break;
             }
@@ -248,12 +254,14 @@ public class Host
         var text = go.GetComponent<Text>();
         var image = go.GetComponent<Image>();
         var gc = GameController.instance;
+        var agent = go.GetComponent<UnityEngine.AI.NavMeshAgent>();
         var arrow = go.GetComponent<RectTransform>();
         bool isArrow = gc != null && arrow != null && (arrow == gc.arrow_fish || arrow == gc.arrrow_king || arrow == gc.arrow_windzone);
         output.WriteLine(name + ": " + (go.activeInHierarchy ? "active" : "inactive")
             + (image != null && !image.enabled ? " (image off)" : "")
             + (image != null && image.fillAmount < 1f ? " fill " + image.fillAmount.ToString("F2", Inv) : "")
             + (isArrow ? " at " + Vec2(arrow.anchoredPosition3D) + " angle " + Mathf.RoundToInt(arrow.GetChild(0).localEulerAngles.z) : "")
+            + (agent != null ? " destination " + Vec(agent.destination) : "")
             + (text != null ? " \"" + text.text + "\"" : ""));
     }
 

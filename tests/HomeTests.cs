@@ -212,15 +212,22 @@ public class HomeTests
         host.Wait(0.2f);
         Assert.False(lump.isKinematic);
 
-        Input.mousePosition = Camera.main.WorldToScreenPoint(new Vector3(6f, 0f, 6f));
-        Input.SetMouseButtonDown(0);
-        host.Frame();
-        Assert.True(Vector3.Distance(new Vector3(6f, 0f, 6f), penguin.GetComponentInChildren<NavMeshAgent>().destination) < 0.1f);
-
         // A penguin whose agent type no surface was built for takes the stage's type (it shows after 5 s).
         gc.prefabPlayers[2].GetComponentInChildren<NavMeshAgent>(true).agentTypeID = 7;
         PlayerController third = gc.GeneratePlayer(1, new PenguinData(30, 2, -1));
         host.Wait(5.5f);
         Assert.Equal(0, third.GetComponentInChildren<NavMeshAgent>().agentTypeID);
+    }
+
+    // Click-to-move: the start's tap sends the AI penguin's agent to the ground point under it.
+    [Fact]
+    public void TapSendsAgentsToTheGroundPoint()
+    {
+        Host host = Start("Home2", TwoPenguins());
+        host.Wait(1f);
+        Vector3 screen = Camera.main.WorldToScreenPoint(new Vector3(6f, 0f, 6f));
+        host.Execute(System.FormattableString.Invariant($"tap {screen.x} {screen.y}"), TextWriter.Null);
+        NavMeshAgent agent = GameController.instance.totalPlayers[1].GetComponentInChildren<NavMeshAgent>();
+        Assert.True(Vector3.Distance(new Vector3(6f, 0f, 6f), agent.destination) < 0.1f);
     }
 }
