@@ -262,6 +262,7 @@ public class Host
             + (image != null && image.fillAmount < 1f ? " fill " + image.fillAmount.ToString("F2", Inv) : "")
             + (isArrow ? " at " + Vec2(arrow.anchoredPosition3D) + " angle " + Mathf.RoundToInt(arrow.GetChild(0).localEulerAngles.z) : "")
             + (agent != null ? " destination " + Vec(agent.destination) : "")
+            + (go.transform.localScale != Vector3.one ? " scale " + Scale(go.transform.localScale) : "")
             + (text != null ? " \"" + text.text + "\"" : ""));
     }
 
@@ -332,6 +333,11 @@ public class Host
             "type" + a.type + "/hat" + a.hatIndex + "/attack" + a.attackType)));
         output.WriteLine("save hats: [" + string.Join(" ", save.hatsData) + "] awards: ["
             + string.Join(" ", save.awardsData) + "]");
+    }
+
+    static string Scale(Vector3 v)
+    {
+        return "(" + v.x.ToString("F2", Inv) + ", " + v.y.ToString("F2", Inv) + ", " + v.z.ToString("F2", Inv) + ")";
     }
 
     static string Vec(Vector3 v)

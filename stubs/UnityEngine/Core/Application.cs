@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's Application, SystemInfo and Screen (folders from PROGRAM_DATA_PATH, a 1920x1080 screen).
+// Stand-in for UnityEngine's Application, SystemInfo and Screen (folders from PROGRAM_DATA_PATH, a 1920x1080 screen unless set).
 using System;
 using System.IO;
 
