@@ -105,6 +105,24 @@ public class HomeTests
         Assert.Equal((0.5f, 0, 1, 0), (PlayerPrefs.GetFloat("bgVolume"), PlayerPrefs.GetInt("shadowOn"), PlayerPrefs.GetInt("cnLanguage"), PlayerPrefs.GetInt("engLanguage")));
     }
 
+    // A settings control sets its value and saves it; the two languages exclude each other.
+    [Fact]
+    public void SettingControlSetsAndSavesItsValue()
+    {
+        Host host = Start("Home2");
+        Host.Find("SettingPanel", true).SetActive(true);
+        foreach (string name in new[] { "Sound1", "English", "Chinese" })
+        {
+            Host.Find(name, true).GetComponent<Button>().onClick.Invoke();
+        }
+        host.Frame();
+        Assert.Equal((0.25f, false, true), (AudioManager.Instance.clipVolume, LanguageManager.Instance.engLanguage, LanguageManager.Instance.cnLanguage));
+        Assert.Equal(new[] { true, false }, new[] { "Chinese", "English" }.Select(c => Host.Find(c + "/Check", true).GetComponent<Image>().enabled));
+        string saved = File.ReadAllText(Path.Combine(Application.persistentDataPath, "PlayerPrefs.json"));
+        Assert.Contains("\"clipVolume\":\"f:0.25\"", saved);
+        Assert.Contains("\"engLanguage\":\"i:0\"", saved);
+    }
+
     // Every fade works on the volume divided by bgVolume, so its targets scale with the saved level.
     [Fact]
     public void MusicVolumesScaleWithTheMusicSetting()
@@ -120,6 +138,20 @@ public class HomeTests
         host.Wait(3.5f);
         Assert.Equal(new[] { 0.05, 0.2 }, Volumes("bgMusic", "0Music"));
         Assert.Equal(0.25f, PlayerPrefs.GetFloat("bgVolume"));
+    }
+
+    // The engine's pause and quit messages reach the analytics: online time on resume, sign-off on quit.
+    [Fact]
+    public void AnalyticsReportResumePauseAndQuit()
+    {
+        Host host = Start("Home2");
+        Assert.Equal("[Umeng] Event 100 totalOnlineTime=0.016666668", Umeng.GA.log[1]);
+        host.Wait(1f);
+        Umeng.GA.log.Clear();
+        host.Execute("background", TextWriter.Null);
+        host.Quit();
+        Assert.Equal(new[] { "onPause", "onResume", "Event 100 totalOnlineTime=1.0166667", "ProfileSignOff", "onKillProcess" },
+            Umeng.GA.log.Select(l => l.Substring(8)));
     }
 
     [Fact]
@@ -180,15 +212,22 @@ public class HomeTests
         host.Wait(0.2f);
         Assert.False(lump.isKinematic);
 
-        Input.mousePosition = Camera.main.WorldToScreenPoint(new Vector3(6f, 0f, 6f));
-        Input.SetMouseButtonDown(0);
-        host.Frame();
-        Assert.True(Vector3.Distance(new Vector3(6f, 0f, 6f), penguin.GetComponentInChildren<NavMeshAgent>().destination) < 0.1f);
-
         // A penguin whose agent type no surface was built for takes the stage's type (it shows after 5 s).
         gc.prefabPlayers[2].GetComponentInChildren<NavMeshAgent>(true).agentTypeID = 7;
         PlayerController third = gc.GeneratePlayer(1, new PenguinData(30, 2, -1));
         host.Wait(5.5f);
         Assert.Equal(0, third.GetComponentInChildren<NavMeshAgent>().agentTypeID);
+    }
+
+    // Click-to-move: the start's tap sends the AI penguin's agent to the ground point under it.
+    [Fact]
+    public void TapSendsAgentsToTheGroundPoint()
+    {
+        Host host = Start("Home2", TwoPenguins());
+        host.Wait(1f);
+        Vector3 screen = Camera.main.WorldToScreenPoint(new Vector3(6f, 0f, 6f));
+        host.Execute(System.FormattableString.Invariant($"tap {screen.x} {screen.y}"), TextWriter.Null);
+        NavMeshAgent agent = GameController.instance.totalPlayers[1].GetComponentInChildren<NavMeshAgent>();
+        Assert.True(Vector3.Distance(new Vector3(6f, 0f, 6f), agent.destination) < 0.1f);
     }
 }
