@@ -225,6 +225,61 @@ public class PlayTests
     }
 
     [Fact]
+    public void TeamMatesStylesSendAPenguinForwardOrKeepItBack()
+    {
+        // Our AI team mate with no defender beside it stays back while the fish lies near the enemy
+        // king; with our controlled penguin on defence (style 3) it goes for the fish.
+        foreach (int ourStyle in new[] { 1, 3 })
+        {
+            Reset();
+            Host host = Level(10, 0, 1);
+            Penguin(1, 0).attackType = ourStyle;
+            PlayerController mate = Put(Penguin(1, 1), 0f, 10f);
+            mate.attackType = 3;
+            // Styles are set as the penguins come out, before their trees pick a branch.
+            mate.GetComponent<BehaviorTree>().DisableBehavior();
+            mate.GetComponent<BehaviorTree>().EnableBehavior();
+            foreach (PlayerController enemy in Gc.totalPlayers.Where(p => p.team == 2))
+            {
+                Put(enemy, -30f, -30f + 10f * enemy.type).GetComponent<BehaviorTree>().enabled = false;
+            }
+            Drop(10f, -20f);
+            host.Wait(2f);
+            if (ourStyle == 1)
+            {
+                Assert.Equal(10f, mate.transform.position.z, 0.1f);
+            }
+            else
+            {
+                Assert.True(mate.transform.position.z < 4f);
+            }
+        }
+    }
+
+    [Fact]
+    public void AiPenguinsOfType3And4BoomAndThrowSnowballsAtEnemiesInFront()
+    {
+        Host host = Level(20, 0, 0);
+        PlayerController boomer = Put(Penguin(2, 3), 10f, -5f), thrower = Put(Penguin(2, 4), -10f, -5f);
+        PlayerController near = Put(Penguin(1, 0), 10f, -1f), far = Put(Penguin(1, 0, 1), -10f, 3f);
+        near.GetComponent<BehaviorTree>().enabled = false;
+        far.GetComponent<BehaviorTree>().enabled = false;
+        Gc.fish.gameObject.SetActive(false);
+        var log = new StringWriter();
+        Console.SetError(log);
+        try
+        {
+            WaitUntil(host, () => near.dizzinessFx.activeSelf && far.dizzinessFx.activeSelf, 2f);
+        }
+        finally
+        {
+            Console.SetError(new StreamWriter(Console.OpenStandardError()) { AutoFlush = true });
+        }
+        Assert.Contains("PlayBoomAttack", log.ToString());
+        Assert.Contains("PlaySnowAttack", log.ToString());
+    }
+
+    [Fact]
     public void SprintsKnockSlowerPenguinsSnowballsStunAndTreesBounce()
     {
         Host host = Level(3, 0, 4);

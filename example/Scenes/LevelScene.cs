@@ -201,10 +201,10 @@ public static class LevelScene
     // enemies rush at it, else after a short aim); sprint at an enemy carrier near our king, or as
     // the level's attack intention says, else cut it off; guard a team mate who carries the fish;
     // then play its part by the team mates' styles: with a defender (style 3) among them it goes
-    // forward, for the fish or at the closest enemy; without one it defends, going for the fish
-    // only on our side and else standing near our king or guarding a team mate; alone, it goes for
-    // the fish. A branch takes over from the ones after it whenever it can run, and stops once
-    // the condition that it holds on fails (the parts of the style branches likewise).
+    // forward, for the fish or at the closest enemy; without one it defends, staying back near our
+    // king (or guarding a team mate) while the fish lies near the enemy king, else going for it;
+    // alone, it goes for the fish. A branch takes over from the ones after it whenever it can run,
+    // except the two style branches, and stops once the condition that it holds on fails.
     static Task BattleTree()
     {
         var king = new SharedVector3();
@@ -265,10 +265,12 @@ public static class LevelScene
                 Seq(AbortType.None, new IsWaterAheadOfMe(), new InterceptAction { target = foe }),
                 new SprintAttack_AttackClosetPlayer()))));
         var guard = Seq(AbortType.Self, new SelectTeamate_UnDefensePlayer { target = mate }, Sel(
-            Seq(AbortType.Both, new IsFishInDistance2OurKing { distance = 50f }, Seek()),
             Seq(AbortType.Both, new IsSeekingFish(), Seek()),
-            Seq(AbortType.Self, new SetSelfKingTarget { team = new SharedInt(), targetPosition = home },
-                new DistanceCheck { dis = 25f, targetPosition = home }, new StandIdle()),
+            Seq(AbortType.Both, new IsFishInDistance2TheirKing { distance = 30f }, Sel(
+                Seq(AbortType.Self, new SetSelfKingTarget { team = new SharedInt(), targetPosition = home },
+                    new DistanceCheck { dis = 40f, targetPosition = home }, new StandIdle()),
+                new ProtectAction { target = mate })),
+            Seek(),
             new ProtectAction { target = mate }));
         var play = Sel(evade, skill, shoot, defend, attack, chase, escort, forward, guard, Seek(), new IdleAction());
         return Sel(Seq(AbortType.LowerPriority, new GameEnd(), new StandIdle()),
