@@ -262,7 +262,7 @@ public class Host
             + (image != null && image.fillAmount < 1f ? " fill " + image.fillAmount.ToString("F2", Inv) : "")
             + (isArrow ? " at " + Vec2(arrow.anchoredPosition3D) + " angle " + Mathf.RoundToInt(arrow.GetChild(0).localEulerAngles.z) : "")
             + (agent != null ? " destination " + Vec(agent.destination) : "")
-            + (go.transform.localScale != Vector3.one ? " scale " + Scale(go.transform.localScale) : "")
+            + (go.transform.localScale != Vector3.one ? " scale " + Vec(go.transform.localScale, "F2") : "")
             + (text != null ? " \"" + text.text + "\"" : ""));
     }
 
@@ -335,14 +335,9 @@ public class Host
             + string.Join(" ", save.awardsData) + "]");
     }
 
-    static string Scale(Vector3 v)
+    static string Vec(Vector3 v, string format = "F1")
     {
-        return "(" + v.x.ToString("F2", Inv) + ", " + v.y.ToString("F2", Inv) + ", " + v.z.ToString("F2", Inv) + ")";
-    }
-
-    static string Vec(Vector3 v)
-    {
-        return "(" + v.x.ToString("F1", Inv) + ", " + v.y.ToString("F1", Inv) + ", " + v.z.ToString("F1", Inv) + ")";
+        return "(" + v.x.ToString(format, Inv) + ", " + v.y.ToString(format, Inv) + ", " + v.z.ToString(format, Inv) + ")";
     }
 
     // Finds an object by name or "a/b" path: the active one first (GameObject.Find), then, when
