@@ -296,7 +296,7 @@ public class Host
                 output.WriteLine("penguin " + i + ": team " + pc.team + " type " + pc.type + " at " + Vec(pc.transform.position)
                     + " facing " + Mathf.RoundToInt(pc.transform.eulerAngles.y)
                     + " fish " + (pc.hasFish ? "yes" : "no") + " control " + (pc.playerControl ? "yes" : "no")
-                    + (pc.isSlide ? " sliding" : "") + (pc.dizzinessFx.activeSelf ? " dizzy" : "")
+                    + (pc.isSlide ? " sliding" : "") + (pc.dizzinessFx.activeSelf ? " dizzy" : "") + (pc.isSeekingFish ? " seeking" : "")
                     + (pc.gameObject.activeInHierarchy ? "" : " hidden") + MapIcon(pc.gameObject));
             }
             if (gc.fish != null)

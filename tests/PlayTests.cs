@@ -184,11 +184,15 @@ public class PlayTests
         Host host = Level(3, 0, 0);
         PlayerController me = Put(Penguin(1, 0), -30f, 30f), mate = Put(Penguin(1, 0, 1), 30f, 30f);
         PlayerController enemy = Put(Penguin(2, 0), 0f, -10f), other = Put(Penguin(2, 0, 1), -30f, -30f);
-        // An enemy goes for a loose fish near it (the level never makes it miss), picks it up and
-        // throws it toward Team1King; our team mate does the same toward Team2King.
+        // An enemy goes for a loose fish (the level never makes it miss), picks it up and throws
+        // it toward Team1King; the other enemy leaves the fish to it and stays back near its king.
+        // Our team mate does the same toward Team2King.
         Gc.levelData.missingFishProbality = 0;
         Drop(0f, -14f);
+        host.Frame();
+        Assert.True(enemy.isSeekingFish && !other.isSeekingFish);
         WaitUntil(host, () => Gc.currentFishPlayer == enemy, 1.5f);
+        Assert.Equal(-30f, other.transform.position.z, 0.1f);
         WaitUntil(host, () => Gc.currentFishPlayer == null, 0.2f);
         Assert.True(Gc.fish.velocity.z > 3f);
         host.Wait(0.5f);
@@ -225,34 +229,47 @@ public class PlayTests
     }
 
     [Fact]
+    public void AiTeamsScoreWithinAMinute()
+    {
+        // Our controlled penguin stands; the AI penguins of both teams play the fish on to a goal.
+        Host host = Level(10, 0, 1);
+        WaitUntil(host, () => GameController.team1Score + GameController.team2Score > 0, 60f);
+    }
+
+    [Fact]
     public void TeamMatesStylesSendAPenguinForwardOrKeepItBack()
     {
-        // Our AI team mate with no defender beside it stays back while the fish lies near the enemy
-        // king; with our controlled penguin on defence (style 3) it goes for the fish.
+        // A loose fish near the enemy king: one of our AI penguins goes for it. The other, with no
+        // defender beside it, stays back; with our controlled penguin on defence (style 3) it goes
+        // forward to block the enemy nearest the fish.
         foreach (int ourStyle in new[] { 1, 3 })
         {
             Reset();
-            Host host = Level(10, 0, 1);
+            Host host = Level(12, 0, 1, 2);
             Penguin(1, 0).attackType = ourStyle;
-            PlayerController mate = Put(Penguin(1, 1), 0f, 10f);
-            mate.attackType = 3;
+            PlayerController seeker = Put(Penguin(1, 1), 10f, 0f), mate = Put(Penguin(1, 2), 0f, 10f);
             // Styles are set as the penguins come out, before their trees pick a branch.
-            mate.GetComponent<BehaviorTree>().DisableBehavior();
-            mate.GetComponent<BehaviorTree>().EnableBehavior();
+            foreach (PlayerController pc in new[] { seeker, mate })
+            {
+                pc.GetComponent<BehaviorTree>().DisableBehavior();
+                pc.GetComponent<BehaviorTree>().EnableBehavior();
+            }
             foreach (PlayerController enemy in Gc.totalPlayers.Where(p => p.team == 2))
             {
                 Put(enemy, -30f, -30f + 10f * enemy.type).GetComponent<BehaviorTree>().enabled = false;
             }
             Drop(10f, -20f);
-            host.Wait(2f);
+            host.Wait(1f);
+            Assert.True(seeker.isSeekingFish && !mate.isSeekingFish);
             if (ourStyle == 1)
             {
                 Assert.Equal(10f, mate.transform.position.z, 0.1f);
             }
             else
             {
-                Assert.True(mate.transform.position.z < 4f);
+                Assert.True(mate.transform.position.z < 6f);
             }
+            WaitUntil(host, () => Gc.currentFishPlayer == seeker, 2f);
         }
     }
 
@@ -369,8 +386,10 @@ public class PlayTests
         Assert.True(boom.canBoomAttack());
 
         // Each snowball spent comes back after 1 s per snowball missing.
+        // (Its tree stops in the next frame; as an AI penguin it may have thrown some already.)
         follow.SetTarget(Put(snow, 0f, -30f));
-        WaitUntil(host, snow.canSnowAttack, 1f);
+        host.Frame();
+        WaitUntil(host, () => snow.canSnowAttack() && Text("snowAttack_Num") == "x3", 3f);
         Run(host, "press SnowAttack", "press SnowAttack", "wait 0.1");
         Assert.Equal("x1", Text("snowAttack_Num"));
         Run(host, "wait 1");

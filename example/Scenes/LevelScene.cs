@@ -201,9 +201,10 @@ public static class LevelScene
     // enemies rush at it, else after a short aim); sprint at an enemy carrier near our king, or as
     // the level's attack intention says, else cut it off; guard a team mate who carries the fish;
     // then play its part by the team mates' styles: with a defender (style 3) among them it goes
-    // forward, for the fish or at the closest enemy; without one it defends, staying back near our
-    // king (or guarding a team mate) while the fish lies near the enemy king, else going for it;
-    // alone, it goes for the fish. A branch takes over from the ones after it whenever it can run,
+    // forward, for the fish or at the closest enemy; without one it defends, for the fish or guarding
+    // a team mate; alone, it goes for the fish. A loose fish is gone for by one penguin of a team,
+    // flagged as seeking it: going forward, its team mates block the enemy nearest the fish;
+    // defending, they stay back. A branch takes over from the ones after it whenever it can run,
     // except the two style branches, and stops once the condition that it holds on fails.
     static Task BattleTree()
     {
@@ -220,17 +221,43 @@ public static class LevelScene
         var matePosition = new SharedVector3();
         var home = new SharedVector3();
 
-        // Goes for a loose fish: misses it as the level says, leaves it to a team mate who goes for
-        // it (and blocks the enemy nearest to it), picks it up within reach, else runs to it.
-        Task Seek()
+        // Sets the penguin's own seeking-fish flag.
+        Task Seeking(bool on)
+        {
+            return new SetFieldValue { componentName = "PlayerController", fieldName = "isSeekingFish", fieldValue = on };
+        }
+
+        // Runs to the loose fish and picks it up within reach.
+        Task Go()
+        {
+            return Sel(Seq(AbortType.LowerPriority, new DistanceCheck { dis = 2f, target = fish }, new StoreFish { fish = fish, storeFishProperty = new SharedBool() }),
+                new FollowTarget { target = fish, moveDistance = 0f });
+        }
+
+        // A loose fish: a penguin already going for it keeps on; else it misses it as the level says,
+        // leaves it to a team mate who goes for it (and does what leave says), or goes for it itself.
+        // Each pass of the tree starts with the flag cleared, so it holds while the penguin goes.
+        Task Seek(Task leave)
+        {
+            return Seq(AbortType.Both, new HasFishOnGround { targetGameObject = fish }, Sel(
+                Seq(AbortType.Self, new IsSeekingFish(), Go()),
+                Seq(AbortType.None, new ShouldMissingFish(), new GotoClosestNavMeshPoint()),
+                Seq(AbortType.Self, new HasTeamateSeekingFish(), leave),
+                Seq(AbortType.None, Seeking(true), Go())));
+        }
+
+        // Leaving the fish to a team mate: go forward and block the enemy nearest to it, or stay
+        // back near our king (else guard a team mate).
+        Task Block()
         {
             var blocked = new SharedGameObject();
-            return Seq(AbortType.Both, new HasFishOnGround { targetGameObject = fish }, Sel(
-                Seq(AbortType.None, new ShouldMissingFish(), new GotoClosestNavMeshPoint()),
-                Seq(AbortType.Self, new HasTeamateSeekingFish(), new SelectTeamate_SeekingFishPlayer { target = new SharedGameObject() },
-                    new SelectEnemy_ClosestWithFishPlayer { target = blocked }, new InterceptAction { target = blocked }),
-                Seq(AbortType.LowerPriority, new DistanceCheck { dis = 2f, target = fish }, new StoreFish { fish = fish, storeFishProperty = new SharedBool() }),
-                new FollowTarget { target = fish, moveDistance = 0f }));
+            return Seq(AbortType.None, new SelectTeamate_SeekingFishPlayer { target = new SharedGameObject() },
+                new SelectEnemy_ClosestWithFishPlayer { target = blocked }, new InterceptAction { target = blocked });
+        }
+        Task StayBack()
+        {
+            return Sel(Seq(AbortType.Self, new SetSelfKingTarget { team = new SharedInt(), targetPosition = home },
+                new DistanceCheck { dis = 40f, targetPosition = home }, new StandIdle()), new ProtectAction { target = mate });
         }
 
         var dodge = Seq(AbortType.None, new CanEvadeSprint(), new SetEvadeDirection { evadeTarget = danger, evadeDirection = aside },
@@ -260,21 +287,14 @@ public static class LevelScene
                 new ProtectAction { target = carrierMate }),
             new FollowFishTeamate()));
         // With water ahead it cuts the enemy off along the NavMesh instead of rushing straight at it.
-        var forward = Seq(AbortType.Self, new SelectTeamate_DefensePlayer { target = new SharedGameObject() }, Sel(Seek(),
+        var forward = Seq(AbortType.Self, new SelectTeamate_DefensePlayer { target = new SharedGameObject() }, Sel(Seek(Block()),
             Seq(AbortType.Self, new HasEnemyInDistance(), new SelectEnemy_AttackClosestPlayer { target = foe }, Sel(
                 Seq(AbortType.None, new IsWaterAheadOfMe(), new InterceptAction { target = foe }),
                 new SprintAttack_AttackClosetPlayer()))));
-        var guard = Seq(AbortType.Self, new SelectTeamate_UnDefensePlayer { target = mate }, Sel(
-            Seq(AbortType.Both, new IsSeekingFish(), Seek()),
-            Seq(AbortType.Both, new IsFishInDistance2TheirKing { distance = 30f }, Sel(
-                Seq(AbortType.Self, new SetSelfKingTarget { team = new SharedInt(), targetPosition = home },
-                    new DistanceCheck { dis = 40f, targetPosition = home }, new StandIdle()),
-                new ProtectAction { target = mate })),
-            Seek(),
-            new ProtectAction { target = mate }));
-        var play = Sel(evade, skill, shoot, defend, attack, chase, escort, forward, guard, Seek(), new IdleAction());
+        var guard = Seq(AbortType.Self, new SelectTeamate_UnDefensePlayer { target = mate }, Sel(Seek(StayBack()), new ProtectAction { target = mate }));
+        var play = Sel(evade, skill, shoot, defend, attack, chase, escort, forward, guard, Seek(Block()), new IdleAction());
         return Sel(Seq(AbortType.LowerPriority, new GameEnd(), new StandIdle()),
-            Seq(AbortType.Self, new GameStart(), new CanControl(), new HasEnemy(),
+            Seq(AbortType.Self, new GameStart(), new CanControl(), new HasEnemy(), Seeking(false),
                 Sel(Seq(AbortType.Self, new IsOnNavMesh(), play), new GotoClosestNavMeshPoint())));
     }
 }
