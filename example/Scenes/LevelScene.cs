@@ -236,7 +236,8 @@ public static class LevelScene
 
         // A loose fish: a penguin already going for it keeps on; else it misses it as the level says,
         // leaves it to a team mate who goes for it (and does what leave says), or goes for it itself.
-        // Each pass of the tree starts with the flag cleared, so it holds while the penguin goes.
+        // The flag is cleared as each pass of the tree starts (so while the penguin can't act), at the
+        // match's end and by each branch for a held fish: it holds only while the penguin goes.
         Task Seek(Task leave)
         {
             return Seq(AbortType.Both, new HasFishOnGround { targetGameObject = fish }, Sel(
@@ -268,20 +269,20 @@ public static class LevelScene
         var skill = Seq(AbortType.LowerPriority, new ModFPSValueBy(), new IsEnemyFrontOfMe { target = ahead }, Sel(
             Seq(AbortType.None, new CanBoomAttack { target = ahead }, new SendMessage { message = "BoomAttack" }),
             Seq(AbortType.None, new CanSnowAttack { target = ahead }, new SnowAttack { target = ahead })));
-        var shoot = Seq(AbortType.Both, new HasFishOnSelf(), new SetEnemyKingTarget { team = new SharedInt(), targetPosition = king }, Sel(
+        var shoot = Seq(AbortType.Both, new HasFishOnSelf(), Seeking(false), new SetEnemyKingTarget { team = new SharedInt(), targetPosition = king }, Sel(
             Seq(AbortType.None, new IsFishInDistance2TheirKing(), new SetThrowDirection { targetPosition = king, throwDirection = aim }, new ThrowFish { throwDirection = aim }),
             Seq(AbortType.None, new IsBeSurrounded(), new HasTeamateNearBy { teamateNearbyPosition = matePosition },
                 new SetThrowDirection { targetPosition = matePosition, throwDirection = aim }, new ThrowFish { throwDirection = aim }),
             Seq(AbortType.LowerPriority, new ModFPSValueBy(), new SetThrowDirection { targetPosition = king, throwDirection = aim }, new ThrowFish { throwDirection = aim }),
             new UpdateThrowDirection { targetPosition = king, throwDirection = aim }));
-        var defend = Seq(AbortType.LowerPriority, new HasFishOnEnemy(), new IsFishInDistance2OurKing(),
+        var defend = Seq(AbortType.LowerPriority, new HasFishOnEnemy(), Seeking(false), new IsFishInDistance2OurKing(),
             new SelectEnemy_AttackFishPlayer { target = carrier }, new CanSprint { target = carrier },
             Seq(AbortType.Self, new HasFishOnEnemy(), new SprintAttack_AttackFishPlayer()));
-        var attack = Seq(AbortType.LowerPriority, new HasFishOnEnemy(), new HasAttackIntention(),
+        var attack = Seq(AbortType.LowerPriority, new HasFishOnEnemy(), Seeking(false), new HasAttackIntention(),
             Seq(AbortType.Self, new HasFishOnEnemy(), new SprintAttack_AttackFishPlayer()));
-        var chase = Seq(AbortType.Both, new HasFishOnEnemy(), new SelectEnemy_HasFishPlayer { target = carrier },
+        var chase = Seq(AbortType.Both, new HasFishOnEnemy(), Seeking(false), new SelectEnemy_HasFishPlayer { target = carrier },
             new InterceptAction { target = carrier });
-        var escort = Seq(AbortType.Both, new HasFishOnTeamate(), Sel(
+        var escort = Seq(AbortType.Both, new HasFishOnTeamate(), Seeking(false), Sel(
             Seq(AbortType.None, new IsFishTeamateInDanger(), new SprintAttack_ProtectTeamate()),
             Seq(AbortType.None, new SelectTeamate_HasFishPlayer { target = carrierMate }, new SelectEnemy_ProtectTeamate { target = new SharedGameObject() },
                 new ProtectAction { target = carrierMate }),
@@ -293,8 +294,8 @@ public static class LevelScene
                 new SprintAttack_AttackClosetPlayer()))));
         var guard = Seq(AbortType.Self, new SelectTeamate_UnDefensePlayer { target = mate }, Sel(Seek(StayBack()), new ProtectAction { target = mate }));
         var play = Sel(evade, skill, shoot, defend, attack, chase, escort, forward, guard, Seek(Block()), new IdleAction());
-        return Sel(Seq(AbortType.LowerPriority, new GameEnd(), new StandIdle()),
-            Seq(AbortType.Self, new GameStart(), new CanControl(), new HasEnemy(), Seeking(false),
+        return Sel(Seq(AbortType.LowerPriority, new GameEnd(), Seeking(false), new StandIdle()),
+            Seq(AbortType.Self, Seeking(false), new GameStart(), new CanControl(), new HasEnemy(),
                 Sel(Seq(AbortType.Self, new IsOnNavMesh(), play), new GotoClosestNavMeshPoint())));
     }
 }
