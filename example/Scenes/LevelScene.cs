@@ -234,17 +234,16 @@ public static class LevelScene
                 new FollowTarget { target = fish, moveDistance = 0f });
         }
 
-        // A loose fish: a penguin already going for it keeps on; else it misses it as the level says,
-        // leaves it to a team mate who goes for it (and does what leave says), or goes for it itself.
+        // A loose fish: the penguin misses it as the level says, leaves it to a team mate who goes for
+        // it (and does what leave says), or flags itself as seeking it and goes for it while flagged.
         // The flag is cleared as each pass of the tree starts (so while the penguin can't act), at the
         // match's end and by each branch for a held fish: it holds only while the penguin goes.
         Task Seek(Task leave)
         {
             return Seq(AbortType.Both, new HasFishOnGround { targetGameObject = fish }, Sel(
-                Seq(AbortType.Self, new IsSeekingFish(), Go()),
                 Seq(AbortType.None, new ShouldMissingFish(), new GotoClosestNavMeshPoint()),
                 Seq(AbortType.Self, new HasTeamateSeekingFish(), leave),
-                Seq(AbortType.None, Seeking(true), Go())));
+                Seq(AbortType.Self, Seeking(true), new IsSeekingFish(), Go())));
         }
 
         // Leaving the fish to a team mate: go forward and block the enemy nearest to it, or stay
