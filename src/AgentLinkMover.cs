@@ -55,14 +55,15 @@ public class AgentLinkMover : MonoBehaviour
     IEnumerator NormalSpeed(NavMeshAgent agent)
     {
         OffMeshLinkData data = agent.currentOffMeshLinkData;
-        Vector3 endPos = data.endPos + Vector3.up * agent.baseOffset;
-        while (agent.transform.position != endPos)
+        // The parent's end point: the link's end less the agent child's offset from its parent.
+        Vector3 endPos = data.endPos + Vector3.up * agent.baseOffset + agent.transform.parent.position - agent.transform.position;
+        while (agent.transform.parent.position != endPos)
         {
-            // This moves the parent and compares the child's position. MoveTowards lands exactly
-            // on endPos once within one step, which ends the loop.
-            agent.transform.parent.position = Vector3.MoveTowards(agent.transform.position, endPos, agent.speed * Time.deltaTime);
+            // MoveTowards lands exactly on endPos once within one step, which ends the loop.
+            agent.transform.parent.position = Vector3.MoveTowards(agent.transform.parent.position, endPos, agent.speed * Time.deltaTime);
             yield return null;
         }
+        agent.CompleteOffMeshLink();
     }
     IEnumerator JumpJump(NavMeshAgent agent, float height, float duration)
     {

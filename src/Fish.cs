@@ -76,9 +76,7 @@ public class Fish : MonoBehaviour
                     stuckTimer = 0;
                 }
 
-                // Counts fixed steps from Update, so 1 second here is frame count times
-                // fixedDeltaTime, not wall time.
-                stuckTimer += Time.fixedDeltaTime;
+                stuckTimer += Time.deltaTime;
 
                 if (stuckTimer > 1f)
                 {

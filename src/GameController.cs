@@ -198,8 +198,8 @@ public class GameController : MonoBehaviour
             MenuPanelAnimator.Play("Open", 0, 0);
             InitMenuPanel();
             // The pause starts 1 s later so the "Open" animation can play. An Animator using
-            // scaled time would freeze once timeScale is 0.
-            Timing.Instance.CallDelayedOnInstance(1f, () => { Time.timeScale = 0; });
+            // scaled time would freeze once timeScale is 0. Leaving the menu first cancels it.
+            Timing.Instance.CallDelayedOnInstance(1f, () => { Time.timeScale = 0; }, "menuPause");
         }
     }
 
@@ -409,6 +409,7 @@ public class GameController : MonoBehaviour
         {
             // Every button that leaves the menu restores timeScale to 1 first, since the menu sets
             // it to 0.
+            Timing.Instance.KillCoroutinesOnInstance("menuPause");
             Time.timeScale = 1;
             Reset();
             // Quitting from the menu also marks the battle guide as done.
@@ -418,12 +419,14 @@ public class GameController : MonoBehaviour
         });
         continueBtn.onClick.AddListener(() =>
         {
+            Timing.Instance.KillCoroutinesOnInstance("menuPause");
             Time.timeScale = 1;
             MenuPanelAnimator.Play("Closed", 0, 0);
             Timing.Instance.CallDelayedOnInstance(1f, () => { MenuPanelAnimator.gameObject.SetActive(false); });
         });
         replayBtn.onClick.AddListener(() =>
         {
+            Timing.Instance.KillCoroutinesOnInstance("menuPause");
             Time.timeScale = 1;
             Reset();
             ReloadScene();
@@ -432,6 +435,7 @@ public class GameController : MonoBehaviour
         });
         closeMenuBtn.onClick.AddListener(() =>
         {
+            Timing.Instance.KillCoroutinesOnInstance("menuPause");
             Time.timeScale = 1;
             MenuPanelAnimator.Play("Closed", 0, 0);
             Timing.Instance.CallDelayedOnInstance(1f, () => { MenuPanelAnimator.gameObject.SetActive(false); });
@@ -446,6 +450,7 @@ public class GameController : MonoBehaviour
         });
         setting_continueBtn.onClick.AddListener(() =>
         {
+            Timing.Instance.KillCoroutinesOnInstance("menuPause");
             Time.timeScale = 1;
             settingAnimator.Play("Closed", 0, 0);
             // The settings panel waits 1.5 s before hiding, leaving time for its "Closed"
@@ -454,6 +459,7 @@ public class GameController : MonoBehaviour
         });
         setting_closeBtn.onClick.AddListener(() =>
         {
+            Timing.Instance.KillCoroutinesOnInstance("menuPause");
             Time.timeScale = 1;
             settingAnimator.Play("Closed", 0, 0);
             Timing.Instance.CallDelayedOnInstance(1.5f, () => { settingAnimator.gameObject.SetActive(false); });
@@ -509,7 +515,7 @@ public class GameController : MonoBehaviour
         if(levelData==null)levelData = UserDataManager.GetMapData()[(int) levelType];
         maxScore = levelData.maxScore;
         var userData = Home.userData;
-        if(userData==null)userData = UserDataManager.GetUserData();
+        if(userData==null)userData = Home.userData = UserDataManager.GetUserData();
         if (levelType != LevelType.main)
         {
             smallMaps.GetChild((int) levelType - 1).gameObject.SetActive(true);
@@ -877,11 +883,11 @@ public class GameController : MonoBehaviour
             if (windSafeAreas == null) windSafeAreas = FindObjectsOfType<WindSafeArea>();
             if (windSafeAreas.Length > 0 && cameraFollow.target != null)
             {
-                // The arrow picks the nearest WindSafeArea whose isSafe() is true.
+                // The arrow picks the nearest WindSafeArea whose isSafe() is true, if there is one.
                 var windSafeArea = windSafeAreas.Where(a => a.isSafe()).OrderBy(a =>
                         Vector3.Distance(cameraFollow.target.transform.position, a.transform.position))
                     .FirstOrDefault();
-                target = windSafeArea.gameObject;
+                target = windSafeArea != null ? windSafeArea.gameObject : null;
             }
             else
             {
@@ -1441,7 +1447,7 @@ public class GameController : MonoBehaviour
             ty.PlayOneShot(clip, volume);
         }
 
-        Destroy(ty.gameObject, clip.length + .5f);
+        Destroy(ty.gameObject, clip.length / ty.pitch + .5f);
     }
 
     private GameObject leftWind;

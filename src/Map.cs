@@ -160,7 +160,7 @@ public class Map : MonoBehaviour
             {
                 Transform road = levelButtons.transform.Find((i - 1).ToString() + "-" + i.ToString());
                 if(road != null){
-                    road.gameObject.SetActive(false);
+                    road.gameObject.SetActive(true);
                 }
             
             }

@@ -1290,6 +1290,8 @@ public class PlayerController : MonoBehaviour
 
                 verticalVelocity = Vector3.zero;
                 onGround = true;
+                // Landing ends the first jump's window for a second one.
+                secoundJumpTimer = -1;
             }
             else
             {
@@ -1930,8 +1932,8 @@ public class PlayerController : MonoBehaviour
             audio.PlayOneShot(clip, volume);
         }
 
-        // Lifetime is the clip length plus 0.5 s of margin.
-        Destroy(audio, clip.length + 0.5f);
+        // Lifetime is the clip's playing time at its pitch plus 0.5 s of margin.
+        Destroy(audio.gameObject, clip.length / audio.pitch + 0.5f);
     }
 
     public void PlaySound(AudioClip clip, float pitch)
@@ -1944,6 +1946,6 @@ public class PlayerController : MonoBehaviour
 
         audio.PlayOneShot(clip, volume * 1.5f);
 
-        Destroy(audio, clip.length + 0.5f);
+        Destroy(audio.gameObject, clip.length / audio.pitch + 0.5f);
     }
 }

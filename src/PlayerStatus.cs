@@ -53,8 +53,8 @@ public class PlayerStatus : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Hides every hat first so at most one stays shown; a hatIndex of -1 means no hat. data is
-	/// dereferenced for type even when null.
+	/// Hides every hat first so at most one stays shown; a hatIndex of -1 means no hat. Without
+	/// data the card keeps its background colour.
 	/// </summary>
 	public void SetHat() {
 		foreach (Transform t in hatPositionTransform) {
@@ -62,6 +62,9 @@ public class PlayerStatus : MonoBehaviour {
 		}
 		if (data != null && data.hatIndex != -1) {
 			hatPositionTransform.GetChild(data.hatIndex).gameObject.SetActive(true);
+		}
+		if (data == null) {
+			return;
 		}
 		// Types outside 0..4 leave the previous background colour in place.
 		if (data.type == 0) {
@@ -113,7 +116,7 @@ public class PlayerStatus : MonoBehaviour {
 
 	/// <summary>
 	/// Countdown step per tick: 1.5 when a team with at least three cards has none waiting or
-	/// online, else 1. The inner team == 2 test sits in the team 1 branch, so it never returns 2.5.
+	/// online (2.5 for team 2 on levels 1-4 to 1-8), else 1.
 	/// </summary>
 	public float getReliveSpeed(int team) {
 		if (team == 1) {
@@ -125,13 +128,6 @@ public class PlayerStatus : MonoBehaviour {
 				}
 			}
 			if (flag && count >= 3) {
-				if (GameController.instance.levelType == LevelType.level1_4 || GameController.instance.levelType == LevelType.level1_5
-					|| GameController.instance.levelType == LevelType.level1_6 || GameController.instance.levelType == LevelType.level1_7
-					|| GameController.instance.levelType == LevelType.level1_8) {
-					if (team == 2) {
-						return 2.5f;
-					}
-				}
 				return 1.5f;
 			}
 			return 1f;
@@ -144,6 +140,13 @@ public class PlayerStatus : MonoBehaviour {
 				}
 			}
 			if (flag && count >= 3) {
+				if (GameController.instance.levelType == LevelType.level1_4 || GameController.instance.levelType == LevelType.level1_5
+					|| GameController.instance.levelType == LevelType.level1_6 || GameController.instance.levelType == LevelType.level1_7
+					|| GameController.instance.levelType == LevelType.level1_8) {
+					if (team == 2) {
+						return 2.5f;
+					}
+				}
 				return 1.5f;
 			}
 			return 1f;

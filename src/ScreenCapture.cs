@@ -52,6 +52,7 @@ public class ScreenCapture : MonoBehaviour
         yield return 0;
         byte[] bytes = screenShot.EncodeToPNG();
         File.WriteAllBytes(filePath, bytes);
+        Destroy(screenShot);
         yield break;
     }
 

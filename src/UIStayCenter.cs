@@ -8,14 +8,14 @@ public class UIStayCenter : MonoBehaviour
 	void Start ()
     {
         rectTransform = GetComponent<RectTransform>();
-        // A fixed pixel position: the centre of a 1920×1080 screen.
-        rectTransform.position = new Vector3(960f, 540f, 0);
+        // The centre of the screen, in pixels.
+        rectTransform.position = new Vector3(Screen.width / 2f, Screen.height / 2f, 0);
 	}
 	
 	// Update is called once per frame
 	void Update ()
     {
         // Set again every frame so nothing else can move it off centre.
-        rectTransform.position = new Vector3(960f, 540f, 0);
+        rectTransform.position = new Vector3(Screen.width / 2f, Screen.height / 2f, 0);
 	}
 }

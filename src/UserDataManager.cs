@@ -12,8 +12,7 @@ public class UserDataManager
 #region save and read
         public static void SaveUserData(UserData userData)
         {
-            // The file is rewritten only when it already exists; otherwise the passed data is
-            // ignored and fresh defaults are written instead.
+            // An existing file is replaced; a missing one is created with the passed data.
             string path = FileManager.PersistentFilePath(UserDataFile);
             if (File.Exists(path))
             {
@@ -30,7 +29,7 @@ public class UserDataManager
             }
             else
             {
-                CreateUserData();
+                File.WriteAllBytes(path, System.Text.Encoding.Default.GetBytes(userData.ToJsonString()));
             }
         }
         public static UserData CreateUserData()

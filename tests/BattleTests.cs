@@ -206,6 +206,9 @@ public class BattleTests
         Run(host, "click ContinueBtn", "wait 1.1");
         Assert.Equal(1f, Time.timeScale);
         Assert.False(Active("MenuPanel"));
+        Run(host, "click Btn_Menu", "wait 0.5", "click ContinueBtn", "wait 1.1");
+        Assert.Equal(1f, Time.timeScale);
+        Assert.False(Active("MenuPanel"));
         Run(host, "click Btn_Menu", "wait 1.1", "click CloseMenuBtn", "wait 1.1", "click Btn_Menu", "wait 1.1", "click SettingBtn");
         Assert.True(Active("SettingPanel"));
         Run(host, "click SettingCloseBtn", "wait 1.6", "click Btn_Menu", "wait 1.1", "click ReplayBtn");
@@ -252,6 +255,10 @@ public class BattleTests
         float angle = GameController.getSignAngle(shelter.transform.position - pc.transform.position);
         float shown = Host.Find("ArrowWindZone/Pointer", true).transform.localEulerAngles.z;
         Assert.InRange(Mathf.Repeat(shown - angle + 180f, 360f), 178f, 182f);
+        // With no shelter along the wind, the arrow hides.
+        shelter.direction = across ? SafeAreaDirection.top_down : SafeAreaDirection.left_right;
+        host.Frame();
+        Assert.False(Active("ArrowWindZone"));
 
         host.Wait(2.5f);
         Assert.Equal(WindDirection.none, Gc.currentWindDirection);
@@ -350,6 +357,11 @@ public class BattleTests
         Assert.Equal(new[] { 1.5f, 1.5f }, new[] { ours[0].getReliveSpeed(1), theirs[0].getReliveSpeed(2) });
         ours.RemoveAt(0);
         Assert.Equal(1f, ours[0].getReliveSpeed(1));
+
+        // A card without penguin data still goes online.
+        ours[0].data = null;
+        ours[0].SetOnline();
+        Assert.Equal(BattleState.Online, ours[0].currentBattleState);
     }
 
     // A tie at time up turns the timer into "OverTime", and the next score ends the match.

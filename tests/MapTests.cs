@@ -23,6 +23,8 @@ public class MapTests
 
         Assert.True(Active("5"));
         Assert.False(Active("6"));
+        Assert.True(Active("4-5"));
+        Assert.False(Active("5-6"));
         Assert.False(Active("Clan2Edge"));
         Assert.True(Active("Clan3Edge"));
         Assert.Equal("6/69", Text("TotalStarNum"));

@@ -123,6 +123,7 @@ public class PlayTests
         Assert.True(boom.verticalVelocity.y > 30f);
         Run(host, "wait 1", "press Sprint");
         Assert.False(boom.isSprint);
+        Assert.DoesNotContain(boom.transform.Cast<Transform>(), t => t.name == "AudioSourcePrefab(Clone)");
 
         // Type 3's boom stuns enemies within 5 and breaks the ice floe ahead.
         PlayerController enemy = Put(Penguin(2, 0), 36f, 17f);
@@ -396,6 +397,13 @@ public class PlayTests
         Assert.Equal("x2", Text("snowAttack_Num"));
         Run(host, "wait 1");
         Assert.Equal("x3", Text("snowAttack_Num"));
+
+        // After a single jump has landed, a fall from a ledge allows no second jump.
+        Run(host, "press Jump", "wait 0.8");
+        Assert.True(snow.onGround);
+        snow.transform.position += Vector3.up * 3f;
+        Run(host, "wait 0.05", "press Jump", "wait 0.05");
+        Assert.True(snow.verticalVelocity.y < 0f);
     }
 
     // Water ahead is seen by rays down at 1, 3, 5, ... ahead; an enemy in the way ends the scan.

@@ -82,14 +82,16 @@ public class SaveDataTests
     }
 
     [Fact]
-    public void SavingWithoutAFileWritesFreshDefaults()
+    public void SavingWithoutAFileWritesTheDataAndKeepsPlayerPrefs()
     {
+        PlayerPrefs.SetInt("mapNewBieGuide", 1);
         UserData userData = new UserData();
         userData.Init();
         userData.currentLevel = 9;
 
         UserDataManager.SaveUserData(userData);
 
-        Assert.Equal(1, UserDataManager.GetUserData().currentLevel);
+        Assert.Equal(9, UserDataManager.GetUserData().currentLevel);
+        Assert.True(PlayerPrefs.HasKey("mapNewBieGuide"));
     }
 }
