@@ -4,6 +4,7 @@ using System.Linq;
 using BehaviorDesigner.Runtime;
 using BehaviorDesigner.Runtime.Tasks;
 using BehaviorDesigner.Runtime.Tasks.Basic.UnityGameObject;
+using BehaviorDesigner.Runtime.Tasks.Movement;
 using UnityEngine;
 using UnityEngine.AI;
 using Xunit;
@@ -438,10 +439,16 @@ public class PlayTests
         Drop(0f, -12f);
         Assert.Same(e1.gameObject, Pick(a, t => new SelectEnemy_AttackClosestPlayer { target = t }));
         Assert.Same(e2.gameObject, Pick(a, t => new SelectEnemy_ClosestWithFishPlayer { target = t }));
-        Assert.Null(Pick(a, t => new SelectEnemy_HasFishPlayer { target = t }));
-        var kept = new SharedGameObject { Value = c.gameObject };
-        Assert.Equal(TaskStatus.Success, Bind(a, new SelectEnemy_HasFishPlayer { target = kept }).OnUpdate());
-        Assert.Same(c.gameObject, kept.Value);
+        // Without a carrier (or a defender, or a hat) these fail and drop an earlier target.
+        foreach (Func<SharedGameObject, Task> task in new Func<SharedGameObject, Task>[] {
+            t => new SelectEnemy_HasFishPlayer { target = t }, t => new SelectEnemy_AttackFishPlayer { target = t },
+            t => new SelectTeamate_HasFishPlayer { target = t }, t => new SelectEnemy_ProtectTeamate { target = t },
+            t => new SelectTeamate_DefensePlayer { target = t }, t => new SelectHat { target = t } })
+        {
+            var kept = new SharedGameObject { Value = c.gameObject };
+            Assert.Equal(TaskStatus.Failure, Bind(a, task(kept)).OnUpdate());
+            Assert.Null(kept.Value);
+        }
         c.attackType = 3;
         c.isSeekingFish = true;
         Assert.Same(c.gameObject, Pick(a, t => new SelectTeamate_DefensePlayer { target = t }));
@@ -452,11 +459,39 @@ public class PlayTests
         Give(a);
         Assert.Same(a.gameObject, Pick(b, t => new SelectTeamate_HasFishPlayer { target = t }));
         Assert.Same(e1.gameObject, Pick(b, t => new SelectEnemy_ProtectTeamate { target = t }));
+        Assert.Equal(TaskStatus.Success, Bind(b, new IsFishTeamateInDanger()).OnUpdate());
         Give(e2);
         Assert.Same(e2.gameObject, Pick(a, t => new SelectEnemy_HasFishPlayer { target = t }));
         Assert.Same(e2.gameObject, Pick(a, t => new SelectEnemy_AttackFishPlayer { target = t }));
         e1.canControl = false;
         Assert.Same(e2.gameObject, Pick(a, t => new SelectEnemy_AttackClosestPlayer { target = t }));
+        // An enemy carrier faced by its own team mate is no team mate in danger.
+        Put(e1, 0f, -5f, 180f);
+        Assert.Equal(TaskStatus.Failure, Bind(b, new IsFishTeamateInDanger()).OnUpdate());
+    }
+
+    [Fact]
+    public void MovementTasksFailWithoutTargetsAndJumpToGoalsOffTheNavMesh()
+    {
+        Host host = Level(3, 0);
+        PlayerController me = Penguin(1, 0), enemy = Put(Penguin(2, 0), 0f, 6f);
+        enemy.GetComponent<BehaviorTree>().enabled = false;
+        Gc.fish.gameObject.SetActive(false);
+        var follow = Bind(enemy, new FollowFishTeamate());
+        follow.OnStart();
+        Assert.Equal(TaskStatus.Failure, follow.OnUpdate());
+        var protect = Bind(enemy, new ProtectAction { target = new SharedGameObject() });
+        protect.OnStart();
+        Assert.Equal(TaskStatus.Failure, protect.OnUpdate());
+
+        // Our penguin in the air ahead of the enemy: its next point lies off the NavMesh, so the
+        // enemy goes to the ground under it and from there jumps up toward it.
+        host.Wait(0.2f);
+        me.transform.position = new Vector3(0f, 3f, 0f);
+        var intercept = Bind(enemy, new InterceptAction { target = new SharedGameObject { Value = me.gameObject } });
+        intercept.OnStart();
+        Assert.Equal(TaskStatus.Success, intercept.OnUpdate());
+        Assert.False(enemy.onGround);
     }
 
     [Fact]

@@ -28,9 +28,9 @@ namespace BehaviorDesigner.Runtime.Tasks.Movement
         public override void OnStart()
         {
             base.OnStart();
-            // This line throws if there is no fish player when the task starts; the null check
-            // only comes in OnUpdate.
-            target = GameController.instance.currentFishPlayer.gameObject;
+            // Without a fish player OnUpdate fails.
+            if (GameController.instance.currentFishPlayer != null)
+                target = GameController.instance.currentFishPlayer.gameObject;
             hasMoved = false;
         }
         public override TaskStatus OnUpdate()

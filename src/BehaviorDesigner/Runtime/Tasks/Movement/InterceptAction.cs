@@ -170,9 +170,6 @@ namespace BehaviorDesigner.Runtime.Tasks.Movement
                 if (randomNavMeshTargetPoint != Vector3.zero)
                 {
                     destination = randomNavMeshTargetPoint;
-                    // Caching the substitute means later ticks keep heading for it instead of
-                    // asking for a new path point.
-                    lastNextPathPosition = destination;
                 }
             }
 

@@ -32,8 +32,9 @@ namespace BehaviorDesigner.Runtime.Tasks.Movement
             base.OnStart();
             playerController.PlayAnimation("Run");
             randomNavMeshTargetPoint = Vector3.zero;
-            // Throws if target.Value is null at start; the null check comes only in OnUpdate.
-            targetPlayerController = target.Value.GetComponent<PlayerController>();
+            // Without a target OnUpdate fails.
+            if (target.Value != null)
+                targetPlayerController = target.Value.GetComponent<PlayerController>();
             
             if (navMeshAgent.isOnNavMesh)
             {

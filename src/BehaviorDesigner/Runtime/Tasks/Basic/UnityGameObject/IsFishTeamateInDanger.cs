@@ -21,7 +21,7 @@ namespace BehaviorDesigner.Runtime.Tasks.Basic.UnityGameObject
         }
         public override TaskStatus OnUpdate()
         {
-            if (GameController.instance.currentFishPlayer == null)
+            if (GameController.instance.currentFishPlayer == null || GameController.instance.currentFishPlayer.team != playerController.team)
                 return TaskStatus.Failure;
 
             PlayerController player = GameController.instance.currentFishPlayer;
@@ -30,8 +30,7 @@ namespace BehaviorDesigner.Runtime.Tasks.Basic.UnityGameObject
             foreach (var p in GameController.instance.totalPlayers)
             {
 
-                // The holder's team is not checked, so an enemy holding the fish is also tested,
-                // and the holder itself counts as its own enemy.
+                // An enemy facing the team mate holding the fish within 20 puts it in danger.
                 if (p.team != playerController.team) //check Enemy Or not.
                 {
                     if (Vector3.Dot(p.transform.forward, (player.transform.position - p.transform.position).normalized) > 0.8f &&

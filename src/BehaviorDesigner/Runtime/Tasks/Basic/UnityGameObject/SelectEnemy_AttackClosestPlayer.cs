@@ -24,10 +24,7 @@ namespace BehaviorDesigner.Runtime.Tasks.Basic.UnityGameObject
             var order = GameController.instance.totalPlayers.Where(a => a.team != playerController.team&&a.canControl).OrderBy(a => Vector3.Distance(transform.position, a.transform.position));
 
             var select = order.FirstOrDefault();
-            // When nobody matches, the previous target.Value stays, so the task can still succeed
-            // with an old target.
-            if (select)
-                target.Value = select.gameObject;
+            target.Value = select ? select.gameObject : null;
 
             if(target.Value==null)
                 return TaskStatus.Failure;

@@ -21,10 +21,8 @@ namespace BehaviorDesigner.Runtime.Tasks.Basic.UnityGameObject
         {
             var fishPlayer = GameController.instance.currentFishPlayer;
             // Unity's overloaded bool check also treats a destroyed fish player as absent.
-            if (fishPlayer)
-                target.Value = fishPlayer.gameObject;
+            target.Value = fishPlayer ? fishPlayer.gameObject : null;
 
-            // Without a fish player, an earlier value in target decides the result.
             if(target.Value==null)
                 return TaskStatus.Failure;
             else

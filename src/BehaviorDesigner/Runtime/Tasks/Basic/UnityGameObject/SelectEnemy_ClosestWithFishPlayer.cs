@@ -18,15 +18,13 @@ namespace BehaviorDesigner.Runtime.Tasks.Basic.UnityGameObject
 
         public override TaskStatus OnUpdate()
         {
-            // Fails only when the fish is missing; an empty candidate list still falls through to
-            // the stale-target check.
+            // Fails when the fish is missing or no controllable enemy is left.
             if (GameController.instance.fish == null)
                 return TaskStatus.Failure;
 
             var order = GameController.instance.totalPlayers.Where(a => a.team != playerController.team&&a.canControl).OrderBy(a => Vector3.Distance(GameController.instance.fish.transform.position, a.transform.position));
             var select = order.FirstOrDefault();
-            if (select)
-                target.Value = select.gameObject;
+            target.Value = select ? select.gameObject : null;
 
             if(target.Value==null)
                 return TaskStatus.Failure;

@@ -23,11 +23,8 @@ namespace BehaviorDesigner.Runtime.Tasks.Basic.UnityGameObject
             var order = GameController.instance.totalPlayers.Where(a => a.team != playerController.team&&a!=playerController&&a.hasFish).OrderBy(a => Vector3.Distance(transform.position, a.transform.position));
 
             var select = order.FirstOrDefault();
-            if (select)
-                target.Value = select.gameObject;
+            target.Value = select ? select.gameObject : null;
 
-            // Keeps the old target when nobody holds the fish, so Success does not guarantee a
-            // current carrier.
             if(target.Value==null)
                 return TaskStatus.Failure;
             else

@@ -31,10 +31,9 @@ namespace BehaviorDesigner.Runtime.Tasks.Basic.UnityGameObject
                     }
                 }
             }
-            // Throws when no object is tagged Hat; the fallback may be this player's own hat or
-            // one below -0.5.
-            target.Value = hats[0];
-            return TaskStatus.Success;
+            // No other hat stands above -0.5.
+            target.Value = null;
+            return TaskStatus.Failure;
         }
     }
 }

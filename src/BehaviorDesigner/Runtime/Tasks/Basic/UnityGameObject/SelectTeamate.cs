@@ -32,12 +32,7 @@ namespace BehaviorDesigner.Runtime.Tasks.Basic.UnityGameObject
                                select a;
 
             var player = teamPlayers2.FirstOrDefault();
-            // When no teammate matches, target keeps whatever it held before, so a stale object
-            // can still make this task succeed.
-            if (player)
-            {
-                target.Value = player.gameObject;
-            }
+            target.Value = player ? player.gameObject : null;
           
             if (target.Value == null) {
                 return TaskStatus.Failure;
@@ -73,13 +68,8 @@ namespace BehaviorDesigner.Runtime.Tasks.Basic.UnityGameObject
                                select a;
 
             var player = teamPlayers2.FirstOrDefault();
-            if (player)
-            {
-                target.Value = player.gameObject;
-            }
+            target.Value = player ? player.gameObject : null;
 
-            // Success here can come from a value written on an earlier update if no teammate
-            // matched this time.
             if (target.Value == null)
             {
                 return TaskStatus.Failure;
@@ -233,10 +223,12 @@ namespace BehaviorDesigner.Runtime.Tasks.Basic.UnityGameObject
 			throwDirection.Value = new Vector2(dir.x, dir.z).normalized * length;
 			playerController.throwDirection = throwDirection.Value;
 
-			// The direction is cleared on the controller after waitTime seconds even if another
-			// throw has written a new one since then.
+			// The direction is cleared on the controller after waitTime seconds, unless another
+			// has been written since then.
+			Vector2 thrown = throwDirection.Value;
 			Timing.CallDelayed(waitTime, () => {
-				playerController.throwDirection = Vector2.zero;
+				if (playerController.throwDirection == thrown)
+					playerController.throwDirection = Vector2.zero;
 			});
 
 			return TaskStatus.Success;
@@ -474,8 +466,8 @@ namespace BehaviorDesigner.Runtime.Tasks.Basic.UnityGameObject
                                select p;
 
             var player1 = teamPlayers2.FirstOrDefault();
-            // With no threatening enemy, canSprint stays at its last value, so OnUpdate's result
-            // depends on an earlier run.
+            // With no threatening enemy there is no sprint, and OnUpdate fails.
+            this.canSprint = false;
             if (player1 != null)
             {
                 var way1 = player1.transform.position - playerController.transform.position;

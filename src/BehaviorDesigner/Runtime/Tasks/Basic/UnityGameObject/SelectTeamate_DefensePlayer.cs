@@ -22,10 +22,8 @@ namespace BehaviorDesigner.Runtime.Tasks.Basic.UnityGameObject
             var order = GameController.instance.totalPlayers.Where(a => a.team == playerController.team && a!=playerController && a.attackType==3).OrderBy(a => Vector3.Distance(transform.position, a.transform.position));
 
             var select = order.FirstOrDefault();
-            if (select)
-                target.Value = select.gameObject;
+            target.Value = select ? select.gameObject : null;
 
-            // Without a match, an earlier target value may still give Success.
             if(target.Value==null)
                 return TaskStatus.Failure;
             else

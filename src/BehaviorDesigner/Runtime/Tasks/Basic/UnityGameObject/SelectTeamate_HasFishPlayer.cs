@@ -19,10 +19,8 @@ namespace BehaviorDesigner.Runtime.Tasks.Basic.UnityGameObject
         {
             var order = GameController.instance.totalPlayers.Where(a => a.team == playerController.team&&a!=playerController&&a.hasFish).OrderBy(a => Vector3.Distance(transform.position, a.transform.position));
             var select = order.FirstOrDefault();
-            if (select)
-                target.Value = select.gameObject;
+            target.Value = select ? select.gameObject : null;
 
-            // If no teammate holds the fish, the old target is kept and may still give Success.
             if(target.Value==null)
                 return TaskStatus.Failure;
             else
