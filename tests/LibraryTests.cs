@@ -35,12 +35,14 @@ public class LibraryTests
     }
 
     [Fact]
-    public void StreamAssetListMarksFilesAndClearsTheirPersistentCopies()
+    public void AssetListsMarkFilesAndClearTheirPersistentCopies()
     {
         Directory.CreateDirectory(Application.streamingAssetsPath);
         File.WriteAllLines(FileManager.StreamFilePath(FileManager.StreamAssetListFileName), new[] { "listed.json" });
+        Directory.CreateDirectory(FileManager.ResourceFilePath(""));
+        File.WriteAllLines(FileManager.ResourceFilePath(FileManager.ResourceAssetListFileName), new[] { "resource.json" });
         File.WriteAllText(Persistent("listed.json"), "{}");
-        File.WriteAllText(Persistent("kept.json"), "{}");
+        File.WriteAllText(Persistent("resource.json"), "{}");
 
         System.Collections.IEnumerator routine = FileManager.LoadStreamAssetsListFile();
         while (routine.MoveNext())
@@ -50,7 +52,15 @@ public class LibraryTests
         Assert.True(FileManager.StreamAssetFileExists("listed.json"));
         FileManager.ClearPersistentDataInStream();
         Assert.False(File.Exists(Persistent("listed.json")));
-        Assert.True(File.Exists(Persistent("kept.json")));
+        Assert.True(File.Exists(Persistent("resource.json")));
+
+        routine = FileManager.LoadResourceAssetsListFile();
+        while (routine.MoveNext())
+        {
+        }
+        Assert.True(FileManager.ResourceAssetFileExist("resource.json"));
+        FileManager.ClearPersistentDataInResources();
+        Assert.False(File.Exists(Persistent("resource.json")));
     }
 
     [Fact]
@@ -89,9 +99,9 @@ public class LibraryTests
     [Fact]
     public void ColorsConvertToAndFromHex()
     {
-        Assert.Equal("#ff8000", new Color(255, 128, 0).Color2String());
+        Assert.Equal("#ff8000", new Color(1f, 128 / 255f, 0f).Color2String());
         Color parsed = "#ff8000".String2Color();
-        Assert.Equal((255f, 128f, 0f, 1f), (parsed.r, parsed.g, parsed.b, parsed.a));
+        Assert.Equal((1f, 128 / 255f, 0f, 1f), (parsed.r, parsed.g, parsed.b, parsed.a));
 
         Assert.Equal("F0C8B6FF", ColorConstant.ColorToHex(ColorConstant.type_0));
         Color half = ColorConstant.HexToColor("80000040");
@@ -115,6 +125,7 @@ public class LibraryTests
         Assert.NotNull(middle.GetOrCreateComponent(typeof(BoxCollider)));
         Assert.Same(middle.GetComponent<BoxCollider>(), leaf.GetComponentFromAncestor<BoxCollider>());
         Assert.Same(root.GetComponent<BoxCollider>(), middle.GetComponentFromAncestor<BoxCollider>());
+        Assert.Null(leaf.GetComponentFromAncestor<Rigidbody>());
     }
 
     [Fact]

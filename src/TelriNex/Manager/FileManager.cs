@@ -167,11 +167,11 @@ namespace TelriNex.Manager
             string path = StreamFileWWWPath(StreamAssetListFileName);
             WWW www = new WWW(path);
             yield return www;
-            // On a failed load the previous cache is kept and the method ends without disposing
-            // the request.
+            // On a failed load the previous cache is kept.
             if (www.error != null && !string.IsNullOrEmpty(www.error))
             {
                 Debug.LogError("error while loading stream asset list file : " + www.error);
+                www.Dispose();
                 yield break;
             }
             MemoryStream ms = new MemoryStream(www.bytes);
@@ -192,7 +192,7 @@ namespace TelriNex.Manager
         // 加载 Resource 目录下的 ResourceAssetListFileName 中的文件列表
         public static IEnumerator LoadResourceAssetsListFile()
         {
-			TextAsset textAsset = Resources.Load<TextAsset>(ResourceAssetListFileName);
+			TextAsset textAsset = Resources.Load<TextAsset>(Path.ChangeExtension(ResourceAssetListFileName, null));
             if (textAsset == null)
             {
                 Debug.LogError("error while loading resource asset list file : " + ResourceAssetListFileName);
@@ -239,6 +239,7 @@ namespace TelriNex.Manager
                     Directory.Delete(folder, true);
                 }
             }
+            ResetPersistentFileCache();
         }
 
         /// <summary>

@@ -13,10 +13,9 @@ namespace TelriNex.Utility
         public static string Color2String( this Color color )
         {
             StringBuilder builder = new StringBuilder();
-            // Channels are cast straight to int, so Unity's 0–1 values become 00 or 01. Only
-            // colours holding 0–255 give real hex, e.g. (255,128,0) gives "#ff8000". Alpha is
+            // Unity's 0–1 channels are scaled to 0–255, e.g. (1, 0.5, 0) gives "#ff8000". Alpha is
             // dropped.
-            builder.Append( "#" ).Append( System.Convert.ToString( ( int )color.r, 16 ).PadLeft( 2, '0' ) ).Append( System.Convert.ToString( ( int )color.g, 16 ).PadLeft( 2, '0' ) ).Append( System.Convert.ToString( ( int )color.b, 16 ).PadLeft( 2, '0' ) );
+            builder.Append( "#" ).Append( System.Convert.ToString( Mathf.RoundToInt( color.r * 255 ), 16 ).PadLeft( 2, '0' ) ).Append( System.Convert.ToString( Mathf.RoundToInt( color.g * 255 ), 16 ).PadLeft( 2, '0' ) ).Append( System.Convert.ToString( Mathf.RoundToInt( color.b * 255 ), 16 ).PadLeft( 2, '0' ) );
             return builder.ToString();
         }
 
@@ -32,11 +31,11 @@ namespace TelriNex.Utility
                 color = color.Substring( 1 );
             }
             // Needs six hex digits after an optional '#'; fewer throws and extra characters are
-            // ignored. Values go in unscaled, e.g. "ff8000" gives Color(255,128,0) with alpha 1.
+            // ignored. Values are scaled to 0–1, e.g. "ff8000" gives Color(1, 0.5, 0) with alpha 1.
             int r = System.Convert.ToInt32( color.Substring( 0, 2 ), 16 );
             int g = System.Convert.ToInt32( color.Substring( 2, 2 ), 16 );
             int b = System.Convert.ToInt32( color.Substring( 4, 2 ), 16 );
-            return new Color( r, g, b );
+            return new Color( r / 255f, g / 255f, b / 255f );
         }
     }
 }

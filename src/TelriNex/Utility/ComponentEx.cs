@@ -47,7 +47,11 @@ namespace TelriNex.Utility
         public static T GetComponentFromAncestor< T >( this GameObject go ) where T : Component
         {
             // Starts at the parent, so a component on go itself is never returned. It recurses
-            // upward, and a root object with no match throws instead of returning null.
+            // upward, and gives null past the root.
+            if ( go.transform.parent == null )
+            {
+                return null;
+            }
             T ancestorComp = go.transform.parent.GetComponent< T >();
             if ( ancestorComp == null )
             {
