@@ -483,6 +483,10 @@ public class PlayTests
         var protect = Bind(enemy, new ProtectAction { target = new SharedGameObject() });
         protect.OnStart();
         Assert.Equal(TaskStatus.Failure, protect.OnUpdate());
+        var sprint = Bind(enemy, new SprintAttack_ProtectTeamate());
+        sprint.OnStart();
+        Assert.Equal(TaskStatus.Failure, sprint.OnUpdate());
+        sprint.OnEnd();
 
         // Our penguin in the air ahead of the enemy: its next point lies off the NavMesh, so the
         // enemy goes to the ground under it and from there jumps up toward it.

@@ -458,10 +458,10 @@ namespace BehaviorDesigner.Runtime.Tasks.Basic.UnityGameObject
             // The agent stays disabled for the whole task so the rotation and sprint are not
             // steered by navigation; OnEnd turns it back on.
             playerController.agent.enabled = false;
-            // Looks for enemies within 10 units of the fish holder that face it (dot above 0.8,
-            // roughly within 37 degrees), nearest to the holder first.
+            // Looks for enemies within 10 units of the fish holder, if any, that face it (dot above
+            // 0.8, roughly within 37 degrees), nearest to the holder first.
             var teamPlayers2 = from p in GameController.instance.totalPlayers
-                               where (Vector3.Dot(p.transform.forward, (fishPlayer.transform.position- p.transform.position).normalized) > 0.8f ) &&  (Vector3.Distance(p.transform.position, fishPlayer.transform.position) < 10) &&  p.team != playerController.team
+                               where fishPlayer != null && (Vector3.Dot(p.transform.forward, (fishPlayer.transform.position- p.transform.position).normalized) > 0.8f ) &&  (Vector3.Distance(p.transform.position, fishPlayer.transform.position) < 10) &&  p.team != playerController.team
                                orderby Vector3.Distance(p.transform.position, fishPlayer.transform.position) ascending
                                select p;
 
