@@ -83,39 +83,45 @@ public class AudioManager : MonoBehaviour {
 		InitMusicLogic ();
 	}
 
+    // A source's volume relative to bgVolume. With a bgVolume of 0 every source stays silent, and
+    // this reads 0.
+    float RelativeVolume(AudioSource source)
+    {
+        return bgVolume > 0 ? source.volume / bgVolume : 0;
+    }
+
     public void SetHomeMusic()
     {
         // Tweens run on volume divided by bgVolume and write back multiplied by it, so targets are
-        // relative to the saved master level; with bgVolume 0.5 a target of 0.8 gives 0.4. With a
-        // bgVolume of 0 every source stays silent, and the getter reads 0.
-        DOTween.To(()=> { return bgVolume > 0 ? bgMusic.volume / bgVolume : 0; }, a => { bgMusic.volume = a * bgVolume; }, homeBgVolume, 3);
+        // relative to the saved master level; with bgVolume 0.5 a target of 0.8 gives 0.4.
+        DOTween.To(()=> { return RelativeVolume(bgMusic); }, a => { bgMusic.volume = a * bgVolume; }, homeBgVolume, 3);
 
         foreach (AudioSource v in musics)
         {
             if (v == normalMusic)
             {
-                DOTween.To(()=> { return bgVolume > 0 ? v.volume / bgVolume : 0; }, a => { v.volume = a * bgVolume; }, homePlayerVolume, 3);
+                DOTween.To(()=> { return RelativeVolume(v); }, a => { v.volume = a * bgVolume; }, homePlayerVolume, 3);
             }
             else
             {
-                DOTween.To(()=> { return bgVolume > 0 ? v.volume / bgVolume : 0; }, a => { v.volume = a * bgVolume; }, 0, 3);
+                DOTween.To(()=> { return RelativeVolume(v); }, a => { v.volume = a * bgVolume; }, 0, 3);
             }
         }
     }
 
     public void SetMapMusic()
     {
-        DOTween.To(()=> { return bgVolume > 0 ? bgMusic.volume / bgVolume : 0; }, a => { bgMusic.volume = a * bgVolume; }, 0, 3);
+        DOTween.To(()=> { return RelativeVolume(bgMusic); }, a => { bgMusic.volume = a * bgVolume; }, 0, 3);
 
         foreach (AudioSource v in musics)
         {
             if (v == jumpMusic)
             {
-                DOTween.To(()=> { return bgVolume > 0 ? v.volume / bgVolume : 0; }, a => { v.volume = a * bgVolume; }, mapPlayerVolume, 3);
+                DOTween.To(()=> { return RelativeVolume(v); }, a => { v.volume = a * bgVolume; }, mapPlayerVolume, 3);
             }
             else
             {
-                DOTween.To(()=> { return bgVolume > 0 ? v.volume / bgVolume : 0; }, a => { v.volume = a * bgVolume; }, 0, 3);
+                DOTween.To(()=> { return RelativeVolume(v); }, a => { v.volume = a * bgVolume; }, 0, 3);
             }
         }
     }
@@ -151,12 +157,12 @@ public class AudioManager : MonoBehaviour {
                         pengMusic.volume = 0;
                         // SetUpdate(true) lets the fade advance on unscaled time, so it keeps
                         // going while the game is paused.
-                        DOTween.To(()=> { return bgVolume > 0 ? snowMusic.volume / bgVolume : 0; }, a => { snowMusic.volume = a * bgVolume; }, 0.2f, 2).SetId(snowMusic.GetInstanceID()).SetUpdate(true);
+                        DOTween.To(()=> { return RelativeVolume(snowMusic); }, a => { snowMusic.volume = a * bgVolume; }, 0.2f, 2).SetId(snowMusic.GetInstanceID()).SetUpdate(true);
                     }
                     else if (random == 1)
                     {
                         snowMusic.volume = 0;
-                        DOTween.To(()=> { return bgVolume > 0 ? pengMusic.volume / bgVolume : 0; }, a => { pengMusic.volume = a * bgVolume; }, 0.2f, 2).SetId(pengMusic.GetInstanceID()).SetUpdate(true);
+                        DOTween.To(()=> { return RelativeVolume(pengMusic); }, a => { pengMusic.volume = a * bgVolume; }, 0.2f, 2).SetId(pengMusic.GetInstanceID()).SetUpdate(true);
                     }
                     else {
                         pengMusic.volume = 0;
@@ -183,7 +189,7 @@ public class AudioManager : MonoBehaviour {
                 }
                 // Each type indexes musics directly, so types must stay within 0 to 4.
                 DOTween.Kill(musics[v].GetInstanceID());
-                DOTween.To(()=> { return bgVolume > 0 ? musics[v].volume / bgVolume : 0; }, a => { musics[v].volume = a * bgVolume; },
+                DOTween.To(()=> { return RelativeVolume(musics[v]); }, a => { musics[v].volume = a * bgVolume; },
                     targetVolume, 2).SetId(musics[v].GetInstanceID()).SetUpdate(true);
             }
 
@@ -197,18 +203,18 @@ public class AudioManager : MonoBehaviour {
 
 	public void InitMusicLogic () {
 		if (GameController.instance.levelType == LevelType.Home) {
-			DOTween.To(()=> { return bgVolume > 0 ? bgMusic.volume / bgVolume : 0; }, a => { bgMusic.volume = a * bgVolume;}, homeBgVolume, 3);
+			DOTween.To(()=> { return RelativeVolume(bgMusic); }, a => { bgMusic.volume = a * bgVolume;}, homeBgVolume, 3);
 
 			// At home only the type 0 unit's track is raised, once for each type 0 penguin the
 			// player owns.
 			var types = from a in Home.userData.penguins select a.type;
 			foreach (int v in types) {
 				if (v == 0) {
-					DOTween.To(()=> { return bgVolume > 0 ? musics[v].volume / bgVolume : 0; }, a => { musics[v].volume = a * bgVolume;}, homePlayerVolume, 3);
+					DOTween.To(()=> { return RelativeVolume(musics[v]); }, a => { musics[v].volume = a * bgVolume;}, homePlayerVolume, 3);
 				}
 			}
 		} else {
-			DOTween.To(()=> { return bgVolume > 0 ? bgMusic.volume / bgVolume : 0; }, a => { bgMusic.volume = a * bgVolume;}, battleBgVolume, 3).SetUpdate(true);
+			DOTween.To(()=> { return RelativeVolume(bgMusic); }, a => { bgMusic.volume = a * bgVolume;}, battleBgVolume, 3).SetUpdate(true);
 			UpdateMusic (lastType);
 		}
 	}

@@ -133,20 +133,20 @@ public class HomeTests
         host.Wait(3.5f);
         Assert.Equal(new[] { 0.1, 0.4 }, Volumes("bgMusic", "0Music"));
 
-        AudioManager.Instance.bgVolume = 0.25f;
-        AudioManager.Instance.Save();
-        host.Wait(3.5f);
+        void SetMusic(float volume)
+        {
+            AudioManager.Instance.bgVolume = volume;
+            AudioManager.Instance.Save();
+            host.Wait(3.5f);
+        }
+        SetMusic(0.25f);
         Assert.Equal(new[] { 0.05, 0.2 }, Volumes("bgMusic", "0Music"));
         Assert.Equal(0.25f, PlayerPrefs.GetFloat("bgVolume"));
 
         // Music at 0 silences the sources; turned up again, they fade back.
-        AudioManager.Instance.bgVolume = 0f;
-        AudioManager.Instance.Save();
-        host.Wait(3.5f);
+        SetMusic(0f);
         Assert.Equal(new[] { 0.0, 0.0 }, Volumes("bgMusic", "0Music"));
-        AudioManager.Instance.bgVolume = 0.5f;
-        AudioManager.Instance.Save();
-        host.Wait(3.5f);
+        SetMusic(0.5f);
         Assert.Equal(new[] { 0.1, 0.4 }, Volumes("bgMusic", "0Music"));
     }
 
