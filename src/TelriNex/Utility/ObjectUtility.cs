@@ -9,8 +9,7 @@ namespace TelriNex.Utility
         /// </summary>
         public static GameObject FindObject(string name)
         {
-            GameObject obj = GameObject.Find(name);
-            return obj;
+            return GameObject.Find(name);
         }
         public static GameObject FindObject(string parentName, string name)
         {
