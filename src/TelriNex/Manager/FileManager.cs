@@ -248,22 +248,22 @@ namespace TelriNex.Manager
         /// </summary>
         public static void ClearPersistentDataInStream()
         {
-            foreach (string f in streamAssetExistsCache.Keys)
+            foreach (string file in streamAssetExistsCache.Keys)
             {
-                if ((bool)streamAssetExistsCache[f])
+                if ((bool)streamAssetExistsCache[file])
                 {
-                    DeletePersistentFile(f);
+                    DeletePersistentFile(file);
                 }
             }
         }
 
         public static void ClearPersistentDataInResources()
         {
-            foreach (string f in resourceAssetExistsCache.Keys)
+            foreach (string file in resourceAssetExistsCache.Keys)
             {
-                if ((bool)resourceAssetExistsCache[f])
+                if ((bool)resourceAssetExistsCache[file])
                 {
-                    DeletePersistentFile(f);
+                    DeletePersistentFile(file);
                 }
             }
         }
