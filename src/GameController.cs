@@ -493,14 +493,14 @@ public class GameController : MonoBehaviour
 
     public int GetMyTeamNum(int team)
     {
-        var num = 0;
-        foreach (var item in totalPlayers)
+        var count = 0;
+        foreach (var player in totalPlayers)
         {
-            if (item.team == team)
-                num++;
+            if (player.team == team)
+                count++;
         }
 
-        return num;
+        return count;
     }
 
     [HideInInspector]
@@ -1142,8 +1142,8 @@ public class GameController : MonoBehaviour
 
     private void checkTargetAwards_limitWeight(GameTargetData targetAwards)
     {
-        var value = PlayerPrefs.GetInt((int) levelType + "_TargetAwards_LimitWeight", 0);
-        var num = 0;
+        var savedStars = PlayerPrefs.GetInt((int) levelType + "_TargetAwards_LimitWeight", 0);
+        var stars = 0;
         // Same weight rule as the score labels: the king's weight grows by 20 kg for each fish
         // team 2 scores, starting at 40. For example, team2Score 1 gives 60 kg, which earns stars
         // only if it is at or below the level thresholds.
@@ -1152,33 +1152,33 @@ public class GameController : MonoBehaviour
         // result passes a level only if it also passed every level before it.
         if (weight <= targetAwards.level1_value)
         {
-            num = 1;
+            stars = 1;
             if (weight <= targetAwards.level2_value)
             {
-                num = 2;
+                stars = 2;
                 if (weight <= targetAwards.level3_value)
                 {
-                    num = 3;
+                    stars = 3;
                 }
             }
         }
 
         // The stored best result is never lowered: a worse replay keeps the earlier star count.
-        if (num < value)
+        if (stars < savedStars)
         {
-            num = value;
+            stars = savedStars;
         }
 
-        PlayerPrefs.SetInt((int) levelType + "_TargetAwards_LimitWeight", num);
+        PlayerPrefs.SetInt((int) levelType + "_TargetAwards_LimitWeight", stars);
         for (int i = 0; i < Stars.Length; i++)
         {
-            Stars[i].SetActive(i < num);
+            Stars[i].SetActive(i < stars);
         }
-        Home.userData.starsData[(int) levelType-1] = num;
+        Home.userData.starsData[(int) levelType-1] = stars;
         // The 3-star check runs before the 2-star check. Each award is guarded by its own
         // PlayerPrefs flag, so a single win can grant both prizes, and each prize is granted only
         // once.
-        if (num >= 3)
+        if (stars >= 3)
         {
             var awards = targetAwards.awardData_3stars;
             if (awards != null && awards.type != AwardType.None &&
@@ -1189,7 +1189,7 @@ public class GameController : MonoBehaviour
             }
         }
 
-        if (num >= 2)
+        if (stars >= 2)
         {
             var awards = targetAwards.awardData_2stars;
             if (awards != null && awards.type != AwardType.None &&
@@ -1203,36 +1203,36 @@ public class GameController : MonoBehaviour
 
     private void checkTargetAwards_limitTime(GameTargetData targetAwards)
     {
-        var value = PlayerPrefs.GetInt((int) levelType + "_TargetAwards_LimitTime", 0);
-        var num = 0;
+        var savedStars = PlayerPrefs.GetInt((int) levelType + "_TargetAwards_LimitTime", 0);
+        var stars = 0;
         // Elapsed time is 600 minus the remaining time, truncated. For example, 412.7 s remaining
         // gives 187 s.
         var time = (int) (gameTotalTimer - currentTotalTimer);
         if (time <= targetAwards.level1_value)
         {
-            num = 1;
+            stars = 1;
             if (time <= targetAwards.level2_value)
             {
-                num = 2;
+                stars = 2;
                 if (time <= targetAwards.level3_value)
                 {
-                    num = 3;
+                    stars = 3;
                 }
             }
         }
 
-        if (num < value)
+        if (stars < savedStars)
         {
-            num = value;
+            stars = savedStars;
         }
 
-        PlayerPrefs.SetInt((int) levelType + "_TargetAwards_LimitTime", num);
+        PlayerPrefs.SetInt((int) levelType + "_TargetAwards_LimitTime", stars);
         for (int i = 0; i < Stars.Length; i++)
         {
-            Stars[i].SetActive(i < num);
+            Stars[i].SetActive(i < stars);
         }
-        Home.userData.starsData[(int) levelType-1] = num;
-        if (num >= 3)
+        Home.userData.starsData[(int) levelType-1] = stars;
+        if (stars >= 3)
         {
             var awards = targetAwards.awardData_3stars;
             if (awards != null && awards.type != AwardType.None &&
@@ -1243,7 +1243,7 @@ public class GameController : MonoBehaviour
             }
         }
 
-        if (num >= 2)
+        if (stars >= 2)
         {
             var awards = targetAwards.awardData_2stars;
             if (awards != null && awards.type != AwardType.None &&
@@ -1257,48 +1257,48 @@ public class GameController : MonoBehaviour
 
     private int GetInBattleOrderNum()
     {
-        var num = 0;
-        foreach (var item in Map.battleOrder)
+        var count = 0;
+        foreach (var penguin in Map.battleOrder)
         {
-            if (item != null)
-                num++;
+            if (penguin != null)
+                count++;
         }
 
-        return num;
+        return count;
     }
 
     private void checkTargetAwards_limitPlayerNum(GameTargetData targetAwards)
     {
-        var value = PlayerPrefs.GetInt((int) levelType + "_TargetAwards_LimitPlayerNum", 0);
-        var num = 0;
+        var savedStars = PlayerPrefs.GetInt((int) levelType + "_TargetAwards_LimitPlayerNum", 0);
+        var stars = 0;
         // The star rule counts the penguins in the battle order. Fewer penguins used earns more
         // stars.
         var playerNum = GetInBattleOrderNum();
         if (playerNum <= targetAwards.level1_value)
         {
-            num = 1;
+            stars = 1;
             if (playerNum <= targetAwards.level2_value)
             {
-                num = 2;
+                stars = 2;
                 if (playerNum <= targetAwards.level3_value)
                 {
-                    num = 3;
+                    stars = 3;
                 }
             }
         }
 
-        if (num < value)
+        if (stars < savedStars)
         {
-            num = value;
+            stars = savedStars;
         }
 
-        PlayerPrefs.SetInt((int) levelType + "_TargetAwards_LimitPlayerNum", num);
+        PlayerPrefs.SetInt((int) levelType + "_TargetAwards_LimitPlayerNum", stars);
         for (int i = 0; i < Stars.Length; i++)
         {
-            Stars[i].SetActive(i < num);
+            Stars[i].SetActive(i < stars);
         }
-        Home.userData.starsData[(int) levelType-1] = num;
-        if (num >= 3)
+        Home.userData.starsData[(int) levelType-1] = stars;
+        if (stars >= 3)
         {
             var awards = targetAwards.awardData_3stars;
             if (awards != null && awards.type != AwardType.None &&
@@ -1309,7 +1309,7 @@ public class GameController : MonoBehaviour
             }
         }
 
-        if (num >= 2)
+        if (stars >= 2)
         {
             var awards = targetAwards.awardData_2stars;
             if (awards != null && awards.type != AwardType.None &&
