@@ -361,8 +361,8 @@ public class GameController : MonoBehaviour
 
             // The bar height is score divided by maxScore, times 200. For example, 1 of 3 gives
             // about 66.7.
-            team1FillImg.rectTransform.sizeDelta = new Vector2(130,(float)((double)team2Score / (double)levelData.maxScore * 200d));
-            team2FillImg.rectTransform.sizeDelta = new Vector2(130, (float)((double)team1Score / (double)levelData.maxScore * 200d));
+            team1FillImg.rectTransform.sizeDelta = new Vector2(130,(float)((double)team2Score / levelData.maxScore * imgTopFullLength));
+            team2FillImg.rectTransform.sizeDelta = new Vector2(130, (float)((double)team1Score / levelData.maxScore * imgTopFullLength));
             
         }
         // This depends on the main camera's child layout: the snow particle system is under child
@@ -1378,9 +1378,9 @@ public class GameController : MonoBehaviour
             // Furniture ids are stored shifted down by 17 from their AwardType value. A duplicate
             // is never added to awardsData.
             if (hatIndex >= (int) AwardType.Furniture_0 && hatIndex <= (int) AwardType.Furniture_22 &&
-                !Home.userData.awardsData.Contains(hatIndex - 17))
+                !Home.userData.awardsData.Contains(hatIndex - (int) AwardType.Furniture_0))
             {
-                Home.userData.awardsData.Add(hatIndex - 17);
+                Home.userData.awardsData.Add(hatIndex - (int) AwardType.Furniture_0);
                 Home.newFurniture = true;
             }
         }
@@ -1534,8 +1534,8 @@ public class GameController : MonoBehaviour
                 team2Scores[i].SetActive(team1Score > i);
             }
 
-            team1FillImg.rectTransform.sizeDelta = new Vector2(130,(float)((double)team2Score / (double)levelData.maxScore * 200d));
-            team2FillImg.rectTransform.sizeDelta = new Vector2(130, (float)((double)team1Score / (double)levelData.maxScore * 200d));
+            team1FillImg.rectTransform.sizeDelta = new Vector2(130,(float)((double)team2Score / levelData.maxScore * imgTopFullLength));
+            team2FillImg.rectTransform.sizeDelta = new Vector2(130, (float)((double)team1Score / levelData.maxScore * imgTopFullLength));
         }
 
         if (Random.Range(0, 2) == 0)
@@ -1577,14 +1577,14 @@ public class GameController : MonoBehaviour
                     PlaySound(battleSuccessedClip);
                     victory_team1ScoreText.text = (team2Score*20+40) + "kg";
                     victory_team2ScoreText.text = (team1Score*20+40) + "kg";
-                    foreach (var item in victory_team1Fishes)
+                    foreach (Transform fishIcon in victory_team1Fishes)
                     {
-                        ((Transform) item).gameObject.SetActive(false);
+                        fishIcon.gameObject.SetActive(false);
                     }
 
-                    foreach (var item in victory_team2Fishes)
+                    foreach (Transform fishIcon in victory_team2Fishes)
                     {
-                        ((Transform) item).gameObject.SetActive(false);
+                        fishIcon.gameObject.SetActive(false);
                     }
 
                     // The fish panels need at least as many children as the highest score, or
@@ -1619,14 +1619,14 @@ public class GameController : MonoBehaviour
                     DefeatPanel.SetActive(true);
                     defeat_team1ScoreText.text = (team2Score*20+40) + "kg";
                     defeat_team2ScoreText.text = (team1Score*20+40) + "kg";
-                    foreach (var item in defeat_team1Fishes)
+                    foreach (Transform fishIcon in defeat_team1Fishes)
                     {
-                        ((Transform) item).gameObject.SetActive(false);
+                        fishIcon.gameObject.SetActive(false);
                     }
 
-                    foreach (var item in defeat_team2Fishes)
+                    foreach (Transform fishIcon in defeat_team2Fishes)
                     {
-                        ((Transform) item).gameObject.SetActive(false);
+                        fishIcon.gameObject.SetActive(false);
                     }
 
                     for (int i = 0; i < team2Score; i++)
