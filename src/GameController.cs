@@ -25,7 +25,7 @@ public class GameController : MonoBehaviour
     public static bool gameStart = false;
     public static bool timeIsUp = false;
     private static float currentTotalTimer = gameTotalTimer;
-    private bool gotoOverTimeStatue = false;
+    private bool inOverTime = false;
     private int lastTeam1RebornPositionIndex;
     private int lastTeam2RebornPositionIndex;
     private const float imgTopFullLength = 200f;
@@ -368,8 +368,8 @@ public class GameController : MonoBehaviour
         // This depends on the main camera's child layout: the snow particle system is under child
         // 0, and its siblings 1 to 4 are the right, left, down and up wind effects.
         snowFx = Camera.main.transform.GetChild(0).GetChild(0).GetComponent<ParticleSystem>();
-        var model = snowFx.emission;
-        model.rateOverTime = 40f;
+        var emission = snowFx.emission;
+        emission.rateOverTime = 40f;
 
         rightWind = snowFx.transform.parent.GetChild(1).gameObject;
         leftWind = snowFx.transform.parent.GetChild(2).gameObject;
@@ -588,19 +588,19 @@ public class GameController : MonoBehaviour
             // WindDirection, which relies on up, down, left and right being the first four members
             // and none lying outside them.
             var randomDirection = Random.Range(0, 4);
-            foreach (var a in safeAreas)
+            foreach (var area in safeAreas)
             {
-                a.ShowWindDirection((WindDirection) randomDirection);
+                area.ShowWindDirection((WindDirection) randomDirection);
             }
 
             // During the warning only nextWindDirection is set. currentWindDirection stays none
             // until 3 s later, so the wind takes effect only after the tip has shown.
             nextWindDirection = (WindDirection) randomDirection;
 
-            var model = snowFx.forceOverLifetime;
-            model.x = new ParticleSystem.MinMaxCurve(-2f, 2);
-            model.y = new ParticleSystem.MinMaxCurve(-2f, 2);
-            model.z = new ParticleSystem.MinMaxCurve(-2f, 2);
+            var force = snowFx.forceOverLifetime;
+            force.x = new ParticleSystem.MinMaxCurve(-2f, 2);
+            force.y = new ParticleSystem.MinMaxCurve(-2f, 2);
+            force.z = new ParticleSystem.MinMaxCurve(-2f, 2);
 
             leftWind.SetActive(false);
             rightWind.SetActive(false);
@@ -612,22 +612,22 @@ public class GameController : MonoBehaviour
                 case WindDirection.up:
                     upWind.SetActive(true);
                     windUITips.Play("WindUp", 0, 0f);
-                    model.z = new ParticleSystem.MinMaxCurve(0, 15f);
+                    force.z = new ParticleSystem.MinMaxCurve(0, 15f);
                     break;
                 case WindDirection.down:
                     downWind.SetActive(true);
                     windUITips.Play("WindDown", 0, 0f);
-                    model.z = new ParticleSystem.MinMaxCurve(0, -15f);
+                    force.z = new ParticleSystem.MinMaxCurve(0, -15f);
                     break;
                 case WindDirection.left:
                     leftWind.SetActive(true);
                     windUITips.Play("WindLeft", 0, 0f);
-                    model.x = new ParticleSystem.MinMaxCurve(0, -15f);
+                    force.x = new ParticleSystem.MinMaxCurve(0, -15f);
                     break;
                 case WindDirection.right:
                     rightWind.SetActive(true);
                     windUITips.Play("WindRight", 0, 0f);
-                    model.x = new ParticleSystem.MinMaxCurve(0, 15f);
+                    force.x = new ParticleSystem.MinMaxCurve(0, 15f);
                     break;
                 default:
                 break;
@@ -645,33 +645,33 @@ public class GameController : MonoBehaviour
             currentWindDirection = WindDirection.none;
             windUITips.gameObject.SetActive(false);
 
-            model.x = new ParticleSystem.MinMaxCurve(-2f, 2);
-            model.y = new ParticleSystem.MinMaxCurve(-2f, 2);
-            model.z = new ParticleSystem.MinMaxCurve(-2f, 2);
+            force.x = new ParticleSystem.MinMaxCurve(-2f, 2);
+            force.y = new ParticleSystem.MinMaxCurve(-2f, 2);
+            force.z = new ParticleSystem.MinMaxCurve(-2f, 2);
 
             leftWind.SetActive(false);
             rightWind.SetActive(false);
             upWind.SetActive(false);
             downWind.SetActive(false);
 
-            foreach (var a in safeAreas)
+            foreach (var area in safeAreas)
             {
                 // currentWindDirection is none at this point, so the safe areas are told the wind
                 // has stopped.
-                a.ShowWindDirection(currentWindDirection);
+                area.ShowWindDirection(currentWindDirection);
             }
 
             // When the wind ends, speeds return to normal, but a player carrying the fish keeps
             // the fish slowdown instead.
-            foreach (var item in totalPlayers)
+            foreach (var player in totalPlayers)
             {
-                if (!item.hasFish)
+                if (!player.hasFish)
                 {
-                    item.resetSpeedBuff();
+                    player.resetSpeedBuff();
                 }
                 else
                 {
-                    item.speedFactor = item.fishSpeedDeBuff;
+                    player.speedFactor = player.fishSpeedDeBuff;
                 }
             }
 
@@ -755,9 +755,9 @@ public class GameController : MonoBehaviour
         // dirx mirrors the angle for team 2, so the fish is thrown toward that team's side.
         var angle = Random.Range(randomFishMinAngle, randomFishMaxAngle) * Mathf.Deg2Rad * dirx;
         // With the defaults of 15 and 18 this is 15, 16 or 17. The maximum is excluded.
-        var uintRandom = Random.Range(fishRandomMinRange, fishRandomMaxRange);
+        var throwRange = Random.Range(fishRandomMinRange, fishRandomMaxRange);
 
-        var pos = new Vector3(uintRandom * Mathf.Cos(angle), 0, uintRandom * Mathf.Sin(angle));
+        var pos = new Vector3(throwRange * Mathf.Cos(angle), 0, throwRange * Mathf.Sin(angle));
         fish.AddForce(Vector3.up * fishJumpPower + pos, ForceMode.Impulse);
         var fishsmallMapIcon = Instantiate(smallMapItemObj, smallMapItemObj.transform.parent);
         fishsmallMapIcon.target = fish.gameObject;
@@ -950,11 +950,11 @@ public class GameController : MonoBehaviour
         {
             timeIsUp = true;
 
-            if (!gotoOverTimeStatue && team1Score == team2Score)
+            if (!inOverTime && team1Score == team2Score)
             {
                 remainTimeText.resizeTextForBestFit = true;
                 remainTimeText.text = "OverTime";
-                gotoOverTimeStatue = true;
+                inOverTime = true;
                 remainTimeText.transform.DOScale(1.2f, 1f).SetLoops(-1, LoopType.Yoyo);
             }
         }
@@ -1366,21 +1366,21 @@ public class GameController : MonoBehaviour
 
             // The award type's numeric value is used directly as the hat id or furniture id. This
             // depends on the order of the AwardType members.
-            var hatIndex = (int) awards.type;
-            if (hatIndex >= (int) AwardType.Hat_None && hatIndex <= (int) AwardType.Hat_High_Hair &&
-                !Home.userData.hatsData.Contains(hatIndex))
+            var awardId = (int) awards.type;
+            if (awardId >= (int) AwardType.Hat_None && awardId <= (int) AwardType.Hat_High_Hair &&
+                !Home.userData.hatsData.Contains(awardId))
             {
                 PlayerPrefs.SetInt("newHat",1);
                 Home.newHat = true;
-                Home.userData.hatsData.Add(hatIndex);
+                Home.userData.hatsData.Add(awardId);
             }
 
             // Furniture ids are stored shifted down by 17 from their AwardType value. A duplicate
             // is never added to awardsData.
-            if (hatIndex >= (int) AwardType.Furniture_0 && hatIndex <= (int) AwardType.Furniture_22 &&
-                !Home.userData.awardsData.Contains(hatIndex - (int) AwardType.Furniture_0))
+            if (awardId >= (int) AwardType.Furniture_0 && awardId <= (int) AwardType.Furniture_22 &&
+                !Home.userData.awardsData.Contains(awardId - (int) AwardType.Furniture_0))
             {
-                Home.userData.awardsData.Add(hatIndex - (int) AwardType.Furniture_0);
+                Home.userData.awardsData.Add(awardId - (int) AwardType.Furniture_0);
                 Home.newFurniture = true;
             }
         }
@@ -1434,20 +1434,20 @@ public class GameController : MonoBehaviour
     /// </summary>
     public void PlaySound(AudioClip clip, bool autoPitch = false, bool loop = false, float loopTime = 0f)
     {
-        var ty = Instantiate(audioTempObj, transform);
-        ty.transform.localPosition = Vector3.zero;
+        var audio = Instantiate(audioTempObj, transform);
+        audio.transform.localPosition = Vector3.zero;
         var volume = AudioManager.Instance.clipVolume;
         if (autoPitch == false)
         {
-            ty.PlayOneShot(clip, volume);
+            audio.PlayOneShot(clip, volume);
         }
         else
         {
-            ty.pitch = Random.Range(0.7f, 1.5f);
-            ty.PlayOneShot(clip, volume);
+            audio.pitch = Random.Range(0.7f, 1.5f);
+            audio.PlayOneShot(clip, volume);
         }
 
-        Destroy(ty.gameObject, clip.length / ty.pitch + .5f);
+        Destroy(audio.gameObject, clip.length / audio.pitch + .5f);
     }
 
     private GameObject leftWind;
@@ -1547,16 +1547,16 @@ public class GameController : MonoBehaviour
         var players = FindObjectsOfType<PlayerController>();
         Timing.CallDelayed(0.5f, () =>
         {
-            foreach (var item in players)
+            foreach (var player in players)
             {
-                if (item.team == team)
-                    item.PlayAnimation("Victory");
+                if (player.team == team)
+                    player.PlayAnimation("Victory");
             }
 
-            foreach (var item in players)
+            foreach (var player in players)
             {
-                item.canControl = false;
-                item.aiMoveDirection = Vector3.zero;
+                player.canControl = false;
+                player.aiMoveDirection = Vector3.zero;
             }
 
             // gameEnd is set for every round, not just the match. This stops Update, the wind loop
@@ -1565,7 +1565,7 @@ public class GameController : MonoBehaviour
             // The match ends when either team reaches maxScore, or when overtime is active and the
             // scores differ. Otherwise only the round ends and the scene is faded out and
             // reloaded.
-            if (team1Score >= maxScore || team2Score >= maxScore || gotoOverTimeStatue && team1Score != team2Score)
+            if (team1Score >= maxScore || team2Score >= maxScore || inOverTime && team1Score != team2Score)
             {
                 if (team1Score > team2Score)
                 {
