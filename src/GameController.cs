@@ -143,8 +143,7 @@ public class GameController : MonoBehaviour
         // score. The weight is 40 kg plus 20 kg per fish, so a score of 2 shows "80kg".
         team1ScoreText.text = (team2Score*20+40) + "kg";
         team2ScoreText.text = (team1Score*20+40) + "kg";
-        var totalPlayerBase = FindObjectsOfType<PlayerController>();
-        foreach (var player in totalPlayerBase)
+        foreach (var player in FindObjectsOfType<PlayerController>())
         {
             totalPlayers.Add(player);
         }
@@ -300,8 +299,7 @@ public class GameController : MonoBehaviour
         ao.allowSceneActivation = true;
         if (action != null)
         {
-            var delay = action();
-            yield return new WaitForSeconds(delay);
+            yield return new WaitForSeconds(action());
         }
     }
 
