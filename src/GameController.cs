@@ -832,9 +832,9 @@ public class GameController : MonoBehaviour
         heightMin = (int) (60f * canvasRect.sizeDelta.y / 1080f);
         if (target != null && cameraFollow.target != null)
         {
-            Vector3 targetArrowPos = Camera.main.WorldToViewportPoint(cameraFollow.target.transform.position);
-            Vector3 targetArrow = new Vector3(targetArrowPos.x * canvasRect.sizeDelta.x,
-                targetArrowPos.y * canvasRect.sizeDelta.y, 0f);
+            Vector3 followedViewportPos = Camera.main.WorldToViewportPoint(cameraFollow.target.transform.position);
+            Vector3 followedCanvasPos = new Vector3(followedViewportPos.x * canvasRect.sizeDelta.x,
+                followedViewportPos.y * canvasRect.sizeDelta.y, 0f);
             Vector3 targetPos = Camera.main.WorldToViewportPoint(target.transform.position);
             Vector3 pos = new Vector3(targetPos.x * canvasRect.sizeDelta.x, targetPos.y * canvasRect.sizeDelta.y, 0f);
             var distance = Vector3.Distance(
@@ -846,7 +846,7 @@ public class GameController : MonoBehaviour
             // The arrow sits 80% of the way from the followed player to the target in canvas
             // space, then is clamped inside the margins.
             arrow.anchoredPosition3D =
-                Vector3.Lerp(targetArrow, pos, 0.8f);
+                Vector3.Lerp(followedCanvasPos, pos, 0.8f);
             arrow.anchoredPosition3D = new Vector3(Mathf.Clamp(arrow.anchoredPosition3D.x, widthMin, widthMax),
                 Mathf.Clamp(arrow.anchoredPosition3D.y, heightMin, heightMax));
             arrow.transform.GetChild(0).localEulerAngles = new Vector3(0f, 0f, angle);
@@ -907,9 +907,9 @@ public class GameController : MonoBehaviour
         heightMin = (int) (60f * canvasRect.sizeDelta.y / 1080f);
         if (target != null && cameraFollow.target != null)
         {
-            Vector3 targetArrowPos = Camera.main.WorldToViewportPoint(cameraFollow.target.transform.position);
-            Vector3 targetArrow = new Vector3(targetArrowPos.x * canvasRect.sizeDelta.x,
-                targetArrowPos.y * canvasRect.sizeDelta.y, 0f);
+            Vector3 followedViewportPos = Camera.main.WorldToViewportPoint(cameraFollow.target.transform.position);
+            Vector3 followedCanvasPos = new Vector3(followedViewportPos.x * canvasRect.sizeDelta.x,
+                followedViewportPos.y * canvasRect.sizeDelta.y, 0f);
             Vector3 targetPos = Camera.main.WorldToViewportPoint(target.transform.position);
             Vector3 pos = new Vector3(targetPos.x * canvasRect.sizeDelta.x, targetPos.y * canvasRect.sizeDelta.y, 0f);
             var distance = Vector3.Distance(
@@ -919,7 +919,7 @@ public class GameController : MonoBehaviour
                                      new Vector3(cameraFollow.target.transform.position.x, 0f,
                                          cameraFollow.target.transform.position.z));
             arrow.anchoredPosition3D =
-                Vector3.Lerp(targetArrow, pos, 0.8f);
+                Vector3.Lerp(followedCanvasPos, pos, 0.8f);
             arrow.anchoredPosition3D = new Vector3(Mathf.Clamp(arrow.anchoredPosition3D.x, widthMin, widthMax),
                 Mathf.Clamp(arrow.anchoredPosition3D.y, heightMin, heightMax));
             arrow.transform.GetChild(0).localEulerAngles = new Vector3(0f, 0f, angle);
@@ -993,14 +993,12 @@ public class GameController : MonoBehaviour
             lastTeam2RebornPositionIndex++;
         }
 
-        var prefab = prefabPlayers[type];
-
-        var generatePlayer = Instantiate(prefab, rebornPosition);
-        generatePlayer.transform.localPosition = Vector3.zero;
+        var playerObject = Instantiate(prefabPlayers[type], rebornPosition);
+        playerObject.transform.localPosition = Vector3.zero;
         // The player is placed at the spawn point first, then unparented so it moves independently
         // of it.
-        generatePlayer.transform.parent = null;
-        var playerController = generatePlayer.GetComponent<PlayerController>();
+        playerObject.transform.parent = null;
+        var playerController = playerObject.GetComponent<PlayerController>();
         playerController.playerControl = false;
         playerController.playerIndex = playerIndex;
         playerController.team = team;
@@ -1057,20 +1055,20 @@ public class GameController : MonoBehaviour
     /// Moves the defeated penguin's status to the end of its list and UI row, so other waiting
     /// penguins are spawned before it.
     /// </summary>
-    public void ResetOrder(PlayerStatus s)
+    public void ResetOrder(PlayerStatus status)
     {
-        if (s.team == 1)
+        if (status.team == 1)
         {
-            team1PlayerStatusList.Remove(s);
-            team1PlayerStatusList.Add(s);
+            team1PlayerStatusList.Remove(status);
+            team1PlayerStatusList.Add(status);
         }
         else
         {
-            team2PlayerStatusList.Remove(s);
-            team2PlayerStatusList.Add(s);
+            team2PlayerStatusList.Remove(status);
+            team2PlayerStatusList.Add(status);
         }
 
-        s.transform.SetAsLastSibling();
+        status.transform.SetAsLastSibling();
     }
 
     private void checkTargetAwards_collection(GameTargetData targetAwards)
