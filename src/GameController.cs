@@ -25,7 +25,7 @@ public class GameController : MonoBehaviour
     public static bool gameStart = false;
     public static bool timeIsUp = false;
     private static float currentTotalTimer = gameTotalTimer;
-    private bool gotoOverTimeStatue = false;
+    private bool inOverTime = false;
     private int lastTeam1RebornPositionIndex;
     private int lastTeam2RebornPositionIndex;
     private const float imgTopFullLength = 200f;
@@ -143,8 +143,7 @@ public class GameController : MonoBehaviour
         // score. The weight is 40 kg plus 20 kg per fish, so a score of 2 shows "80kg".
         team1ScoreText.text = (team2Score*20+40) + "kg";
         team2ScoreText.text = (team1Score*20+40) + "kg";
-        var totalPlayerBase = FindObjectsOfType<PlayerController>();
-        foreach (var player in totalPlayerBase)
+        foreach (var player in FindObjectsOfType<PlayerController>())
         {
             totalPlayers.Add(player);
         }
@@ -300,8 +299,7 @@ public class GameController : MonoBehaviour
         ao.allowSceneActivation = true;
         if (action != null)
         {
-            var delay = action();
-            yield return new WaitForSeconds(delay);
+            yield return new WaitForSeconds(action());
         }
     }
 
@@ -361,15 +359,15 @@ public class GameController : MonoBehaviour
 
             // The bar height is score divided by maxScore, times 200. For example, 1 of 3 gives
             // about 66.7.
-            team1FillImg.rectTransform.sizeDelta = new Vector2(130,(float)((double)team2Score / (double)levelData.maxScore * 200d));
-            team2FillImg.rectTransform.sizeDelta = new Vector2(130, (float)((double)team1Score / (double)levelData.maxScore * 200d));
+            team1FillImg.rectTransform.sizeDelta = new Vector2(130,(float)((double)team2Score / levelData.maxScore * imgTopFullLength));
+            team2FillImg.rectTransform.sizeDelta = new Vector2(130, (float)((double)team1Score / levelData.maxScore * imgTopFullLength));
             
         }
         // This depends on the main camera's child layout: the snow particle system is under child
         // 0, and its siblings 1 to 4 are the right, left, down and up wind effects.
         snowFx = Camera.main.transform.GetChild(0).GetChild(0).GetComponent<ParticleSystem>();
-        var model = snowFx.emission;
-        model.rateOverTime = 40f;
+        var emission = snowFx.emission;
+        emission.rateOverTime = 40f;
 
         rightWind = snowFx.transform.parent.GetChild(1).gameObject;
         leftWind = snowFx.transform.parent.GetChild(2).gameObject;
@@ -493,14 +491,14 @@ public class GameController : MonoBehaviour
 
     public int GetMyTeamNum(int team)
     {
-        var num = 0;
-        foreach (var item in totalPlayers)
+        var count = 0;
+        foreach (var player in totalPlayers)
         {
-            if (item.team == team)
-                num++;
+            if (player.team == team)
+                count++;
         }
 
-        return num;
+        return count;
     }
 
     [HideInInspector]
@@ -588,19 +586,19 @@ public class GameController : MonoBehaviour
             // WindDirection, which relies on up, down, left and right being the first four members
             // and none lying outside them.
             var randomDirection = Random.Range(0, 4);
-            foreach (var a in safeAreas)
+            foreach (var area in safeAreas)
             {
-                a.ShowWindDirection((WindDirection) randomDirection);
+                area.ShowWindDirection((WindDirection) randomDirection);
             }
 
             // During the warning only nextWindDirection is set. currentWindDirection stays none
             // until 3 s later, so the wind takes effect only after the tip has shown.
             nextWindDirection = (WindDirection) randomDirection;
 
-            var model = snowFx.forceOverLifetime;
-            model.x = new ParticleSystem.MinMaxCurve(-2f, 2);
-            model.y = new ParticleSystem.MinMaxCurve(-2f, 2);
-            model.z = new ParticleSystem.MinMaxCurve(-2f, 2);
+            var force = snowFx.forceOverLifetime;
+            force.x = new ParticleSystem.MinMaxCurve(-2f, 2);
+            force.y = new ParticleSystem.MinMaxCurve(-2f, 2);
+            force.z = new ParticleSystem.MinMaxCurve(-2f, 2);
 
             leftWind.SetActive(false);
             rightWind.SetActive(false);
@@ -612,22 +610,22 @@ public class GameController : MonoBehaviour
                 case WindDirection.up:
                     upWind.SetActive(true);
                     windUITips.Play("WindUp", 0, 0f);
-                    model.z = new ParticleSystem.MinMaxCurve(0, 15f);
+                    force.z = new ParticleSystem.MinMaxCurve(0, 15f);
                     break;
                 case WindDirection.down:
                     downWind.SetActive(true);
                     windUITips.Play("WindDown", 0, 0f);
-                    model.z = new ParticleSystem.MinMaxCurve(0, -15f);
+                    force.z = new ParticleSystem.MinMaxCurve(0, -15f);
                     break;
                 case WindDirection.left:
                     leftWind.SetActive(true);
                     windUITips.Play("WindLeft", 0, 0f);
-                    model.x = new ParticleSystem.MinMaxCurve(0, -15f);
+                    force.x = new ParticleSystem.MinMaxCurve(0, -15f);
                     break;
                 case WindDirection.right:
                     rightWind.SetActive(true);
                     windUITips.Play("WindRight", 0, 0f);
-                    model.x = new ParticleSystem.MinMaxCurve(0, 15f);
+                    force.x = new ParticleSystem.MinMaxCurve(0, 15f);
                     break;
                 default:
                 break;
@@ -645,33 +643,33 @@ public class GameController : MonoBehaviour
             currentWindDirection = WindDirection.none;
             windUITips.gameObject.SetActive(false);
 
-            model.x = new ParticleSystem.MinMaxCurve(-2f, 2);
-            model.y = new ParticleSystem.MinMaxCurve(-2f, 2);
-            model.z = new ParticleSystem.MinMaxCurve(-2f, 2);
+            force.x = new ParticleSystem.MinMaxCurve(-2f, 2);
+            force.y = new ParticleSystem.MinMaxCurve(-2f, 2);
+            force.z = new ParticleSystem.MinMaxCurve(-2f, 2);
 
             leftWind.SetActive(false);
             rightWind.SetActive(false);
             upWind.SetActive(false);
             downWind.SetActive(false);
 
-            foreach (var a in safeAreas)
+            foreach (var area in safeAreas)
             {
                 // currentWindDirection is none at this point, so the safe areas are told the wind
                 // has stopped.
-                a.ShowWindDirection(currentWindDirection);
+                area.ShowWindDirection(currentWindDirection);
             }
 
             // When the wind ends, speeds return to normal, but a player carrying the fish keeps
             // the fish slowdown instead.
-            foreach (var item in totalPlayers)
+            foreach (var player in totalPlayers)
             {
-                if (!item.hasFish)
+                if (!player.hasFish)
                 {
-                    item.resetSpeedBuff();
+                    player.resetSpeedBuff();
                 }
                 else
                 {
-                    item.speedFactor = item.fishSpeedDeBuff;
+                    player.speedFactor = player.fishSpeedDeBuff;
                 }
             }
 
@@ -755,9 +753,9 @@ public class GameController : MonoBehaviour
         // dirx mirrors the angle for team 2, so the fish is thrown toward that team's side.
         var angle = Random.Range(randomFishMinAngle, randomFishMaxAngle) * Mathf.Deg2Rad * dirx;
         // With the defaults of 15 and 18 this is 15, 16 or 17. The maximum is excluded.
-        var uintRandom = Random.Range(fishRandomMinRange, fishRandomMaxRange);
+        var throwRange = Random.Range(fishRandomMinRange, fishRandomMaxRange);
 
-        var pos = new Vector3(uintRandom * Mathf.Cos(angle), 0, uintRandom * Mathf.Sin(angle));
+        var pos = new Vector3(throwRange * Mathf.Cos(angle), 0, throwRange * Mathf.Sin(angle));
         fish.AddForce(Vector3.up * fishJumpPower + pos, ForceMode.Impulse);
         var fishsmallMapIcon = Instantiate(smallMapItemObj, smallMapItemObj.transform.parent);
         fishsmallMapIcon.target = fish.gameObject;
@@ -834,9 +832,9 @@ public class GameController : MonoBehaviour
         heightMin = (int) (60f * canvasRect.sizeDelta.y / 1080f);
         if (target != null && cameraFollow.target != null)
         {
-            Vector3 targetArrowPos = Camera.main.WorldToViewportPoint(cameraFollow.target.transform.position);
-            Vector3 targetArrow = new Vector3(targetArrowPos.x * canvasRect.sizeDelta.x,
-                targetArrowPos.y * canvasRect.sizeDelta.y, 0f);
+            Vector3 followedViewportPos = Camera.main.WorldToViewportPoint(cameraFollow.target.transform.position);
+            Vector3 followedCanvasPos = new Vector3(followedViewportPos.x * canvasRect.sizeDelta.x,
+                followedViewportPos.y * canvasRect.sizeDelta.y, 0f);
             Vector3 targetPos = Camera.main.WorldToViewportPoint(target.transform.position);
             Vector3 pos = new Vector3(targetPos.x * canvasRect.sizeDelta.x, targetPos.y * canvasRect.sizeDelta.y, 0f);
             var distance = Vector3.Distance(
@@ -848,7 +846,7 @@ public class GameController : MonoBehaviour
             // The arrow sits 80% of the way from the followed player to the target in canvas
             // space, then is clamped inside the margins.
             arrow.anchoredPosition3D =
-                Vector3.Lerp(targetArrow, pos, 0.8f);
+                Vector3.Lerp(followedCanvasPos, pos, 0.8f);
             arrow.anchoredPosition3D = new Vector3(Mathf.Clamp(arrow.anchoredPosition3D.x, widthMin, widthMax),
                 Mathf.Clamp(arrow.anchoredPosition3D.y, heightMin, heightMax));
             arrow.transform.GetChild(0).localEulerAngles = new Vector3(0f, 0f, angle);
@@ -909,9 +907,9 @@ public class GameController : MonoBehaviour
         heightMin = (int) (60f * canvasRect.sizeDelta.y / 1080f);
         if (target != null && cameraFollow.target != null)
         {
-            Vector3 targetArrowPos = Camera.main.WorldToViewportPoint(cameraFollow.target.transform.position);
-            Vector3 targetArrow = new Vector3(targetArrowPos.x * canvasRect.sizeDelta.x,
-                targetArrowPos.y * canvasRect.sizeDelta.y, 0f);
+            Vector3 followedViewportPos = Camera.main.WorldToViewportPoint(cameraFollow.target.transform.position);
+            Vector3 followedCanvasPos = new Vector3(followedViewportPos.x * canvasRect.sizeDelta.x,
+                followedViewportPos.y * canvasRect.sizeDelta.y, 0f);
             Vector3 targetPos = Camera.main.WorldToViewportPoint(target.transform.position);
             Vector3 pos = new Vector3(targetPos.x * canvasRect.sizeDelta.x, targetPos.y * canvasRect.sizeDelta.y, 0f);
             var distance = Vector3.Distance(
@@ -921,7 +919,7 @@ public class GameController : MonoBehaviour
                                      new Vector3(cameraFollow.target.transform.position.x, 0f,
                                          cameraFollow.target.transform.position.z));
             arrow.anchoredPosition3D =
-                Vector3.Lerp(targetArrow, pos, 0.8f);
+                Vector3.Lerp(followedCanvasPos, pos, 0.8f);
             arrow.anchoredPosition3D = new Vector3(Mathf.Clamp(arrow.anchoredPosition3D.x, widthMin, widthMax),
                 Mathf.Clamp(arrow.anchoredPosition3D.y, heightMin, heightMax));
             arrow.transform.GetChild(0).localEulerAngles = new Vector3(0f, 0f, angle);
@@ -950,11 +948,11 @@ public class GameController : MonoBehaviour
         {
             timeIsUp = true;
 
-            if (!gotoOverTimeStatue && team1Score == team2Score)
+            if (!inOverTime && team1Score == team2Score)
             {
                 remainTimeText.resizeTextForBestFit = true;
                 remainTimeText.text = "OverTime";
-                gotoOverTimeStatue = true;
+                inOverTime = true;
                 remainTimeText.transform.DOScale(1.2f, 1f).SetLoops(-1, LoopType.Yoyo);
             }
         }
@@ -995,14 +993,12 @@ public class GameController : MonoBehaviour
             lastTeam2RebornPositionIndex++;
         }
 
-        var prefab = prefabPlayers[type];
-
-        var generatePlayer = Instantiate(prefab, rebornPosition);
-        generatePlayer.transform.localPosition = Vector3.zero;
+        var playerObject = Instantiate(prefabPlayers[type], rebornPosition);
+        playerObject.transform.localPosition = Vector3.zero;
         // The player is placed at the spawn point first, then unparented so it moves independently
         // of it.
-        generatePlayer.transform.parent = null;
-        var playerController = generatePlayer.GetComponent<PlayerController>();
+        playerObject.transform.parent = null;
+        var playerController = playerObject.GetComponent<PlayerController>();
         playerController.playerControl = false;
         playerController.playerIndex = playerIndex;
         playerController.team = team;
@@ -1059,20 +1055,20 @@ public class GameController : MonoBehaviour
     /// Moves the defeated penguin's status to the end of its list and UI row, so other waiting
     /// penguins are spawned before it.
     /// </summary>
-    public void ResetOrder(PlayerStatus s)
+    public void ResetOrder(PlayerStatus status)
     {
-        if (s.team == 1)
+        if (status.team == 1)
         {
-            team1PlayerStatusList.Remove(s);
-            team1PlayerStatusList.Add(s);
+            team1PlayerStatusList.Remove(status);
+            team1PlayerStatusList.Add(status);
         }
         else
         {
-            team2PlayerStatusList.Remove(s);
-            team2PlayerStatusList.Add(s);
+            team2PlayerStatusList.Remove(status);
+            team2PlayerStatusList.Add(status);
         }
 
-        s.transform.SetAsLastSibling();
+        status.transform.SetAsLastSibling();
     }
 
     private void checkTargetAwards_collection(GameTargetData targetAwards)
@@ -1142,8 +1138,8 @@ public class GameController : MonoBehaviour
 
     private void checkTargetAwards_limitWeight(GameTargetData targetAwards)
     {
-        var value = PlayerPrefs.GetInt((int) levelType + "_TargetAwards_LimitWeight", 0);
-        var num = 0;
+        var savedStars = PlayerPrefs.GetInt((int) levelType + "_TargetAwards_LimitWeight", 0);
+        var stars = 0;
         // Same weight rule as the score labels: the king's weight grows by 20 kg for each fish
         // team 2 scores, starting at 40. For example, team2Score 1 gives 60 kg, which earns stars
         // only if it is at or below the level thresholds.
@@ -1152,33 +1148,33 @@ public class GameController : MonoBehaviour
         // result passes a level only if it also passed every level before it.
         if (weight <= targetAwards.level1_value)
         {
-            num = 1;
+            stars = 1;
             if (weight <= targetAwards.level2_value)
             {
-                num = 2;
+                stars = 2;
                 if (weight <= targetAwards.level3_value)
                 {
-                    num = 3;
+                    stars = 3;
                 }
             }
         }
 
         // The stored best result is never lowered: a worse replay keeps the earlier star count.
-        if (num < value)
+        if (stars < savedStars)
         {
-            num = value;
+            stars = savedStars;
         }
 
-        PlayerPrefs.SetInt((int) levelType + "_TargetAwards_LimitWeight", num);
+        PlayerPrefs.SetInt((int) levelType + "_TargetAwards_LimitWeight", stars);
         for (int i = 0; i < Stars.Length; i++)
         {
-            Stars[i].SetActive(i < num);
+            Stars[i].SetActive(i < stars);
         }
-        Home.userData.starsData[(int) levelType-1] = num;
+        Home.userData.starsData[(int) levelType-1] = stars;
         // The 3-star check runs before the 2-star check. Each award is guarded by its own
         // PlayerPrefs flag, so a single win can grant both prizes, and each prize is granted only
         // once.
-        if (num >= 3)
+        if (stars >= 3)
         {
             var awards = targetAwards.awardData_3stars;
             if (awards != null && awards.type != AwardType.None &&
@@ -1189,7 +1185,7 @@ public class GameController : MonoBehaviour
             }
         }
 
-        if (num >= 2)
+        if (stars >= 2)
         {
             var awards = targetAwards.awardData_2stars;
             if (awards != null && awards.type != AwardType.None &&
@@ -1203,36 +1199,36 @@ public class GameController : MonoBehaviour
 
     private void checkTargetAwards_limitTime(GameTargetData targetAwards)
     {
-        var value = PlayerPrefs.GetInt((int) levelType + "_TargetAwards_LimitTime", 0);
-        var num = 0;
+        var savedStars = PlayerPrefs.GetInt((int) levelType + "_TargetAwards_LimitTime", 0);
+        var stars = 0;
         // Elapsed time is 600 minus the remaining time, truncated. For example, 412.7 s remaining
         // gives 187 s.
         var time = (int) (gameTotalTimer - currentTotalTimer);
         if (time <= targetAwards.level1_value)
         {
-            num = 1;
+            stars = 1;
             if (time <= targetAwards.level2_value)
             {
-                num = 2;
+                stars = 2;
                 if (time <= targetAwards.level3_value)
                 {
-                    num = 3;
+                    stars = 3;
                 }
             }
         }
 
-        if (num < value)
+        if (stars < savedStars)
         {
-            num = value;
+            stars = savedStars;
         }
 
-        PlayerPrefs.SetInt((int) levelType + "_TargetAwards_LimitTime", num);
+        PlayerPrefs.SetInt((int) levelType + "_TargetAwards_LimitTime", stars);
         for (int i = 0; i < Stars.Length; i++)
         {
-            Stars[i].SetActive(i < num);
+            Stars[i].SetActive(i < stars);
         }
-        Home.userData.starsData[(int) levelType-1] = num;
-        if (num >= 3)
+        Home.userData.starsData[(int) levelType-1] = stars;
+        if (stars >= 3)
         {
             var awards = targetAwards.awardData_3stars;
             if (awards != null && awards.type != AwardType.None &&
@@ -1243,7 +1239,7 @@ public class GameController : MonoBehaviour
             }
         }
 
-        if (num >= 2)
+        if (stars >= 2)
         {
             var awards = targetAwards.awardData_2stars;
             if (awards != null && awards.type != AwardType.None &&
@@ -1257,48 +1253,48 @@ public class GameController : MonoBehaviour
 
     private int GetInBattleOrderNum()
     {
-        var num = 0;
-        foreach (var item in Map.battleOrder)
+        var count = 0;
+        foreach (var penguin in Map.battleOrder)
         {
-            if (item != null)
-                num++;
+            if (penguin != null)
+                count++;
         }
 
-        return num;
+        return count;
     }
 
     private void checkTargetAwards_limitPlayerNum(GameTargetData targetAwards)
     {
-        var value = PlayerPrefs.GetInt((int) levelType + "_TargetAwards_LimitPlayerNum", 0);
-        var num = 0;
+        var savedStars = PlayerPrefs.GetInt((int) levelType + "_TargetAwards_LimitPlayerNum", 0);
+        var stars = 0;
         // The star rule counts the penguins in the battle order. Fewer penguins used earns more
         // stars.
         var playerNum = GetInBattleOrderNum();
         if (playerNum <= targetAwards.level1_value)
         {
-            num = 1;
+            stars = 1;
             if (playerNum <= targetAwards.level2_value)
             {
-                num = 2;
+                stars = 2;
                 if (playerNum <= targetAwards.level3_value)
                 {
-                    num = 3;
+                    stars = 3;
                 }
             }
         }
 
-        if (num < value)
+        if (stars < savedStars)
         {
-            num = value;
+            stars = savedStars;
         }
 
-        PlayerPrefs.SetInt((int) levelType + "_TargetAwards_LimitPlayerNum", num);
+        PlayerPrefs.SetInt((int) levelType + "_TargetAwards_LimitPlayerNum", stars);
         for (int i = 0; i < Stars.Length; i++)
         {
-            Stars[i].SetActive(i < num);
+            Stars[i].SetActive(i < stars);
         }
-        Home.userData.starsData[(int) levelType-1] = num;
-        if (num >= 3)
+        Home.userData.starsData[(int) levelType-1] = stars;
+        if (stars >= 3)
         {
             var awards = targetAwards.awardData_3stars;
             if (awards != null && awards.type != AwardType.None &&
@@ -1309,7 +1305,7 @@ public class GameController : MonoBehaviour
             }
         }
 
-        if (num >= 2)
+        if (stars >= 2)
         {
             var awards = targetAwards.awardData_2stars;
             if (awards != null && awards.type != AwardType.None &&
@@ -1366,21 +1362,21 @@ public class GameController : MonoBehaviour
 
             // The award type's numeric value is used directly as the hat id or furniture id. This
             // depends on the order of the AwardType members.
-            var hatIndex = (int) awards.type;
-            if (hatIndex >= (int) AwardType.Hat_None && hatIndex <= (int) AwardType.Hat_High_Hair &&
-                !Home.userData.hatsData.Contains(hatIndex))
+            var awardId = (int) awards.type;
+            if (awardId >= (int) AwardType.Hat_None && awardId <= (int) AwardType.Hat_High_Hair &&
+                !Home.userData.hatsData.Contains(awardId))
             {
                 PlayerPrefs.SetInt("newHat",1);
                 Home.newHat = true;
-                Home.userData.hatsData.Add(hatIndex);
+                Home.userData.hatsData.Add(awardId);
             }
 
             // Furniture ids are stored shifted down by 17 from their AwardType value. A duplicate
             // is never added to awardsData.
-            if (hatIndex >= (int) AwardType.Furniture_0 && hatIndex <= (int) AwardType.Furniture_22 &&
-                !Home.userData.awardsData.Contains(hatIndex - 17))
+            if (awardId >= (int) AwardType.Furniture_0 && awardId <= (int) AwardType.Furniture_22 &&
+                !Home.userData.awardsData.Contains(awardId - (int) AwardType.Furniture_0))
             {
-                Home.userData.awardsData.Add(hatIndex - 17);
+                Home.userData.awardsData.Add(awardId - (int) AwardType.Furniture_0);
                 Home.newFurniture = true;
             }
         }
@@ -1434,20 +1430,20 @@ public class GameController : MonoBehaviour
     /// </summary>
     public void PlaySound(AudioClip clip, bool autoPitch = false, bool loop = false, float loopTime = 0f)
     {
-        var ty = Instantiate(audioTempObj, transform);
-        ty.transform.localPosition = Vector3.zero;
+        var audio = Instantiate(audioTempObj, transform);
+        audio.transform.localPosition = Vector3.zero;
         var volume = AudioManager.Instance.clipVolume;
         if (autoPitch == false)
         {
-            ty.PlayOneShot(clip, volume);
+            audio.PlayOneShot(clip, volume);
         }
         else
         {
-            ty.pitch = Random.Range(0.7f, 1.5f);
-            ty.PlayOneShot(clip, volume);
+            audio.pitch = Random.Range(0.7f, 1.5f);
+            audio.PlayOneShot(clip, volume);
         }
 
-        Destroy(ty.gameObject, clip.length / ty.pitch + .5f);
+        Destroy(audio.gameObject, clip.length / audio.pitch + .5f);
     }
 
     private GameObject leftWind;
@@ -1534,8 +1530,8 @@ public class GameController : MonoBehaviour
                 team2Scores[i].SetActive(team1Score > i);
             }
 
-            team1FillImg.rectTransform.sizeDelta = new Vector2(130,(float)((double)team2Score / (double)levelData.maxScore * 200d));
-            team2FillImg.rectTransform.sizeDelta = new Vector2(130, (float)((double)team1Score / (double)levelData.maxScore * 200d));
+            team1FillImg.rectTransform.sizeDelta = new Vector2(130,(float)((double)team2Score / levelData.maxScore * imgTopFullLength));
+            team2FillImg.rectTransform.sizeDelta = new Vector2(130, (float)((double)team1Score / levelData.maxScore * imgTopFullLength));
         }
 
         if (Random.Range(0, 2) == 0)
@@ -1547,16 +1543,16 @@ public class GameController : MonoBehaviour
         var players = FindObjectsOfType<PlayerController>();
         Timing.CallDelayed(0.5f, () =>
         {
-            foreach (var item in players)
+            foreach (var player in players)
             {
-                if (item.team == team)
-                    item.PlayAnimation("Victory");
+                if (player.team == team)
+                    player.PlayAnimation("Victory");
             }
 
-            foreach (var item in players)
+            foreach (var player in players)
             {
-                item.canControl = false;
-                item.aiMoveDirection = Vector3.zero;
+                player.canControl = false;
+                player.aiMoveDirection = Vector3.zero;
             }
 
             // gameEnd is set for every round, not just the match. This stops Update, the wind loop
@@ -1565,7 +1561,7 @@ public class GameController : MonoBehaviour
             // The match ends when either team reaches maxScore, or when overtime is active and the
             // scores differ. Otherwise only the round ends and the scene is faded out and
             // reloaded.
-            if (team1Score >= maxScore || team2Score >= maxScore || gotoOverTimeStatue && team1Score != team2Score)
+            if (team1Score >= maxScore || team2Score >= maxScore || inOverTime && team1Score != team2Score)
             {
                 if (team1Score > team2Score)
                 {
@@ -1577,14 +1573,14 @@ public class GameController : MonoBehaviour
                     PlaySound(battleSuccessedClip);
                     victory_team1ScoreText.text = (team2Score*20+40) + "kg";
                     victory_team2ScoreText.text = (team1Score*20+40) + "kg";
-                    foreach (var item in victory_team1Fishes)
+                    foreach (Transform fishIcon in victory_team1Fishes)
                     {
-                        ((Transform) item).gameObject.SetActive(false);
+                        fishIcon.gameObject.SetActive(false);
                     }
 
-                    foreach (var item in victory_team2Fishes)
+                    foreach (Transform fishIcon in victory_team2Fishes)
                     {
-                        ((Transform) item).gameObject.SetActive(false);
+                        fishIcon.gameObject.SetActive(false);
                     }
 
                     // The fish panels need at least as many children as the highest score, or
@@ -1619,14 +1615,14 @@ public class GameController : MonoBehaviour
                     DefeatPanel.SetActive(true);
                     defeat_team1ScoreText.text = (team2Score*20+40) + "kg";
                     defeat_team2ScoreText.text = (team1Score*20+40) + "kg";
-                    foreach (var item in defeat_team1Fishes)
+                    foreach (Transform fishIcon in defeat_team1Fishes)
                     {
-                        ((Transform) item).gameObject.SetActive(false);
+                        fishIcon.gameObject.SetActive(false);
                     }
 
-                    foreach (var item in defeat_team2Fishes)
+                    foreach (Transform fishIcon in defeat_team2Fishes)
                     {
-                        ((Transform) item).gameObject.SetActive(false);
+                        fishIcon.gameObject.SetActive(false);
                     }
 
                     for (int i = 0; i < team2Score; i++)
