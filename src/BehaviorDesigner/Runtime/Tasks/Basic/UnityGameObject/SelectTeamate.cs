@@ -26,12 +26,12 @@ namespace BehaviorDesigner.Runtime.Tasks.Basic.UnityGameObject
 		{
             // Picks the nearest teammate who is seeking fish, ignoring this player itself; the
             // order is by straight-line distance, not path length.
-            var teamPlayers2 = from a in GameController.instance.totalPlayers
+            var seekingTeammates = from a in GameController.instance.totalPlayers
                                where a.team == playerController.team && a != playerController && a.isSeekingFish
                                orderby Vector3.Distance(transform.position, a.transform.position) ascending
                                select a;
 
-            var player = teamPlayers2.FirstOrDefault();
+            var player = seekingTeammates.FirstOrDefault();
             target.Value = player ? player.gameObject : null;
           
             if (target.Value == null) {
@@ -62,12 +62,12 @@ namespace BehaviorDesigner.Runtime.Tasks.Basic.UnityGameObject
         {
             // attackType 3 is left out of the candidates; the nearest teammate with any other
             // attackType is chosen.
-            var teamPlayers2 = from a in GameController.instance.totalPlayers
+            var teammates = from a in GameController.instance.totalPlayers
                                where a.team == playerController.team && a != playerController && a.attackType != 3
                                orderby Vector3.Distance(transform.position, a.transform.position) ascending
                                select a;
 
-            var player = teamPlayers2.FirstOrDefault();
+            var player = teammates.FirstOrDefault();
             target.Value = player ? player.gameObject : null;
 
             if (target.Value == null)
@@ -137,12 +137,12 @@ namespace BehaviorDesigner.Runtime.Tasks.Basic.UnityGameObject
         {
             // The height difference is dropped before normalizing, so the evade direction stays
             // flat even when the target stands higher or lower.
-            var way1 = transform.position - evadeTarget.Value.transform.position;
-            way1.y = 0;
-            way1 = way1.normalized;
+            var awayFromTarget = transform.position - evadeTarget.Value.transform.position;
+            awayFromTarget.y = 0;
+            awayFromTarget = awayFromTarget.normalized;
             // Rotating (x,z) to (-z,x) gives a vector a quarter turn from the line away from the
             // target, so the player sidesteps rather than backing off.
-            evadeDirection.Value = new Vector3(-way1.z, 0, way1.x);
+            evadeDirection.Value = new Vector3(-awayFromTarget.z, 0, awayFromTarget.x);
             return TaskStatus.Success;
         }
 
@@ -331,24 +331,24 @@ namespace BehaviorDesigner.Runtime.Tasks.Basic.UnityGameObject
             
             // The nearest player of any other team, measured by straight-line distance, is
             // re-chosen on every update.
-            var teamPlayers2 = from a in GameController.instance.totalPlayers
+            var enemies = from a in GameController.instance.totalPlayers
                               where a.team != playerController.team
                               orderby Vector3.Distance(transform.position, a.transform.position) ascending
                               select a;
 
-            var player1 = teamPlayers2.FirstOrDefault();
-            if (player1 == null) {
+            var enemy = enemies.FirstOrDefault();
+            if (enemy == null) {
                 return TaskStatus.Failure;
             }
-            var direction = player1.transform.position - playerController.transform.position;
+            var direction = enemy.transform.position - playerController.transform.position;
             direction.y = 0;
 
             // Sprints only when the target is within 20 units and no water lies within 10 units
             // along the flat line to it; otherwise the player walks closer using the nav mesh.
-            if (Vector3.Distance(transform.position, player1.transform.position) < 20 && playerController.canSprint() && !playerController.hasWaterInFrontOfMe(direction, 10))
+            if (Vector3.Distance(transform.position, enemy.transform.position) < 20 && playerController.canSprint() && !playerController.hasWaterInFrontOfMe(direction, 10))
             {
 
-                if (player1 != null)
+                if (enemy != null)
                 {
                     // The player must face the target before Sprint, since that call takes no
                     // direction.
@@ -360,7 +360,7 @@ namespace BehaviorDesigner.Runtime.Tasks.Basic.UnityGameObject
                  // A new destination is set only on the ground and outside a sprint; in midair the
                  // task just keeps running.
                  if (!playerController.isSprint && playerController.onGround) {
-                    if(SetDestination(player1.transform.position))
+                    if(SetDestination(enemy.transform.position))
                     {
                         playerController.aiMoveDirection = direction;
                     }
@@ -399,17 +399,17 @@ namespace BehaviorDesigner.Runtime.Tasks.Basic.UnityGameObject
         {
 
             // Chases whoever currently holds the fish, as set by StoreFish.
-            var player1 = GameController.instance.currentFishPlayer;
-            if (player1 == null) {
+            var fishPlayer = GameController.instance.currentFishPlayer;
+            if (fishPlayer == null) {
                 return TaskStatus.Failure;
             }
-            var direction = player1.transform.position - playerController.transform.position;
+            var direction = fishPlayer.transform.position - playerController.transform.position;
             direction.y = 0;
 
-            if (Vector3.Distance(transform.position, player1.transform.position) < 20 && playerController.canSprint() && !playerController.hasWaterInFrontOfMe(direction, 10))
+            if (Vector3.Distance(transform.position, fishPlayer.transform.position) < 20 && playerController.canSprint() && !playerController.hasWaterInFrontOfMe(direction, 10))
             {
 
-                if (player1 != null)
+                if (fishPlayer != null)
                 {
                     this.playerController.transform.rotation = Quaternion.LookRotation(direction);
                     this.canSprint = playerController.Sprint();
@@ -421,7 +421,7 @@ namespace BehaviorDesigner.Runtime.Tasks.Basic.UnityGameObject
                  // This variant also requires the agent to be on the nav mesh before setting a
                  // destination.
                  if (!playerController.isSprint && playerController.onGround && playerController.agent.isOnNavMesh) {
-                    if(SetDestination(player1.transform.position))
+                    if(SetDestination(fishPlayer.transform.position))
                     {
                         playerController.aiMoveDirection = direction;
                     }
@@ -460,19 +460,19 @@ namespace BehaviorDesigner.Runtime.Tasks.Basic.UnityGameObject
             playerController.agent.enabled = false;
             // Looks for enemies within 10 units of the fish holder, if any, that face it (dot above
             // 0.8, roughly within 37 degrees), nearest to the holder first.
-            var teamPlayers2 = from p in GameController.instance.totalPlayers
+            var threats = from p in GameController.instance.totalPlayers
                                where fishPlayer != null && (Vector3.Dot(p.transform.forward, (fishPlayer.transform.position- p.transform.position).normalized) > 0.8f ) &&  (Vector3.Distance(p.transform.position, fishPlayer.transform.position) < 10) &&  p.team != playerController.team
                                orderby Vector3.Distance(p.transform.position, fishPlayer.transform.position) ascending
                                select p;
 
-            var player1 = teamPlayers2.FirstOrDefault();
+            var threat = threats.FirstOrDefault();
             // With no threatening enemy there is no sprint, and OnUpdate fails.
             this.canSprint = false;
-            if (player1 != null)
+            if (threat != null)
             {
-                var way1 = player1.transform.position - playerController.transform.position;
-                way1.y = 0;
-                playerController.transform.rotation = Quaternion.LookRotation(way1);
+                var direction = threat.transform.position - playerController.transform.position;
+                direction.y = 0;
+                playerController.transform.rotation = Quaternion.LookRotation(direction);
                 this.canSprint = playerController.Sprint();
             }
         }
