@@ -20,7 +20,7 @@ namespace BehaviorDesigner.Runtime.Tasks.Movement
         PlayerController playerController;
         PlayerController targetPlayerController;
         Vector3 lastNextPathPosition;
-        Vector3 randomNavMeshTargetPoint;
+        Vector3 groundedPoint;
         public override void OnAwake()
         {
             base.OnAwake();
@@ -32,7 +32,7 @@ namespace BehaviorDesigner.Runtime.Tasks.Movement
             base.OnStart();
             playerController.PlayAnimation("Run");
             lastNextPathPosition = Vector3.zero;
-            randomNavMeshTargetPoint = Vector3.zero;
+            groundedPoint = Vector3.zero;
             // targetPlayerController stays null if the target has no PlayerController, and
             // OnUpdate then fails straight away.
             if (target.Value != null)
@@ -56,16 +56,16 @@ namespace BehaviorDesigner.Runtime.Tasks.Movement
                 if (animator)
                     animator.PlayInFixedTime("Idle0", 0, 0);
 
-                // randomNavMeshTargetPoint is non-zero only when the real destination was off the
+                // groundedPoint is non-zero only when the real destination was off the
                 // NavMesh and a grounded substitute was used. From there the agent jumps up or
                 // walks the rest of the way unless water lies ahead.
-                if (randomNavMeshTargetPoint != Vector3.zero)
+                if (groundedPoint != Vector3.zero)
                 {
                     if (!playerController.hasWaterInFrontOfMe((RealTarget() - transform.position).normalized, 10)&&!NavMeshUtility.IsAboveWater(RealTarget()))
                     {
                         // Jumps only when the real target is higher than the grounded substitute
                         // point.
-                        if (RealTarget().y > randomNavMeshTargetPoint.y)
+                        if (RealTarget().y > groundedPoint.y)
                         {
                             playerController.Jump((RealTarget() - transform.position).normalized);
                         }
@@ -91,10 +91,10 @@ namespace BehaviorDesigner.Runtime.Tasks.Movement
                 lastNextPathPosition = Vector3.zero;
                 return TaskStatus.Success;
             }
-            var targetPosition = Target();
+            var destination = Target();
             // Vector3.zero from Target means "no destination", so the agent stops instead of
             // pathing to the origin.
-            if (targetPosition != Vector3.zero && SetDestination(targetPosition))
+            if (destination != Vector3.zero && SetDestination(destination))
             {
                 playerController.aiMoveDirection = direction;
 
@@ -155,7 +155,7 @@ namespace BehaviorDesigner.Runtime.Tasks.Movement
 
             if (NavMeshUtility.IsOnNavMesh(destination))
             {
-                randomNavMeshTargetPoint = Vector3.zero;
+                groundedPoint = Vector3.zero;
                 return destination;
             }
             else
@@ -163,13 +163,13 @@ namespace BehaviorDesigner.Runtime.Tasks.Movement
                 Vector3 candidate;
                 // The grounded substitute is chosen only once and is then reused until the
                 // destination is back on the NavMesh.
-                if (randomNavMeshTargetPoint == Vector3.zero && NavMeshUtility.getGroundedPoint(destination, out candidate))
+                if (groundedPoint == Vector3.zero && NavMeshUtility.getGroundedPoint(destination, out candidate))
                 {
-                    randomNavMeshTargetPoint = candidate;
+                    groundedPoint = candidate;
                 }
-                if (randomNavMeshTargetPoint != Vector3.zero)
+                if (groundedPoint != Vector3.zero)
                 {
-                    destination = randomNavMeshTargetPoint;
+                    destination = groundedPoint;
                 }
             }
 

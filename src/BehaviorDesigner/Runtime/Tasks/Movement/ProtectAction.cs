@@ -20,7 +20,7 @@ namespace BehaviorDesigner.Runtime.Tasks.Movement
         Animator animator; 
         PlayerController playerController;
         PlayerController targetPlayerController;
-        Vector3 randomNavMeshTargetPoint;
+        Vector3 groundedPoint;
         public override void OnAwake()
         {
             base.OnAwake();
@@ -31,7 +31,7 @@ namespace BehaviorDesigner.Runtime.Tasks.Movement
         {
             base.OnStart();
             playerController.PlayAnimation("Run");
-            randomNavMeshTargetPoint = Vector3.zero;
+            groundedPoint = Vector3.zero;
             // Without a target OnUpdate fails.
             if (target.Value != null)
                 targetPlayerController = target.Value.GetComponent<PlayerController>();
@@ -52,11 +52,11 @@ namespace BehaviorDesigner.Runtime.Tasks.Movement
                 if (animator)
                     animator.PlayInFixedTime("Idle0", 0, 0);
 
-                if (randomNavMeshTargetPoint != Vector3.zero)
+                if (groundedPoint != Vector3.zero)
                 {
                     if (!playerController.hasWaterInFrontOfMe((RealTarget() - transform.position).normalized, 10)&&!NavMeshUtility.IsAboveWater(RealTarget()))
                     {
-                        if (RealTarget().y > randomNavMeshTargetPoint.y)
+                        if (RealTarget().y > groundedPoint.y)
                         {
                             playerController.Jump((RealTarget() - transform.position).normalized);
                         }
@@ -73,8 +73,8 @@ namespace BehaviorDesigner.Runtime.Tasks.Movement
                 }
                 return TaskStatus.Success;
             }
-            var targetPosition = Target();
-            if (targetPosition != Vector3.zero && SetDestination(targetPosition))
+            var destination = Target();
+            if (destination != Vector3.zero && SetDestination(destination))
             {
                 playerController.aiMoveDirection = direction;
 
@@ -119,21 +119,21 @@ namespace BehaviorDesigner.Runtime.Tasks.Movement
             }
             if (NavMeshUtility.IsOnNavMesh(destination))
             {
-                randomNavMeshTargetPoint = Vector3.zero;
+                groundedPoint = Vector3.zero;
                 return destination;
             }
             else
             {
                 Vector3 candidate;
-                if (randomNavMeshTargetPoint == Vector3.zero && NavMeshUtility.getGroundedPoint(destination, out candidate))
+                if (groundedPoint == Vector3.zero && NavMeshUtility.getGroundedPoint(destination, out candidate))
                 {
-                    randomNavMeshTargetPoint = candidate;
+                    groundedPoint = candidate;
                 }
                 // The substitute is not written into a cache, so the next tick recomputes the
                 // midpoint first.
-                if (randomNavMeshTargetPoint != Vector3.zero)
+                if (groundedPoint != Vector3.zero)
                 {
-                    destination = randomNavMeshTargetPoint;
+                    destination = groundedPoint;
                 }
             }
 
