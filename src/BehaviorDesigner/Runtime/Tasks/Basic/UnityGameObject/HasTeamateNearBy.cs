@@ -25,8 +25,6 @@ namespace BehaviorDesigner.Runtime.Tasks.Basic.UnityGameObject
         }
         public override TaskStatus OnUpdate()
         {
-            var player = this.playerController;
-
             var teamatesNearBy = GameController.instance.totalPlayers
                 .Where((a) => a.team == this.playerController.team && a.canControl && Vector3.Distance(transform.position, a.transform.position) < 25 && a != this.playerController)
                 .OrderBy((a) => Vector3.Distance(transform.position, a.transform.position));

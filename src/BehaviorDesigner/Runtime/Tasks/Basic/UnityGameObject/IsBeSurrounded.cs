@@ -20,8 +20,6 @@ namespace BehaviorDesigner.Runtime.Tasks.Basic.UnityGameObject
         }
         public override TaskStatus OnUpdate()
         {
-            PlayerController player = playerController;
-
             int hasEnemySurroundingCount = 0;
             foreach (var p in GameController.instance.totalPlayers)
             {
@@ -31,10 +29,10 @@ namespace BehaviorDesigner.Runtime.Tasks.Basic.UnityGameObject
                     // A dot product above 0.8 means the enemy faces within about 37 degrees of
                     // this player. Mass times horizontal speed must exceed 10, for example mass 2
                     // at speed 6 gives 12.
-                    if (Vector3.Dot(p.transform.forward, (player.transform.position - p.transform.position).normalized) > 0.8f &&
+                    if (Vector3.Dot(p.transform.forward, (playerController.transform.position - p.transform.position).normalized) > 0.8f &&
                 p.mass * p.currentHorizontalVelocityLength > 10f)
                     {
-                        if (Vector3.Distance(p.transform.position, player.transform.position) < 20)
+                        if (Vector3.Distance(p.transform.position, playerController.transform.position) < 20)
                         {
                             hasEnemySurroundingCount++;
                         }

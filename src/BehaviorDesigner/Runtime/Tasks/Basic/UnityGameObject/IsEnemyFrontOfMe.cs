@@ -22,9 +22,9 @@ namespace BehaviorDesigner.Runtime.Tasks.Basic.UnityGameObject
         }
         public override TaskStatus OnUpdate()
         {
-            var foot = (transform.position + playerController.centerOffset);
+            var center = transform.position + playerController.centerOffset;
 
-            Debug.DrawLine(foot, foot + transform.forward * 10, Color.blue);
+            Debug.DrawLine(center, center + transform.forward * 10, Color.blue);
 
             var targetDir = Vector3.zero;
 
@@ -50,10 +50,10 @@ namespace BehaviorDesigner.Runtime.Tasks.Basic.UnityGameObject
                 if (hitInfo.collider.gameObject.layer == LayerMask.NameToLayer("Player"))
                 {
                     // Assumes every collider on the Player layer carries a PlayerController.
-                    var go = hitInfo.collider.GetComponent<PlayerController>();
-                    if (go.team != playerController.team && go.canControl)
+                    var hitPlayer = hitInfo.collider.GetComponent<PlayerController>();
+                    if (hitPlayer.team != playerController.team && hitPlayer.canControl)
                     {
-                        target.Value = go.gameObject;
+                        target.Value = hitPlayer.gameObject;
                         return TaskStatus.Success;
                     }
 

@@ -24,7 +24,7 @@ namespace BehaviorDesigner.Runtime.Tasks.Basic.UnityGameObject
             if (GameController.instance.currentFishPlayer == null || GameController.instance.currentFishPlayer.team != playerController.team)
                 return TaskStatus.Failure;
 
-            PlayerController player = GameController.instance.currentFishPlayer;
+            PlayerController fishPlayer = GameController.instance.currentFishPlayer;
             bool isFishTeamateInDanger = false;
 
             foreach (var p in GameController.instance.totalPlayers)
@@ -33,8 +33,8 @@ namespace BehaviorDesigner.Runtime.Tasks.Basic.UnityGameObject
                 // An enemy facing the team mate holding the fish within 20 puts it in danger.
                 if (p.team != playerController.team) //check Enemy Or not.
                 {
-                    if (Vector3.Dot(p.transform.forward, (player.transform.position - p.transform.position).normalized) > 0.8f &&
-                    Vector3.Distance(p.transform.position, player.transform.position) < 20)
+                    if (Vector3.Dot(p.transform.forward, (fishPlayer.transform.position - p.transform.position).normalized) > 0.8f &&
+                    Vector3.Distance(p.transform.position, fishPlayer.transform.position) < 20)
                     {
                         isFishTeamateInDanger = true;
                         break;

@@ -21,10 +21,6 @@ namespace BehaviorDesigner.Runtime.Tasks.Basic.UnityGameObject
         }
         public override TaskStatus OnUpdate()
         {
-            PlayerController player = playerController;
-
-
-           
             bool hasEnemySurrounding = false;
             foreach (var p in GameController.instance.totalPlayers)
             {
@@ -33,10 +29,10 @@ namespace BehaviorDesigner.Runtime.Tasks.Basic.UnityGameObject
                 {
                     // Faces within about 37 degrees (dot above 0.8) with momentum, mass times
                     // horizontal speed, above 10.
-                    if (Vector3.Dot(p.transform.forward, (player.transform.position - p.transform.position).normalized) > 0.8f &&
+                    if (Vector3.Dot(p.transform.forward, (playerController.transform.position - p.transform.position).normalized) > 0.8f &&
                 p.mass * p.currentHorizontalVelocityLength > 10f)
                     {
-                        if (Vector3.Distance(p.transform.position, player.transform.position) < 10)
+                        if (Vector3.Distance(p.transform.position, playerController.transform.position) < 10)
                         {
                             hasEnemySurrounding = true;
                             evadeTarget.Value = p.gameObject;
