@@ -23,7 +23,7 @@ namespace BehaviorDesigner.Runtime.Tasks.Basic.UnityGameObject
             // Spreads players along the line from (-10,0,-10) to (20,0,-10) by list index.
             // Example: index 2 of 4 gives t=0.5, which is (5,0,-10). A player not in the list gets
             // index -1, which Lerp clamps to start.
-            targetPosition.Value = Vector3.Lerp(start, end, (float)index*1.0f/Home.userData.penguins.Count);
+            targetPosition.Value = Vector3.Lerp(start, end, (float)index/Home.userData.penguins.Count);
             return TaskStatus.Success;
         }
     }

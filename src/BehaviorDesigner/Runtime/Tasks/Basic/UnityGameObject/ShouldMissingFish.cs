@@ -41,9 +41,9 @@ namespace BehaviorDesigner.Runtime.Tasks.Basic.UnityGameObject
                 return currentLevel.missingFishProbality;
             }
 
-            double p = currentLevel.missingFishProbality + (GameController.team2Score - GameController.team1Score) * 0.1f;
-            p = Mathf.Clamp01((float)p);
-            return p;
+            double probability = currentLevel.missingFishProbality + (GameController.team2Score - GameController.team1Score) * 0.1f;
+            probability = Mathf.Clamp01((float)probability);
+            return probability;
         }
 
         public override TaskStatus OnUpdate()
