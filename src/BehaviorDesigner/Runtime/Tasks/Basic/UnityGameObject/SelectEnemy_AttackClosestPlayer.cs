@@ -21,9 +21,9 @@ namespace BehaviorDesigner.Runtime.Tasks.Basic.UnityGameObject
 
         public override TaskStatus OnUpdate()
         {
-            var order = GameController.instance.totalPlayers.Where(a => a.team != playerController.team&&a.canControl).OrderBy(a => Vector3.Distance(transform.position, a.transform.position));
+            var enemies = GameController.instance.totalPlayers.Where(a => a.team != playerController.team&&a.canControl).OrderBy(a => Vector3.Distance(transform.position, a.transform.position));
 
-            var select = order.FirstOrDefault();
+            var select = enemies.FirstOrDefault();
             target.Value = select ? select.gameObject : null;
 
             if(target.Value==null)

@@ -22,8 +22,8 @@ namespace BehaviorDesigner.Runtime.Tasks.Basic.UnityGameObject
             if (GameController.instance.fish == null)
                 return TaskStatus.Failure;
 
-            var order = GameController.instance.totalPlayers.Where(a => a.team != playerController.team&&a.canControl).OrderBy(a => Vector3.Distance(GameController.instance.fish.transform.position, a.transform.position));
-            var select = order.FirstOrDefault();
+            var enemies = GameController.instance.totalPlayers.Where(a => a.team != playerController.team&&a.canControl).OrderBy(a => Vector3.Distance(GameController.instance.fish.transform.position, a.transform.position));
+            var select = enemies.FirstOrDefault();
             target.Value = select ? select.gameObject : null;
 
             if(target.Value==null)

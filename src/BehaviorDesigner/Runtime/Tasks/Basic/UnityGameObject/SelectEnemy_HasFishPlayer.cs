@@ -20,9 +20,9 @@ namespace BehaviorDesigner.Runtime.Tasks.Basic.UnityGameObject
         public override TaskStatus OnUpdate()
         {
             // The a!=playerController test is redundant, because team already differs.
-            var order = GameController.instance.totalPlayers.Where(a => a.team != playerController.team&&a!=playerController&&a.hasFish).OrderBy(a => Vector3.Distance(transform.position, a.transform.position));
+            var fishEnemies = GameController.instance.totalPlayers.Where(a => a.team != playerController.team&&a!=playerController&&a.hasFish).OrderBy(a => Vector3.Distance(transform.position, a.transform.position));
 
-            var select = order.FirstOrDefault();
+            var select = fishEnemies.FirstOrDefault();
             target.Value = select ? select.gameObject : null;
 
             if(target.Value==null)

@@ -23,8 +23,8 @@ namespace BehaviorDesigner.Runtime.Tasks.Basic.UnityGameObject
             var fishPlayer = GameController.instance.currentFishPlayer;
 
             // Dot above 0.8 means the opponent faces the fish player within about 37 degrees.
-            var order = GameController.instance.totalPlayers.Where(p=>fishPlayer!=null&&Vector3.Dot(p.transform.forward,(fishPlayer.transform.position-p.transform.position).normalized)>0.8f&&Vector3.Distance(p.transform.position,fishPlayer.transform.position)<25f&&p.team != playerController.team&&p.canControl).OrderBy(p => Vector3.Distance(p.transform.position, fishPlayer.transform.position));
-            var select = order.FirstOrDefault();
+            var threats = GameController.instance.totalPlayers.Where(p=>fishPlayer!=null&&Vector3.Dot(p.transform.forward,(fishPlayer.transform.position-p.transform.position).normalized)>0.8f&&Vector3.Distance(p.transform.position,fishPlayer.transform.position)<25f&&p.team != playerController.team&&p.canControl).OrderBy(p => Vector3.Distance(p.transform.position, fishPlayer.transform.position));
+            var select = threats.FirstOrDefault();
             target.Value = select ? select.gameObject : null;
 
             if(target.Value==null)

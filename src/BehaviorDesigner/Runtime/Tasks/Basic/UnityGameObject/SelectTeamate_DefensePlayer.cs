@@ -19,9 +19,9 @@ namespace BehaviorDesigner.Runtime.Tasks.Basic.UnityGameObject
 
         public override TaskStatus OnUpdate()
         {
-            var order = GameController.instance.totalPlayers.Where(a => a.team == playerController.team && a!=playerController && a.attackType==3).OrderBy(a => Vector3.Distance(transform.position, a.transform.position));
+            var defenders = GameController.instance.totalPlayers.Where(a => a.team == playerController.team && a!=playerController && a.attackType==3).OrderBy(a => Vector3.Distance(transform.position, a.transform.position));
 
-            var select = order.FirstOrDefault();
+            var select = defenders.FirstOrDefault();
             target.Value = select ? select.gameObject : null;
 
             if(target.Value==null)

@@ -17,8 +17,8 @@ namespace BehaviorDesigner.Runtime.Tasks.Basic.UnityGameObject
         }
         public override TaskStatus OnUpdate()
         {
-            var order = GameController.instance.totalPlayers.Where(a => a.team == playerController.team&&a!=playerController&&a.hasFish).OrderBy(a => Vector3.Distance(transform.position, a.transform.position));
-            var select = order.FirstOrDefault();
+            var fishTeammates = GameController.instance.totalPlayers.Where(a => a.team == playerController.team&&a!=playerController&&a.hasFish).OrderBy(a => Vector3.Distance(transform.position, a.transform.position));
+            var select = fishTeammates.FirstOrDefault();
             target.Value = select ? select.gameObject : null;
 
             if(target.Value==null)
