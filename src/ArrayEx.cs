@@ -84,13 +84,13 @@ public static class ArrayEx
             length = array.Length;
         }
 
-        T[] end = new T[length];
+        T[] head = new T[length];
         T[] body = new T[array.Length - length];
-        Array.Copy(array, 0, end, 0, length);
+        Array.Copy(array, 0, head, 0, length);
         Array.Copy(array, length, body, 0, array.Length - length);
         // Example: {1,2,3,4,5} cut by 2 returns {1,2} and the ref becomes {3,4,5}. Other
         // references still see the old array.
         array = body;
-        return end;
+        return head;
     }
 }
