@@ -327,10 +327,10 @@ public class Map : MonoBehaviour
         if (currentSelectedLevelData.level >= 4)
         {
             // From level 4 on, each clan has 5 levels starting at clan 2. For example, level 9
-            // gives i = 5/5 + 2 = 3 and j = 9 - 3 - 5 = 1, shown as "部落3-1".
-            int i = (currentSelectedLevelData.level - 4) / 5 + 2;
-            int j = currentSelectedLevelData.level - 3- (i - 2) * 5;
-            clanText.text = "部落" + i + "-" + j;
+            // gives clan = 5/5 + 2 = 3 and stage = 9 - 3 - 5 = 1, shown as "部落3-1".
+            int clan = (currentSelectedLevelData.level - 4) / 5 + 2;
+            int stage = currentSelectedLevelData.level - 3- (clan - 2) * 5;
+            clanText.text = "部落" + clan + "-" + stage;
         }
         else
         {
@@ -489,40 +489,40 @@ public class Map : MonoBehaviour
         ConfirmPanel.gameObject.SetActive(false);
         typeChoice.SetActive(false);
         // Items with their mask shown are already placed, so they are skipped.
-        foreach (var v in this.getRandomList(this.penguinDataItems).Where((PenguinDataSingleItem a)=>{ return !a.MaskShow(); }).ToArray())
+        foreach (var listItem in this.getRandomList(this.penguinDataItems).Where((PenguinDataSingleItem a)=>{ return !a.MaskShow(); }).ToArray())
         {
             //check limit
             if (GetInBattleOrderNum() == battleOrder.Length)
             {
                 break;
             }
-            GameObject angent = GameObject.Instantiate(defaultActorItem, canvas.transform);
-            angent.SetActive(true);
-            angent.transform.SetSiblingIndex(canvas.transform.childCount-3);
-            angent.transform.position = v.transform.position;
-            DragableUIObject duo = angent.GetComponentInChildren<DragableUIObject>();
+            GameObject card = GameObject.Instantiate(defaultActorItem, canvas.transform);
+            card.SetActive(true);
+            card.transform.SetSiblingIndex(canvas.transform.childCount-3);
+            card.transform.position = listItem.transform.position;
+            DragableUIObject duo = card.GetComponentInChildren<DragableUIObject>();
             duo.GetComponent<Image>().raycastTarget = false;
 
             // Only empty slots are candidates; a slot is filled when its tween completes, and the
             // 0.25 s wait is longer than the 0.2 s tween.
-            var dic = Enumerable.Range(0, battleOrder.Length).Where(a => battleOrder[a] == null);
-            int count = dic.Count();
+            var freeSlots = Enumerable.Range(0, battleOrder.Length).Where(a => battleOrder[a] == null);
+            int count = freeSlots.Count();
             int randomIndex = Random.Range(0, count);
-            int targetRank = dic.ToArray()[randomIndex];
+            int targetRank = freeSlots.ToArray()[randomIndex];
 
             PenguinDataSingleItem currentData = duo.GetComponent<PenguinDataSingleItem>();
-            currentData.data = v.data;
+            currentData.data = listItem.data;
             currentData.currentOrder = targetRank;
             duo.keepOriginalObj = false;
             currentData.InitBgColor();
 
-            angent.transform.DOMove(OrderList.transform.GetChild(targetRank).position, 0.2f).OnComplete(() =>
+            card.transform.DOMove(OrderList.transform.GetChild(targetRank).position, 0.2f).OnComplete(() =>
             {
-                angent.transform.SetParent(OrderList.transform.GetChild(targetRank));
+                card.transform.SetParent(OrderList.transform.GetChild(targetRank));
                 duo.GetComponent<Image>().raycastTarget = true;
                 
-                battleOrder[targetRank] = v.data;
-                v.ShowMask(true);
+                battleOrder[targetRank] = listItem.data;
+                listItem.ShowMask(true);
             }).SetEase(Ease.InOutBounce);
             yield return new WaitForSeconds(0.25f);
         }
@@ -548,7 +548,6 @@ public class Map : MonoBehaviour
     }
     bool BattleOrderContains(PenguinData data)
     {
-        bool result = false;
         foreach (PenguinData pd in battleOrder)
         {
             if (pd == data)
@@ -556,7 +555,7 @@ public class Map : MonoBehaviour
                 return true;
             }
         }
-        return result;
+        return false;
     }
 
     public void GotoHomeScene()
@@ -595,8 +594,7 @@ public class Map : MonoBehaviour
         yield return new WaitUntil(() => ao.progress == 0.9f);
         ao.allowSceneActivation = true;
         if(action != null){
-            var delay = action();
-            yield return new WaitForSeconds(delay);
+            yield return new WaitForSeconds(action());
         }
     }
 }
