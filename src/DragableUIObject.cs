@@ -11,12 +11,12 @@ public class DragableUIObject : MonoBehaviour, IBeginDragHandler, IDragHandler, 
     public Canvas canv;
     public GameObject dragObj_Prefab;
     private GameObject dragObj;
-    private RectTransform dragObjRect;
+    private RectTransform canvasRect;
     public bool keepOriginalObj=true;
 
     // Use this for initialization
     void Start () {
-        dragObjRect = canv.transform as RectTransform;
+        canvasRect = canv.transform as RectTransform;
     }
     public void OnBeginDrag(PointerEventData eventData)
     {
@@ -30,7 +30,7 @@ public class DragableUIObject : MonoBehaviour, IBeginDragHandler, IDragHandler, 
         }
         else
         {
-            dragObj = Instantiate(dragObj_Prefab) as GameObject;
+            dragObj = Instantiate(dragObj_Prefab);
         }
 
         
@@ -59,10 +59,10 @@ public class DragableUIObject : MonoBehaviour, IBeginDragHandler, IDragHandler, 
     {
         if (eventData.pointerDrag!=null)
         {
-            var g = eventData.pointerDrag;
-            if (g != null)
+            var dragged = eventData.pointerDrag;
+            if (dragged != null)
             {
-                var lastData = g.transform.GetComponent<PenguinDataSingleItem>();
+                var lastData = dragged.transform.GetComponent<PenguinDataSingleItem>();
 
 
                 // An order is cleared only when the card has a slot (currentOrder other than -1)
@@ -71,9 +71,9 @@ public class DragableUIObject : MonoBehaviour, IBeginDragHandler, IDragHandler, 
                 if (lastData.currentOrder!=-1 && Map.battleOrder[lastData.currentOrder] == lastData.data)
                 {
                     //取消他已有指令的标记
-                    var p = Map.instance.penguinDataItems.Where(a => a.data == lastData.data).FirstOrDefault();
-                    if (p)
-                        p.ShowMask(false);
+                    var listItem = Map.instance.penguinDataItems.Where(a => a.data == lastData.data).FirstOrDefault();
+                    if (listItem)
+                        listItem.ShowMask(false);
                     // The slot is emptied and the mask is hidden on the list item for the same
                     // penguin data, so the list shows the team as free again.
                     Map.battleOrder[lastData.currentOrder] = null;
@@ -100,10 +100,10 @@ public class DragableUIObject : MonoBehaviour, IBeginDragHandler, IDragHandler, 
             Vector3 globalMousePos;
             // The world position is found on the plane of the canvas set in canv, using the camera
             // that received the press.
-            if (RectTransformUtility.ScreenPointToWorldPointInRectangle(dragObjRect, eventData.position, eventData.pressEventCamera, out globalMousePos))
+            if (RectTransformUtility.ScreenPointToWorldPointInRectangle(canvasRect, eventData.position, eventData.pressEventCamera, out globalMousePos))
             {
                 dragRect.position = globalMousePos;
-                dragRect.rotation = dragObjRect.rotation;//强制使控件方向与采集到参考一致
+                dragRect.rotation = canvasRect.rotation;//强制使控件方向与采集到参考一致
             }
         }
     }

@@ -39,10 +39,10 @@ public class DropableUIObject : MonoBehaviour, IDropHandler
         dropped.currentOrder = -1;
 
         // The new card, made as Map's auto select makes one.
-        GameObject agent = Instantiate(Map.instance.defaultActorItem, transform);
-        agent.SetActive(true);
-        agent.transform.position = transform.position;
-        DragableUIObject duo = agent.GetComponentInChildren<DragableUIObject>();
+        GameObject newCard = Instantiate(Map.instance.defaultActorItem, transform);
+        newCard.SetActive(true);
+        newCard.transform.position = transform.position;
+        DragableUIObject duo = newCard.GetComponentInChildren<DragableUIObject>();
         PenguinDataSingleItem item = duo.GetComponent<PenguinDataSingleItem>();
         item.data = data;
         item.currentOrder = index;
