@@ -8,8 +8,8 @@ public class CollectionObject : MonoBehaviour
     public int id = 0;
     public void Start()
     {
-        var flag = PlayerPrefs.GetInt((int)GameController.instance.levelType + "_TargetAwards_Collection_Object_" + this.id, 0);
-        if (flag != 0)
+        var collected = PlayerPrefs.GetInt((int)GameController.instance.levelType + "_TargetAwards_Collection_Object_" + this.id, 0);
+        if (collected != 0)
         {
             Destroy(this.gameObject);
         }
@@ -19,15 +19,15 @@ public class CollectionObject : MonoBehaviour
     {
         if (other.gameObject.tag == "Player")
         {
-            var p = other.gameObject.GetComponent<PlayerController>();
+            var player = other.gameObject.GetComponent<PlayerController>();
 
             // Only team-1 players collect. The pickup is only counted in GameController here; no
             // PlayerPrefs flag is written.
-            if (p.team == 1)
+            if (player.team == 1)
             {
-                var flag = PlayerPrefs.GetInt((int)GameController.instance.levelType + "_TargetAwards_Collection_Object_" + this.id, 0);
+                var collected = PlayerPrefs.GetInt((int)GameController.instance.levelType + "_TargetAwards_Collection_Object_" + this.id, 0);
 
-                if (flag == 0)
+                if (collected == 0)
                 {
                     GameController.instance.collectionNum += 1;
                     GameController.instance.collectionObjectIdList.Add(this.id);
