@@ -19,14 +19,14 @@ public class Fish : MonoBehaviour
         // The physics body sits on the parent; this script lives on a child and drives the parent.
         rigidBody = transform.parent.GetComponent<Rigidbody>();
 
-        // Random.Range with ints excludes the upper bound, so ra is 1, 2 or 3, one per clip.
-        int ra = Random.Range(1, 4);
+        // Random.Range with ints excludes the upper bound, so clipNumber is 1, 2 or 3, one per clip.
+        int clipNumber = Random.Range(1, 4);
 
-        if (ra == 1)
+        if (clipNumber == 1)
         {
             audioSource.clip = fishBg1;
         }
-        else if (ra == 2)
+        else if (clipNumber == 2)
         {
             audioSource.clip = fishBg2;
         }
@@ -99,7 +99,7 @@ public class Fish : MonoBehaviour
 
             NavMeshHit hit;
             // Within 2 units of any NavMesh area counts as reachable; -1 means all areas.
-            if (NavMesh.SamplePosition(transform.position, out hit, 2f, -1) == true)
+            if (NavMesh.SamplePosition(transform.position, out hit, 2f, -1))
             {
                 offNavMeshTimer = -1;
             }
