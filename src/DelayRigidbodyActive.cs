@@ -11,9 +11,9 @@ public class DelayRigidbodyActive : MonoBehaviour
         {
             // Holds the body kinematic for time seconds, then restores its own setting. Without a
             // Rigidbody nothing happens.
-            bool res = rigidBody.isKinematic;
+            bool wasKinematic = rigidBody.isKinematic;
             rigidBody.isKinematic = true;
-            Timing.CallDelayed(time, () => { rigidBody.isKinematic = res; });
+            Timing.CallDelayed(time, () => { rigidBody.isKinematic = wasKinematic; });
         }
     }
 
