@@ -55,10 +55,10 @@ public class CameraFollow : MonoBehaviour
         });
     }
 
-    public void SetTarget(PlayerController t)
+    public void SetTarget(PlayerController player)
     {
         // Only team-1 players can be selected. Picking the current target again does nothing.
-        if (t != null && t.team == 1 && t != target)
+        if (player != null && player.team == 1 && player != target)
         {
             if (target != null)
             {
@@ -68,8 +68,8 @@ public class CameraFollow : MonoBehaviour
                 target.skinMeshRender.material = target.normalMaterial;
             }
 
-            t.playerControl = true;
-            this.target = t;
+            player.playerControl = true;
+            this.target = player;
             target.skinMeshRender.material = target.choosenMaterial;
 
 
@@ -272,7 +272,7 @@ public class CameraFollow : MonoBehaviour
 
             float zoomOffset = Mathf.LerpUnclamped(0, zoomMax, vLerp);
 
-            var castPosition = (target.transform.position - offsetConstant + zoomOffset * this.transform.forward * -1) * 1;
+            var castPosition = (target.transform.position - offsetConstant + zoomOffset * this.transform.forward * -1);
 
             // SmoothDamp keeps velocity between frames, so it must stay a field.
             this.transform.position = Vector3.SmoothDamp(this.transform.position, castPosition, ref velocity, smoothTime);
