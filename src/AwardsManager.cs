@@ -13,18 +13,18 @@ public class AwardsManager : MonoBehaviour {
 		foreach (Transform t in transform) {
 			// Child names must hold at least three underscore-separated parts, the third an
 			// integer id; otherwise Parse or the index throws. Duplicate ids make Add throw.
-			int i = int.Parse (t.name.Split (new char[]{ '_' })[2]);
-			awardObjs.Add (i, t.gameObject);
+			int awardId = int.Parse (t.name.Split (new char[]{ '_' })[2]);
+			awardObjs.Add (awardId, t.gameObject);
 			t.gameObject.SetActive (false);
 		}
 		if (userData == null) {
 			userData = UserDataManager.GetUserData ();
 		}
 		List<int> awards = userData.awardsData;
-		foreach (int i in awards) {
+		foreach (int awardId in awards) {
 			// Award ids with no matching child are skipped.
-			if (awardObjs.ContainsKey (i)) {
-				awardObjs [i].SetActive (true);
+			if (awardObjs.ContainsKey (awardId)) {
+				awardObjs [awardId].SetActive (true);
 			}
 		}
 	}
