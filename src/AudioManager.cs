@@ -172,10 +172,10 @@ public class AudioManager : MonoBehaviour {
                 }
             }
 
-            foreach (int v in types)
+            foreach (int unitType in types)
             {
                 float targetVolume = 0;
-                if (v != type)
+                if (unitType != type)
                 {
                     targetVolume = battleUnSelectedVolume;
                 }
@@ -188,9 +188,9 @@ public class AudioManager : MonoBehaviour {
                     }
                 }
                 // Each type indexes musics directly, so types must stay within 0 to 4.
-                DOTween.Kill(musics[v].GetInstanceID());
-                DOTween.To(()=> { return RelativeVolume(musics[v]); }, a => { musics[v].volume = a * bgVolume; },
-                    targetVolume, 2).SetId(musics[v].GetInstanceID()).SetUpdate(true);
+                DOTween.Kill(musics[unitType].GetInstanceID());
+                DOTween.To(()=> { return RelativeVolume(musics[unitType]); }, a => { musics[unitType].volume = a * bgVolume; },
+                    targetVolume, 2).SetId(musics[unitType].GetInstanceID()).SetUpdate(true);
             }
 
             // Remembered so Save and InitMusicLogic can reapply the current selection after a
