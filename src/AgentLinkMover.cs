@@ -115,10 +115,10 @@ public class AgentLinkMover : MonoBehaviour
         playerController.SetHorizontalVelocity(playerController.horizontalVelocity * 0.1f);
         playerController.PlayAnimation("Run");
 
-        Vector3 tempA = playerController.transform.position - data.startPos;
-        tempA.y = 0;
-        Vector3 tempB = playerController.transform.position - data.endPos;
-        tempB.y = 0;
+        Vector3 fromStart = playerController.transform.position - data.startPos;
+        fromStart.y = 0;
+        Vector3 fromEnd = playerController.transform.position - data.endPos;
+        fromEnd.y = 0;
 
         // Landing more than 1 unit above or below the takeoff point counts as reaching the other
         // side.
@@ -130,7 +130,7 @@ public class AgentLinkMover : MonoBehaviour
         {
             // At the same height, landing nearer the start means the jump fell short. The link
             // stays open and is retried.
-            if (tempA.sqrMagnitude < tempB.sqrMagnitude)
+            if (fromStart.sqrMagnitude < fromEnd.sqrMagnitude)
             {
                 yield break;
             }
@@ -175,10 +175,10 @@ public class AgentLinkMover : MonoBehaviour
         playerController.SetHorizontalVelocity(playerController.horizontalVelocity * 0.1f);
         playerController.PlayAnimation("Run");
 
-        Vector3 tempA = playerController.transform.position - data.startPos;
-        tempA.y = 0;
-        Vector3 tempB = playerController.transform.position - data.endPos;
-        tempB.y = 0;
+        Vector3 fromStart = playerController.transform.position - data.startPos;
+        fromStart.y = 0;
+        Vector3 fromEnd = playerController.transform.position - data.endPos;
+        fromEnd.y = 0;
 
         if (Mathf.Abs(playerController.transform.position.y - jumpStartPoint.y) > 1)
         {
@@ -186,7 +186,7 @@ public class AgentLinkMover : MonoBehaviour
         }
         else
         {
-            if (tempA.sqrMagnitude < tempB.sqrMagnitude)
+            if (fromStart.sqrMagnitude < fromEnd.sqrMagnitude)
             {
                 yield break;
             }
