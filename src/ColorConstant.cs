@@ -24,8 +24,7 @@ public class ColorConstant  {
 		int g = Mathf.RoundToInt(color.g * 255);
 		int b = Mathf.RoundToInt(color.b * 255);
 		int a = Mathf.RoundToInt(color.a * 255);
-		string hex = String.Format("{0:X2}{1:X2}{2:X2}{3:X2}", r, g, b,a);
-		return hex;
+		return String.Format("{0:X2}{1:X2}{2:X2}{3:X2}", r, g, b,a);
 	}
 
 	/// <summary>
