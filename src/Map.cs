@@ -371,30 +371,30 @@ public class Map : MonoBehaviour
             _3StartsRewards.GetComponent<RectTransform>().anchoredPosition = new Vector2(560,-300);
         }
         //init text
-        string para = "在游戏中收集 % 颗星星";
+        string ruleFormat = "在游戏中收集 % 颗星星";
         if (currentSelectedLevelData.target.targetType == GameTargetType.limitPlayerNum)
         {
-            para = "使用不多于 % 只企鹅赢得比赛";
+            ruleFormat = "使用不多于 % 只企鹅赢得比赛";
         }
         else if (currentSelectedLevelData.target.targetType == GameTargetType.limitTime)
         {
-            para = "在 % 秒内赢得比赛";
+            ruleFormat = "在 % 秒内赢得比赛";
         }
         else if (currentSelectedLevelData.target.targetType == GameTargetType.limitWeight)
         {
-            para = "我们的国王体重不超过 %kg";
+            ruleFormat = "我们的国王体重不超过 %kg";
         }
         // "&" is a plural marker: it is removed for the first rule and replaced with "s" for the
         // others. None of the current templates contain it.
-        string str = para.Replace("%", currentSelectedLevelData.target.level1_value + "");
-        str = str.Replace("&", string.Empty);
-        ruleText[0].text = str;
-        str = para.Replace("%", currentSelectedLevelData.target.level2_value + "");
-        str = str.Replace("&", "s");
-        ruleText[1].text = str;
-        str = para.Replace("%", currentSelectedLevelData.target.level3_value + "");
-        str = str.Replace("&", "s");
-        ruleText[2].text = str;
+        string rule = ruleFormat.Replace("%", currentSelectedLevelData.target.level1_value + "");
+        rule = rule.Replace("&", string.Empty);
+        ruleText[0].text = rule;
+        rule = ruleFormat.Replace("%", currentSelectedLevelData.target.level2_value + "");
+        rule = rule.Replace("&", "s");
+        ruleText[1].text = rule;
+        rule = ruleFormat.Replace("%", currentSelectedLevelData.target.level3_value + "");
+        rule = rule.Replace("&", "s");
+        ruleText[2].text = rule;
 
     }
     /// <summary>
