@@ -77,8 +77,8 @@ public class AudioManager : MonoBehaviour {
 		musics.Add (snowMusic);
 		// All sources start silent and are then faded in by InitMusicLogic.
 		bgMusic.volume = 0;
-		foreach (AudioSource v in musics) {
-			v.volume = 0;
+		foreach (AudioSource source in musics) {
+			source.volume = 0;
 		}
 		InitMusicLogic ();
 	}
@@ -96,15 +96,15 @@ public class AudioManager : MonoBehaviour {
         // relative to the saved master level; with bgVolume 0.5 a target of 0.8 gives 0.4.
         DOTween.To(()=> { return RelativeVolume(bgMusic); }, a => { bgMusic.volume = a * bgVolume; }, homeBgVolume, 3);
 
-        foreach (AudioSource v in musics)
+        foreach (AudioSource source in musics)
         {
-            if (v == normalMusic)
+            if (source == normalMusic)
             {
-                DOTween.To(()=> { return RelativeVolume(v); }, a => { v.volume = a * bgVolume; }, homePlayerVolume, 3);
+                DOTween.To(()=> { return RelativeVolume(source); }, a => { source.volume = a * bgVolume; }, homePlayerVolume, 3);
             }
             else
             {
-                DOTween.To(()=> { return RelativeVolume(v); }, a => { v.volume = a * bgVolume; }, 0, 3);
+                DOTween.To(()=> { return RelativeVolume(source); }, a => { source.volume = a * bgVolume; }, 0, 3);
             }
         }
     }
@@ -113,15 +113,15 @@ public class AudioManager : MonoBehaviour {
     {
         DOTween.To(()=> { return RelativeVolume(bgMusic); }, a => { bgMusic.volume = a * bgVolume; }, 0, 3);
 
-        foreach (AudioSource v in musics)
+        foreach (AudioSource source in musics)
         {
-            if (v == jumpMusic)
+            if (source == jumpMusic)
             {
-                DOTween.To(()=> { return RelativeVolume(v); }, a => { v.volume = a * bgVolume; }, mapPlayerVolume, 3);
+                DOTween.To(()=> { return RelativeVolume(source); }, a => { source.volume = a * bgVolume; }, mapPlayerVolume, 3);
             }
             else
             {
-                DOTween.To(()=> { return RelativeVolume(v); }, a => { v.volume = a * bgVolume; }, 0, 3);
+                DOTween.To(()=> { return RelativeVolume(source); }, a => { source.volume = a * bgVolume; }, 0, 3);
             }
         }
     }
@@ -208,9 +208,9 @@ public class AudioManager : MonoBehaviour {
 			// At home only the type 0 unit's track is raised, once for each type 0 penguin the
 			// player owns.
 			var types = from a in Home.userData.penguins select a.type;
-			foreach (int v in types) {
-				if (v == 0) {
-					DOTween.To(()=> { return RelativeVolume(musics[v]); }, a => { musics[v].volume = a * bgVolume;}, homePlayerVolume, 3);
+			foreach (int unitType in types) {
+				if (unitType == 0) {
+					DOTween.To(()=> { return RelativeVolume(musics[unitType]); }, a => { musics[unitType].volume = a * bgVolume;}, homePlayerVolume, 3);
 				}
 			}
 		} else {
