@@ -36,10 +36,6 @@ public class ColorConstant  {
 		byte g = byte.Parse(hex.Substring(2, 2), System.Globalization.NumberStyles.HexNumber);
 		byte b = byte.Parse(hex.Substring(4, 2), System.Globalization.NumberStyles.HexNumber);
 		byte a = byte.Parse(hex.Substring(6, 2), System.Globalization.NumberStyles.HexNumber);
-		float rf = r / 255f;
-		float gf = g / 255f;
-		float bf = b / 255f;
-		float af = a / 255f;
-		return new Color(rf, gf, bf,af);
+		return new Color(r / 255f, g / 255f, b / 255f,a / 255f);
 	}
 }
