@@ -35,11 +35,11 @@ public class DragableUIObject : MonoBehaviour, IBeginDragHandler, IDragHandler, 
 
         
 
-        var imageScript1 = dragObj.GetComponentInChildren<DragableUIObject>();
+        var draggedCard = dragObj.GetComponentInChildren<DragableUIObject>();
 
         // Turning off raycasts on the dragged image lets the pointer reach the drop target
         // underneath instead of the image.
-        imageScript1.GetComponent<Image>().raycastTarget = false;
+        draggedCard.GetComponent<Image>().raycastTarget = false;
 
         // Reparenting to the canvas and moving to the last sibling draws the dragged card on top
         // of every other UI element.
