@@ -10,14 +10,14 @@ public class BezierUpdater : MonoBehaviour {
 
 	public float height;
 
-	BezierSpline bs;
-	BezierMaster bm;
+	BezierSpline spline;
+	BezierMaster master;
 
 	void Start () {
 		throwLineStart = transform;
 
-		bs = GetComponent<BezierSpline>();
-		bm = GetComponent<BezierMaster>();
+		spline = GetComponent<BezierSpline>();
+		master = GetComponent<BezierMaster>();
 	}
 
 	void Update () {		
@@ -30,11 +30,11 @@ public class BezierUpdater : MonoBehaviour {
 
 		// Control points are set in local space, because the spline is stored relative to this
 		// transform.
-		bs.SetControlPoint(0, transform.InverseTransformPoint(p0));
-		bs.SetControlPoint(1, transform.InverseTransformPoint(p1));
-		bs.SetControlPoint(2, transform.InverseTransformPoint(p2));
-		bs.SetControlPoint(3, transform.InverseTransformPoint(p3));
+		spline.SetControlPoint(0, transform.InverseTransformPoint(p0));
+		spline.SetControlPoint(1, transform.InverseTransformPoint(p1));
+		spline.SetControlPoint(2, transform.InverseTransformPoint(p2));
+		spline.SetControlPoint(3, transform.InverseTransformPoint(p3));
 
-		bm.UpdateMaster(false);
+		master.UpdateMaster(false);
 	}
 }
