@@ -10,12 +10,12 @@ public class AwardsManager : MonoBehaviour {
 	Dictionary<int, GameObject> awardObjs = new Dictionary<int, GameObject> ();
 	// Use this for initialization
 	public void Start () {
-		foreach (Transform t in transform) {
+		foreach (Transform child in transform) {
 			// Child names must hold at least three underscore-separated parts, the third an
 			// integer id; otherwise Parse or the index throws. Duplicate ids make Add throw.
-			int awardId = int.Parse (t.name.Split (new char[]{ '_' })[2]);
-			awardObjs.Add (awardId, t.gameObject);
-			t.gameObject.SetActive (false);
+			int awardId = int.Parse (child.name.Split (new char[]{ '_' })[2]);
+			awardObjs.Add (awardId, child.gameObject);
+			child.gameObject.SetActive (false);
 		}
 		if (userData == null) {
 			userData = UserDataManager.GetUserData ();
