@@ -86,39 +86,39 @@ public class CameraFollow : MonoBehaviour
     {
         // World size of the view at the camera's local height. limitRect holds min x, max x, max z
         // and min z in x, y, z and w.
-        var visionSized2 = Com.LuisPedroFonseca.ProCamera2D.Utils.GetScreenSizeInWorldCoords(Camera.main, this.transform.localPosition.y);
+        var viewSize = Com.LuisPedroFonseca.ProCamera2D.Utils.GetScreenSizeInWorldCoords(Camera.main, this.transform.localPosition.y);
         var _position = transform.position;
 
-        if (_position.x + visionSized2.x / 2f > limitRect.y)
+        if (_position.x + viewSize.x / 2f > limitRect.y)
         {
-            _position = new Vector3(limitRect.y - visionSized2.x / 2f, _position.y, _position.z);
+            _position = new Vector3(limitRect.y - viewSize.x / 2f, _position.y, _position.z);
         }
 
-        if (_position.x - visionSized2.x / 2f < limitRect.x)
+        if (_position.x - viewSize.x / 2f < limitRect.x)
         {
-            _position = new Vector3(limitRect.x + visionSized2.x / 2f, _position.y, _position.z);
+            _position = new Vector3(limitRect.x + viewSize.x / 2f, _position.y, _position.z);
         }
 
 
         // The z edges are shifted by 20, because the angled camera sees ground ahead of its own
         // position.
-        if (_position.z + visionSized2.y / 2f + 20f > limitRect.z)
+        if (_position.z + viewSize.y / 2f + 20f > limitRect.z)
         {
-            _position = new Vector3(_position.x, _position.y, limitRect.z - visionSized2.y / 2f - 20f);
+            _position = new Vector3(_position.x, _position.y, limitRect.z - viewSize.y / 2f - 20f);
         }
 
         // On the low z edge, clamping restores a position where the shifted edge equals w.
-        if (_position.z - visionSized2.y / 2f + 20f < limitRect.w)
+        if (_position.z - viewSize.y / 2f + 20f < limitRect.w)
         {
-            _position = new Vector3(_position.x, _position.y, limitRect.w + visionSized2.y / 2f - 20f);
+            _position = new Vector3(_position.x, _position.y, limitRect.w + viewSize.y / 2f - 20f);
         }
 
 
         //测试数值
-        debugRect.y = _position.x + visionSized2.x / 2f;
-        debugRect.x = _position.x - visionSized2.x / 2f;
-        debugRect.z = _position.z + visionSized2.y / 2f + 20f;
-        debugRect.w = _position.z - visionSized2.y / 2f + 20f;
+        debugRect.y = _position.x + viewSize.x / 2f;
+        debugRect.x = _position.x - viewSize.x / 2f;
+        debugRect.z = _position.z + viewSize.y / 2f + 20f;
+        debugRect.w = _position.z - viewSize.y / 2f + 20f;
 
         this.transform.position = _position;
     }
