@@ -24,8 +24,7 @@ public class ColorConstant  {
 		int g = Mathf.RoundToInt(color.g * 255);
 		int b = Mathf.RoundToInt(color.b * 255);
 		int a = Mathf.RoundToInt(color.a * 255);
-		string hex = String.Format("{0:X2}{1:X2}{2:X2}{3:X2}", r, g, b,a);
-		return hex;
+		return String.Format("{0:X2}{1:X2}{2:X2}{3:X2}", r, g, b,a);
 	}
 
 	/// <summary>
@@ -37,10 +36,6 @@ public class ColorConstant  {
 		byte g = byte.Parse(hex.Substring(2, 2), System.Globalization.NumberStyles.HexNumber);
 		byte b = byte.Parse(hex.Substring(4, 2), System.Globalization.NumberStyles.HexNumber);
 		byte a = byte.Parse(hex.Substring(6, 2), System.Globalization.NumberStyles.HexNumber);
-		float rf = r / 255f;
-		float gf = g / 255f;
-		float bf = b / 255f;
-		float af = a / 255f;
-		return new Color(rf, gf, bf,af);
+		return new Color(r / 255f, g / 255f, b / 255f,a / 255f);
 	}
 }
