@@ -9,7 +9,7 @@ public class GAConstant {
 	public const string NewBieLevel1 = "102";
 	public const string NewBieLevel2 = "103";
     public const string NewAccount = "104";
-	public const string TotalStartCount = "105";
+	public const string TotalStarCount = "105";
 	public const string TotalPenguinsCount = "106";
     public const string CurrentLevelCount = "107";
 }

@@ -35,7 +35,7 @@ public class GAManager : MonoBehaviour {
 		Umeng.Analytics.SetLogEnabled (false);
 		// The device's unique identifier is used as the analytics profile id.
 		Umeng.GA.ProfileSignIn (SystemInfo.deviceUniqueIdentifier);
-		Umeng.Analytics.Event ("101");
+		Umeng.Analytics.Event (GAConstant.StartCount);
 	}
 
 
@@ -45,7 +45,7 @@ public class GAManager : MonoBehaviour {
 			// When no user data is loaded the event is still sent, only without the count.
 			dic.Add("totalPenguinsCount", Home.userData.penguins.Count().ToString());
 		}
-		Umeng.Analytics.Event("106", dic);
+		Umeng.Analytics.Event(GAConstant.TotalPenguinsCount, dic);
 	}
 
 	public void SetTotalStarCount () {
@@ -54,11 +54,11 @@ public class GAManager : MonoBehaviour {
 		if (Home.userData != null) {
 			dic.Add ("totalStarCount", Home.userData.starsData.Sum().ToString());
 		}
-		Umeng.Analytics.Event("105", dic);
+		Umeng.Analytics.Event(GAConstant.TotalStarCount, dic);
 	}
 
 	public void RecordNewAccount () {
-		Umeng.Analytics.Event("104");	
+		Umeng.Analytics.Event(GAConstant.NewAccount);	
 	}
 
 	/// <summary>
@@ -71,27 +71,27 @@ public class GAManager : MonoBehaviour {
 		if (Home.userData != null) {
 			dic.Add("currentLevelCount", Home.userData.currentLevel.ToString());
 		}
-		Umeng.Analytics.Event("107", dic);
+		Umeng.Analytics.Event(GAConstant.CurrentLevelCount, dic);
 	}
 
 	public void StartLevel (string level) {
-		Umeng.GA.StartLevel (level.ToString ());
+		Umeng.GA.StartLevel (level);
 	}
 
 	public void FailedLevel (string level) {
-		Umeng.GA.FailLevel (level.ToString ());
+		Umeng.GA.FailLevel (level);
 	}
 
 	public void FinishedLevel (string level) {
-		Umeng.GA.FinishLevel (level.ToString ());
+		Umeng.GA.FinishLevel (level);
 	}
 
 	public void GANewBieGuideLevel1 () {
-		Umeng.Analytics.Event ("102");	
+		Umeng.Analytics.Event (GAConstant.NewBieLevel1);	
 	}
 
 	public void GANewBieGuideLevel2 () {
-		Umeng.Analytics.Event ("103");
+		Umeng.Analytics.Event (GAConstant.NewBieLevel2);
 	}
 
 	/// <summary>
@@ -106,7 +106,7 @@ public class GAManager : MonoBehaviour {
 			Umeng.Analytics.onResume ();
 			var dic = new Dictionary<string, string>();
 			dic.Add("totalOnlineTime", Time.realtimeSinceStartup.ToString());
-			Umeng.Analytics.Event("100", dic);
+			Umeng.Analytics.Event(GAConstant.OnlineTime, dic);
 		}
 	}
 
