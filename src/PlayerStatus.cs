@@ -57,8 +57,8 @@ public class PlayerStatus : MonoBehaviour {
 	/// data the card keeps its background colour.
 	/// </summary>
 	public void SetHat() {
-		foreach (Transform t in hatPositionTransform) {
-			t.gameObject.SetActive(false);
+		foreach (Transform hat in hatPositionTransform) {
+			hat.gameObject.SetActive(false);
 		}
 		if (data != null && data.hatIndex != -1) {
 			hatPositionTransform.GetChild(data.hatIndex).gameObject.SetActive(true);
@@ -121,25 +121,25 @@ public class PlayerStatus : MonoBehaviour {
 	public float getReliveSpeed(int team) {
 		if (team == 1) {
 			int count = GameController.instance.team1PlayerStatusList.Count;
-			bool flag = true;
+			bool noneInPlay = true;
 			foreach (PlayerStatus playerState in GameController.instance.team1PlayerStatusList) {
 				if (playerState.currentBattleState == BattleState.Wait || playerState.currentBattleState == BattleState.Online) {
-					flag = false;
+					noneInPlay = false;
 				}
 			}
-			if (flag && count >= 3) {
+			if (noneInPlay && count >= 3) {
 				return 1.5f;
 			}
 			return 1f;
 		} else {
 			int count = GameController.instance.team2PlayerStatusList.Count;
-			bool flag = true;
+			bool noneInPlay = true;
 			foreach (PlayerStatus playerState in GameController.instance.team2PlayerStatusList) {
 				if (playerState.currentBattleState == BattleState.Wait || playerState.currentBattleState == BattleState.Online) {
-					flag = false;
+					noneInPlay = false;
 				}
 			}
-			if (flag && count >= 3) {
+			if (noneInPlay && count >= 3) {
 				if (GameController.instance.levelType == LevelType.level1_4 || GameController.instance.levelType == LevelType.level1_5
 					|| GameController.instance.levelType == LevelType.level1_6 || GameController.instance.levelType == LevelType.level1_7
 					|| GameController.instance.levelType == LevelType.level1_8) {
