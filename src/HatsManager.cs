@@ -14,10 +14,9 @@ public class HatsManager : MonoBehaviour {
 		if (userData == null) {
 			userData = UserDataManager.GetUserData ();
 		}
-		List<int> hats = userData.hatsData;
-		foreach (int i in hats)  {
+		foreach (int hat in userData.hatsData)  {
 			// Each owned hat id must be within 0 to 16, or the lookup throws.
-			hatLocks [i].SetActive (false);
+			hatLocks [hat].SetActive (false);
 		}
 	}
 

@@ -11,9 +11,9 @@ public class LoadingAutoScale : MonoBehaviour
     {
         // Width over height, e.g. 2048/1536 = 1.33 on a 4:3 tablet, under the 1.55 limit; 16:9
         // phones give 1.78.
-        float a = ((float)Screen.width) / Screen.height;
+        float aspect = ((float)Screen.width) / Screen.height;
         //16/9=1.777777  18.5/9=2.05
-        if (a <= 1.55)//ipad
+        if (aspect <= 1.55)//ipad
         {
             transform.localScale = new Vector3(1f,1.34f,1f);//iPad和ipad pro都优化
             // 0.78 is close to 1/1.34, so the children keep about their original height after the

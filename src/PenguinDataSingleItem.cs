@@ -86,9 +86,9 @@ public class PenguinDataSingleItem : MonoBehaviour
 
         // All hats are hidden first. A hatIndex of -1 means no hat; any other value is a child
         // index of hatRoot.
-        foreach (Transform tran in hatRoot)
+        foreach (Transform hat in hatRoot)
         {
-            tran.gameObject.SetActive(false);
+            hat.gameObject.SetActive(false);
         }
         if (data.hatIndex != -1)
         {

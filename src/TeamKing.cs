@@ -43,8 +43,8 @@ public class TeamKing : MonoBehaviour {
 	}
 
 	private void setLevel(int level) {
-		foreach (var item in levelFatKing) {
-			item.SetActive(false);
+		foreach (var stage in levelFatKing) {
+			stage.SetActive(false);
 		}
 		// Clamped so a score of 0 gives stage 0 and big scores show the last stage.
 		level = Mathf.Clamp(level, 0, levelFatKing.Length - 1);

@@ -17,7 +17,7 @@ public class ThumbUtility : MonoBehaviour
     void Update()
     {
         // Each frame, every Image mirrors the parent's enabled state.
-        foreach (Image i in uis)
-            i.enabled = thumb.enabled;
+        foreach (Image image in uis)
+            image.enabled = thumb.enabled;
     }
 }
