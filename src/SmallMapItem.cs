@@ -111,10 +111,9 @@ public class SmallMapItem : MonoBehaviour {
 			}
 		}
 		if (currentMapItemObject != null) {
-			Vector3 temp = mapCamera.WorldToViewportPoint(target.transform.position);
+			Vector3 viewportPoint = mapCamera.WorldToViewportPoint(target.transform.position);
 			// Viewport 0..1 scaled by the canvas size; e.g. x 0.5 on an 800-wide canvas gives 400.
-			Vector3 ViewportPosition = new Vector3((temp.x * canvasRect.sizeDelta.x), (temp.y * canvasRect.sizeDelta.y), 0);
-			rectTransform.anchoredPosition3D = ViewportPosition;
+			rectTransform.anchoredPosition3D = new Vector3((viewportPoint.x * canvasRect.sizeDelta.x), (viewportPoint.y * canvasRect.sizeDelta.y), 0);
 		}
 	}
 }

@@ -134,8 +134,7 @@ public class UserDataManager
                         levelData.target = JsonMapper.ToObject<GameTargetData>(data["target"].ToJson());
                     }
                     // enemyPenguins has no null check and must be present in every level entry.
-                    string penguin = data["enemyPenguins"].ToJson();
-                    levelData.enemyPenguins = JsonMapper.ToObject<List<PenguinData>>(penguin);
+                    levelData.enemyPenguins = JsonMapper.ToObject<List<PenguinData>>(data["enemyPenguins"].ToJson());
                     // Levels are appended in file order; the map indexes this data by level
                     // number, so the file order has to match it.
                     mapData.AllLevelData.Add(levelData);
