@@ -31,22 +31,22 @@ public class ScreenCapture : MonoBehaviour
         }
     }
 
-    public IEnumerator CaptureScreen(Camera came, Rect r, string filePath)
+    public IEnumerator CaptureScreen(Camera camera, Rect area, string filePath)
     {
         // Waiting for the end of the frame lets rendering finish before pixels are read.
         yield return new WaitForEndOfFrame();
-        RenderTexture rt = new RenderTexture((int)r.width, (int)r.height, 100);
-        came.targetTexture = rt;
-        came.Render();
+        RenderTexture rt = new RenderTexture((int)area.width, (int)area.height, 100);
+        camera.targetTexture = rt;
+        camera.Render();
         RenderTexture.active = rt;
 
-        Texture2D screenShot = new Texture2D((int)r.width, (int)r.height, TextureFormat.RGB24, false);
+        Texture2D screenShot = new Texture2D((int)area.width, (int)area.height, TextureFormat.RGB24, false);
         // ReadPixels reads from RenderTexture.active, so it must come after the target is set.
-        screenShot.ReadPixels(r, 0, 0);
+        screenShot.ReadPixels(area, 0, 0);
         screenShot.Apply();
         // Reset the camera and active target before destroying rt. Otherwise the camera keeps
         // pointing at a destroyed texture.
-        came.targetTexture = null;
+        camera.targetTexture = null;
         RenderTexture.active = null;
         Destroy(rt);
         yield return 0;
