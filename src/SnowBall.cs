@@ -32,9 +32,9 @@ public class SnowBall : MonoBehaviour {
 			// Knockback goes along the ball's flight direction.
 			playerController.BeHitBySnowBall(transform.forward);
 		}
-		GameObject go = GameObject.Instantiate(hitFx);
-		go.transform.position = transform.position;
-		Destroy(go, 3f);
+		GameObject hitEffect = GameObject.Instantiate(hitFx);
+		hitEffect.transform.position = transform.position;
+		Destroy(hitEffect, 3f);
 		Destroy(gameObject);
 	}
 }

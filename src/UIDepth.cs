@@ -16,11 +16,11 @@ public class UIDepth : MonoBehaviour {
 	/// other.
 	/// </summary>
 	void OnEnable() {
-		Canvas c = GetComponent<Canvas>();
-		if (c == null) {
-			c = gameObject.AddComponent<Canvas>();
+		Canvas canvas = GetComponent<Canvas>();
+		if (canvas == null) {
+			canvas = gameObject.AddComponent<Canvas>();
 		}
-		c.overrideSorting = true;
-		c.sortingOrder = order;
+		canvas.overrideSorting = true;
+		canvas.sortingOrder = order;
 	}
 }
