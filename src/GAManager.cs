@@ -40,21 +40,21 @@ public class GAManager : MonoBehaviour {
 
 
 	public void SetPenguinsCount () {
-		var dic = new Dictionary<string, string>();
+		var attributes = new Dictionary<string, string>();
 		if (Home.userData != null) {
 			// When no user data is loaded the event is still sent, only without the count.
-			dic.Add("totalPenguinsCount", Home.userData.penguins.Count().ToString());
+			attributes.Add("totalPenguinsCount", Home.userData.penguins.Count().ToString());
 		}
-		Umeng.Analytics.Event(GAConstant.TotalPenguinsCount, dic);
+		Umeng.Analytics.Event(GAConstant.TotalPenguinsCount, attributes);
 	}
 
 	public void SetTotalStarCount () {
 		
-		var dic = new Dictionary<string, string>();
+		var attributes = new Dictionary<string, string>();
 		if (Home.userData != null) {
-			dic.Add ("totalStarCount", Home.userData.starsData.Sum().ToString());
+			attributes.Add ("totalStarCount", Home.userData.starsData.Sum().ToString());
 		}
-		Umeng.Analytics.Event(GAConstant.TotalStarCount, dic);
+		Umeng.Analytics.Event(GAConstant.TotalStarCount, attributes);
 	}
 
 	public void RecordNewAccount () {
@@ -67,11 +67,11 @@ public class GAManager : MonoBehaviour {
 	/// </summary>
 	public void SetLevel (int level) {
 		Umeng.GA.SetUserLevel (level);
-		var dic = new Dictionary<string, string>();
+		var attributes = new Dictionary<string, string>();
 		if (Home.userData != null) {
-			dic.Add("currentLevelCount", Home.userData.currentLevel.ToString());
+			attributes.Add("currentLevelCount", Home.userData.currentLevel.ToString());
 		}
-		Umeng.Analytics.Event(GAConstant.CurrentLevelCount, dic);
+		Umeng.Analytics.Event(GAConstant.CurrentLevelCount, attributes);
 	}
 
 	public void StartLevel (string level) {
@@ -104,9 +104,9 @@ public class GAManager : MonoBehaviour {
 			Umeng.Analytics.onPause ();
 		} else {
 			Umeng.Analytics.onResume ();
-			var dic = new Dictionary<string, string>();
-			dic.Add("totalOnlineTime", Time.realtimeSinceStartup.ToString());
-			Umeng.Analytics.Event(GAConstant.OnlineTime, dic);
+			var attributes = new Dictionary<string, string>();
+			attributes.Add("totalOnlineTime", Time.realtimeSinceStartup.ToString());
+			Umeng.Analytics.Event(GAConstant.OnlineTime, attributes);
 		}
 	}
 
