@@ -23,8 +23,8 @@ public class UserDataManager
                 // Encoding.Default is used both here and in CreateUserData, and ReadAllText reads
                 // it back; text outside ASCII can read back differently if the platform default is
                 // not UTF-8.
-                byte[] info = System.Text.Encoding.Default.GetBytes(userData.ToJsonString());
-                fs.Write(info, 0, info.Length);
+                byte[] bytes = System.Text.Encoding.Default.GetBytes(userData.ToJsonString());
+                fs.Write(bytes, 0, bytes.Length);
                 fs.Close();
             }
             else
@@ -45,8 +45,8 @@ public class UserDataManager
             FileStream fs = File.Create(path);
             UserData userData = new UserData();
             userData.Init();
-            byte[] info = System.Text.Encoding.Default.GetBytes(userData.ToJsonString());
-            fs.Write(info, 0, info.Length);
+            byte[] bytes = System.Text.Encoding.Default.GetBytes(userData.ToJsonString());
+            fs.Write(bytes, 0, bytes.Length);
             fs.Close();
             return userData;
         }
@@ -97,8 +97,8 @@ public class UserDataManager
             FileStream fs = File.Create(path);
             MapData mapData = new MapData();
             mapData.Init();
-            byte[] info = System.Text.Encoding.Default.GetBytes(mapData.ToJsonString());
-            fs.Write(info, 0, info.Length);
+            byte[] bytes = System.Text.Encoding.Default.GetBytes(mapData.ToJsonString());
+            fs.Write(bytes, 0, bytes.Length);
             fs.Close();
             return mapData;
         }
