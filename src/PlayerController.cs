@@ -118,7 +118,7 @@ public class PlayerController : MonoBehaviour
     /// <summary>
     /// Ground friction per second, scaled by mass.
     /// </summary>
-    float groundFraction = 10f;
+    float groundFriction = 10f;
     bool airControl = true;
     public bool onGround = true;
 
@@ -1868,7 +1868,7 @@ public class PlayerController : MonoBehaviour
     }
 
     private const float sleepThreshold = 0.2f;
-    private const float airFraction = 3f;
+    private const float airFriction = 3f;
 
     public void Move()
     {
@@ -1883,7 +1883,7 @@ public class PlayerController : MonoBehaviour
                 // Below 0.2, velocity snaps to zero so that friction does not flip its direction.
                 if (horizontalVelocity.magnitude > sleepThreshold)
                 {
-                    horizontalVelocity -= horizontalVelocity.normalized * groundFraction * mass * Time.deltaTime;
+                    horizontalVelocity -= horizontalVelocity.normalized * groundFriction * mass * Time.deltaTime;
                 }
                 else
                 {
@@ -1894,7 +1894,7 @@ public class PlayerController : MonoBehaviour
             {
                 if (horizontalVelocity.magnitude > sleepThreshold)
                 {
-                    horizontalVelocity -= horizontalVelocity.normalized * airFraction * mass * Time.deltaTime;
+                    horizontalVelocity -= horizontalVelocity.normalized * airFriction * mass * Time.deltaTime;
                 }
                 else
                 {
