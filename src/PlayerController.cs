@@ -590,33 +590,27 @@ public class PlayerController : MonoBehaviour
                     {
                         // The mask shrinks from full to empty as the cooldown runs out. At 0.25 s
                         // of the 0.5 s jump timer it is half full.
-                        float value = jumpTimer >= 0 ? 1 - jumpTimer * 1.0f / jumpInterval : 0;
-                        jump_skillMask.fillAmount = value;
+                        jump_skillMask.fillAmount = jumpTimer >= 0 ? 1 - jumpTimer / jumpInterval : 0;
                     }
                 }
                 else
                 {
                     jump_Num.text = string.Empty;
-                    float value = jumpTimer >= 0 ? 1 - jumpTimer * 1.0f / jumpInterval : 0;
-                    jump_skillMask.fillAmount = value;
+                    jump_skillMask.fillAmount = jumpTimer >= 0 ? 1 - jumpTimer / jumpInterval : 0;
                 }
 
-                float value2 = boomAttackTimer >= 0 ? 1 - boomAttackTimer * 1.0f / boomAttackInterval : 0;
-                boomAttack_skillMask.fillAmount = value2;
+                boomAttack_skillMask.fillAmount = boomAttackTimer >= 0 ? 1 - boomAttackTimer / boomAttackInterval : 0;
 
-                float value3 = sprintTimer >= 0 ? 1 - sprintTimer * 1.0f / sprintInterval : 0;
-                sprintAttack_skillMask.fillAmount = value3;
+                sprintAttack_skillMask.fillAmount = sprintTimer >= 0 ? 1 - sprintTimer / sprintInterval : 0;
 
-                float value4 = antiAttackTimer >= 0 ? 1 - antiAttackTimer * 1.0f / antiAttackInterval : 0;
-                antiAttack_skillMask.fillAmount = value4;
+                antiAttack_skillMask.fillAmount = antiAttackTimer >= 0 ? 1 - antiAttackTimer / antiAttackInterval : 0;
 
 
                 snowAttack_Num.text = "x" + snowBullet;
                 // The mask shows the refill timer only when no snowballs are left.
                 if (snowBullet == 0)
                 {
-                    float value5 = snowAttackTimer >= 0 ? 1 - snowAttackTimer * 1.0f / snowAttackInterval : 0;
-                    snowAttack_skillMask.fillAmount = value5;
+                    snowAttack_skillMask.fillAmount = snowAttackTimer >= 0 ? 1 - snowAttackTimer / snowAttackInterval : 0;
                 }
                 else
                 {
