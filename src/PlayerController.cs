@@ -524,22 +524,20 @@ public class PlayerController : MonoBehaviour
             {
                 offNavMeshTimer = -1;
 
-                var playerController = this;
-                
                 // Remove the penguin from totalPlayers before the object is destroyed, so loops
                 // over that list no longer see it.
-                GameController.instance.totalPlayers.Remove(playerController);
-                GameController.instance.RebornPlayer(playerController.team, playerController.playerControl,
-                    playerController.type, playerController.playerIndex, playerController.name, playerController.reliveTimer,playerController.hatIndex,playerController.attackType,playerController.playerStatus);
-                playerController.canControl = false;
+                GameController.instance.totalPlayers.Remove(this);
+                GameController.instance.RebornPlayer(team, playerControl,
+                    type, playerIndex, name, reliveTimer,hatIndex,attackType,playerStatus);
+                canControl = false;
                 // The carried fish is parented to this object and is destroyed with it, so a new
                 // fish must be generated.
-                if (playerController.hasFish)
+                if (hasFish)
                 {
                     GameController.instance.GenerateFish(-1);
                 }
                
-                Destroy(playerController.gameObject);
+                Destroy(gameObject);
             }
         }
     }
@@ -1400,13 +1398,12 @@ public class PlayerController : MonoBehaviour
 
     public bool hasWaterInFrontOfMe(Vector3 forward, int dis = 10)
     {
-        PlayerController playerController = this;
         RaycastHit hit;
         for (float i = 1; i <= dis; i += 2)
         {
             // Cast down from 3.75 above, at 1, 3, 5, 7 and 9 ahead for dis 10, including triggers.
             // Any enemy penguin stops the scan; teammates do not.
-            if (Physics.Raycast(playerController.transform.position + playerController.centerOffset * 2.5f + forward.normalized * i,
+            if (Physics.Raycast(transform.position + centerOffset * 2.5f + forward.normalized * i,
                 Vector3.down,
                 out hit,
                 30f, -1, QueryTriggerInteraction.Collide))
@@ -1583,17 +1580,16 @@ public class PlayerController : MonoBehaviour
                             Camera.main.DOShakePosition(0.1f, 3);
                         }
 
-                        var tempPlayer = enemyPlayer;
-                        tempPlayer.PlaySound(getRandomHitClip(), true);
-                        tempPlayer.resetSpeedBuff();
-                        tempPlayer.setToSlideMaxSpeed(1.5f);
+                        enemyPlayer.PlaySound(getRandomHitClip(), true);
+                        enemyPlayer.resetSpeedBuff();
+                        enemyPlayer.setToSlideMaxSpeed(1.5f);
                         keyVec = keyVec.normalized * slideMaxSpeed;
-                        tempPlayer.SetHorizontalVelocity(keyVec);
+                        enemyPlayer.SetHorizontalVelocity(keyVec);
 
-                        tempPlayer.sprintTimer = 0;
-                        tempPlayer.canControl = false;
-                        tempPlayer.isSlide = true;
-                        tempPlayer.PlayAnimation("Slide");
+                        enemyPlayer.sprintTimer = 0;
+                        enemyPlayer.canControl = false;
+                        enemyPlayer.isSlide = true;
+                        enemyPlayer.PlayAnimation("Slide");
                     }
                 }
             }
