@@ -327,9 +327,9 @@ public class PlayerController : MonoBehaviour
             // The aim end sits throwPower units along the stick on the ground plane. With
             // throwPower 15 and a full stick (1,0) it is 15 units along x. The throw itself uses
             // half that as impulse, plus bezierUpdater.height upward.
-            Vector2 vec = value * throwPower;
+            Vector2 aimOffset = value * throwPower;
             bezierUpdater.throwLineEnd.position =
-                transform.position + new Vector3(vec.x, 0, vec.y);
+                transform.position + new Vector3(aimOffset.x, 0, aimOffset.y);
         }
     }
 
@@ -677,14 +677,14 @@ public class PlayerController : MonoBehaviour
 
     public void ShowFx(GameObject fxPrefab, float time, Vector3 position, bool fixRotation = false)
     {
-        var obj = Instantiate(fxPrefab);
-        obj.transform.position = position;
+        var fx = Instantiate(fxPrefab);
+        fx.transform.position = position;
         if (fixRotation)
         {
-            obj.transform.rotation = transform.rotation;
+            fx.transform.rotation = transform.rotation;
         }
 
-        Destroy(obj, time);
+        Destroy(fx, time);
     }
 
     void lostFish(PlayerController targetPlayerController)
@@ -770,14 +770,14 @@ public class PlayerController : MonoBehaviour
                             // Keep this penguin's velocity from before the hit. The next call
                             // overwrites horizontalVelocity, and the target's result must be
                             // computed from the pre-collision value.
-                            Vector3 tempVelocity = horizontalVelocity;
+                            Vector3 velocityBeforeHit = horizontalVelocity;
                             SetHorizontalVelocity(
                                 getHitAfterVelocity(horizontalVelocity,
                                     targetPlayerController.horizontalVelocity, mass,
                                     targetPlayerController.mass));
                             targetPlayerController.SetHorizontalVelocity(
                                 getHitAfterVelocity(targetPlayerController.horizontalVelocity,
-                                    tempVelocity, targetPlayerController.mass, mass));
+                                    velocityBeforeHit, targetPlayerController.mass, mass));
                             targetPlayerController.sprintTimer = 0;
                             targetPlayerController.canControl = false;
                             targetPlayerController.isSlide = true;
@@ -860,8 +860,8 @@ public class PlayerController : MonoBehaviour
                 {
                     Debug.Log("OnTreeColliderHit " + horizontalVelocity + "  " + verticalVelocity + " dotValue: " +
                               Vector3.Dot(hit.normal, horizontalVelocity.normalized));
-                    Vector3 horizon = new Vector3(hit.normal.x, 0, hit.normal.z);
-                    AddHorizonVelocity(horizon * maxSpeed * 1.5f);
+                    Vector3 bounceDirection = new Vector3(hit.normal.x, 0, hit.normal.z);
+                    AddHorizonVelocity(bounceDirection * maxSpeed * 1.5f);
                     // A new tree hit restarts the 2 s air-control lockout instead of stacking a
                     // second timer.
                     Timing.Instance.KillCoroutinesOnInstance("resetAirControl" + gameObject.GetInstanceID());
@@ -1055,9 +1055,9 @@ public class PlayerController : MonoBehaviour
 
         if (aiMoveDirection != Vector3.zero && canControl && !agent.isOnOffMeshLink)
         {
-            Quaternion tmp = Quaternion.LookRotation(aiMoveDirection);
+            Quaternion lookRotation = Quaternion.LookRotation(aiMoveDirection);
             // The AI turns gradually (factor 5 per second), while player input turns instantly.
-            transform.rotation = Quaternion.Slerp(transform.rotation, tmp, Time.deltaTime * 5f);
+            transform.rotation = Quaternion.Slerp(transform.rotation, lookRotation, Time.deltaTime * 5f);
         }
 
         // Speed cap is maxSpeed × speedFactor. At defaults that is 10, 5 holding a fish, 15 in
@@ -1436,8 +1436,8 @@ public class PlayerController : MonoBehaviour
             // is fine.
             if (distance < 5)
             {
-                Vector3 keyVec = transform.position - attacker.transform.position;
-                keyVec = keyVec.normalized * normalMaxSpeed;
+                Vector3 knockback = transform.position - attacker.transform.position;
+                knockback = knockback.normalized * normalMaxSpeed;
                 Dissiness();
                 if (playerControl&& GameController.instance.levelType != LevelType.story)
                 {
@@ -1445,16 +1445,15 @@ public class PlayerController : MonoBehaviour
                 }
 
                 PlaySound(boomAttackDissnessClip);
-                SetHorizontalVelocity(keyVec);
+                SetHorizontalVelocity(knockback);
             }
         }
     }
 
     public void BeHitBySnowBall(Vector3 snowBallVelocity)
     {
-        Vector3 keyVec = snowBallVelocity;
-        keyVec = keyVec.normalized * normalMaxSpeed;
-        SetHorizontalVelocity(keyVec);
+        Vector3 knockback = snowBallVelocity.normalized * normalMaxSpeed;
+        SetHorizontalVelocity(knockback);
         PlaySound(beSnowBallHit, true);
         PlaySound(snowBallDissnessClip);
 
@@ -1521,11 +1520,11 @@ public class PlayerController : MonoBehaviour
             PlaySound(throwSnowBallClip);
             // The ball spawns 0.2 s after the fire trigger. It uses the facing at that moment, not
             // at the press.
-            var obj = Instantiate(snowBallPrefab, spawnSnowBallTransform.transform.position, transform.rotation);
-            var snowBallRigidbody = obj.GetComponent<Rigidbody>();
+            var snowBall = Instantiate(snowBallPrefab, spawnSnowBallTransform.transform.position, transform.rotation);
+            var snowBallRigidbody = snowBall.GetComponent<Rigidbody>();
             snowBallRigidbody.velocity = transform.forward * 20;
 
-            obj.GetComponent<SnowBall>().team = team;
+            snowBall.GetComponent<SnowBall>().team = team;
         });
 
 
@@ -1557,14 +1556,14 @@ public class PlayerController : MonoBehaviour
                 // Only enemies within 4 units are affected.
                 if (distance < 4)
                 {
-                    Vector3 keyVec = enemyPlayer.transform.position - transform.position;
+                    Vector3 knockback = enemyPlayer.transform.position - transform.position;
                     ShowFx(beHitFx, 3f, enemyPlayer.transform.position + new Vector3(0, 1.5f, 0));
                     // Sprinting enemies are sent sliding for 1.5 s at slideMaxSpeed instead of
                     // being stunned.
                     if (!enemyPlayer.isSprint)
                     {
-                        keyVec = keyVec.normalized * normalMaxSpeed;
-                        enemyPlayer.SetHorizontalVelocity(keyVec);
+                        knockback = knockback.normalized * normalMaxSpeed;
+                        enemyPlayer.SetHorizontalVelocity(knockback);
                         PlaySound(boomAttackDissnessClip);
                         if (GameController.instance.levelType != LevelType.story)
                         {
@@ -1583,8 +1582,8 @@ public class PlayerController : MonoBehaviour
                         enemyPlayer.PlaySound(getRandomHitClip(), true);
                         enemyPlayer.resetSpeedBuff();
                         enemyPlayer.setToSlideMaxSpeed(1.5f);
-                        keyVec = keyVec.normalized * slideMaxSpeed;
-                        enemyPlayer.SetHorizontalVelocity(keyVec);
+                        knockback = knockback.normalized * slideMaxSpeed;
+                        enemyPlayer.SetHorizontalVelocity(knockback);
 
                         enemyPlayer.sprintTimer = 0;
                         enemyPlayer.canControl = false;
@@ -1626,8 +1625,8 @@ public class PlayerController : MonoBehaviour
             }
 
             RaycastHit hit;
-            Vector3 forward = transform.position + transform.forward * 3 + Vector3.up * 2;
-            Debug.DrawLine(forward, forward + Vector3.down * 3, Color.red, 3);
+            Vector3 probeStart = transform.position + transform.forward * 3 + Vector3.up * 2;
+            Debug.DrawLine(probeStart, probeStart + Vector3.down * 3, Color.red, 3);
             // Probe 3 ahead and 2 up, looking down 5 units. The effect and the knockback happen
             // only if this ray hits something.
             if (Physics.Raycast(transform.position + transform.forward * 3 + Vector3.up * 2,
@@ -1703,18 +1702,18 @@ public class PlayerController : MonoBehaviour
 
     public void SwitchPlayer()
     {
-        var tempPlayerArr = GameController.instance.totalPlayers.Where(a => a.team == team && a != this);
+        var teammates = GameController.instance.totalPlayers.Where(a => a.team == team && a != this);
         if (GameController.instance.fish != null)
         {
             // Nearest teammates to the fish come first. Without a fish, list order decides.
-            tempPlayerArr = tempPlayerArr.OrderBy(a =>
+            teammates = teammates.OrderBy(a =>
                 Vector3.SqrMagnitude(a.transform.position - GameController.instance.fish.position));
         }
 
-        var temp = tempPlayerArr.FirstOrDefault();
-        if (temp != null && cameraFollow.enabled)
+        var nextPlayer = teammates.FirstOrDefault();
+        if (nextPlayer != null && cameraFollow.enabled)
         {
-            cameraFollow.SetTarget(temp);
+            cameraFollow.SetTarget(nextPlayer);
         }
     }
 
