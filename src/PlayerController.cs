@@ -220,8 +220,7 @@ public class PlayerController : MonoBehaviour
         snowBallFireAnimator = transform.Find("FX_SnowBallFire") != null
             ? transform.Find("FX_SnowBallFire").GetComponent<Animator>()
             : null;
-        spawnSnowBallTransform =
-            transform.Find("SnowBallShotPosition") != null ? transform.Find("SnowBallShotPosition") : null;
+        spawnSnowBallTransform = transform.Find("SnowBallShotPosition");
         snowWalkFx.SetActive(inSnowArea);
         dizzinessFx.SetActive(false);
         snowAttack_skillMask = GameObject.Find("snowAttack_skillMask").GetComponent<Image>();
@@ -798,14 +797,10 @@ public class PlayerController : MonoBehaviour
 
     public Vector3 getHitAfterVelocity(Vector3 v1, Vector3 v2, float m1, float m2)
     {
-        Vector3 result;
-
         // Elastic-collision result for body 1: ((m1 - m2)·v1 + 2·m2·v2) / (m1 + m2). With equal
         // masses the bodies swap velocities. For example, m1 = m2 = 1, v1 = (10,0,0) and v2 = 0
         // give 0 for body 1 and (10,0,0) for body 2.
-        result = ((m1 - m2) * v1 + 2 * m2 * v2) / (m1 + m2);
-
-        return result;
+        return ((m1 - m2) * v1 + 2 * m2 * v2) / (m1 + m2);
     }
 
 
@@ -1257,7 +1252,6 @@ public class PlayerController : MonoBehaviour
             // radius 0.5 this is 1.5, so p3 sits 0.75 below the centre. The probe sphere then
             // reaches 0.25 below the capsule's bottom.
             float distanceToGround = characterController.height - 2 * characterController.radius + 0.5f;
-            Vector3 p2 = p1 + Vector3.up * distanceToGround / 2;
             Vector3 p3 = p1 + Vector3.down * distanceToGround / 2;
             Collider[] hitColliders = Physics.OverlapSphere(p3, characterController.radius,
                 ~((1 << LayerMask.NameToLayer("Tree") | 1 << LayerMask.NameToLayer("Hat"))),
@@ -1406,7 +1400,7 @@ public class PlayerController : MonoBehaviour
             if (Physics.Raycast(transform.position + centerOffset * 2.5f + forward.normalized * i,
                 Vector3.down,
                 out hit,
-                30f, -1, QueryTriggerInteraction.Collide))
+                30f, Physics.AllLayers, QueryTriggerInteraction.Collide))
             {
                 if (hit.collider.gameObject.layer == LayerMask.NameToLayer("Water"))
                 {
@@ -1520,7 +1514,7 @@ public class PlayerController : MonoBehaviour
             PlaySound(throwSnowBallClip);
             // The ball spawns 0.2 s after the fire trigger. It uses the facing at that moment, not
             // at the press.
-            var snowBall = Instantiate(snowBallPrefab, spawnSnowBallTransform.transform.position, transform.rotation);
+            var snowBall = Instantiate(snowBallPrefab, spawnSnowBallTransform.position, transform.rotation);
             var snowBallRigidbody = snowBall.GetComponent<Rigidbody>();
             snowBallRigidbody.velocity = transform.forward * 20;
 
@@ -1638,7 +1632,7 @@ public class PlayerController : MonoBehaviour
                     var mat = ice.GetComponent<Renderer>().material;
                     // Moving the ice off its layer and rebuilding the NavMesh lets agents stop
                     // pathing over it before it disappears.
-                    ice.gameObject.layer = LayerMask.NameToLayer("NPC");
+                    ice.layer = LayerMask.NameToLayer("NPC");
                     foreach (var navSurface in GameController.instance.navMeshSurface)
                     {
                         navSurface.BuildNavMesh();
@@ -1796,8 +1790,7 @@ public class PlayerController : MonoBehaviour
             }
         }
 
-        bool isLoop = AnimationConstant.isLoop(name);
-        if (isLoop)
+        if (AnimationConstant.isLoop(name))
         {
             // A looping state that is already playing is not restarted. One-shot states always
             // restart from the start.
