@@ -1246,14 +1246,14 @@ public class PlayerController : MonoBehaviour
         // would be read as grounded on the next frame and lose its vertical velocity.
         if (jumpTimer == -1)
         {
-            Vector3 p1 = transform.TransformPoint(characterController.center);
+            Vector3 center = transform.TransformPoint(characterController.center);
 
             // Vertical span between the capsule's two sphere centres, plus 0.5. With height 2 and
-            // radius 0.5 this is 1.5, so p3 sits 0.75 below the centre. The probe sphere then
+            // radius 0.5 this is 1.5, so probeCenter sits 0.75 below the centre. The probe sphere then
             // reaches 0.25 below the capsule's bottom.
             float distanceToGround = characterController.height - 2 * characterController.radius + 0.5f;
-            Vector3 p3 = p1 + Vector3.down * distanceToGround / 2;
-            Collider[] hitColliders = Physics.OverlapSphere(p3, characterController.radius,
+            Vector3 probeCenter = center + Vector3.down * distanceToGround / 2;
+            Collider[] hitColliders = Physics.OverlapSphere(probeCenter, characterController.radius,
                 ~((1 << LayerMask.NameToLayer("Tree") | 1 << LayerMask.NameToLayer("Hat"))),
                 QueryTriggerInteraction.Ignore);
             // The probe sphere lies inside this penguin's own capsule, so its own collider is
