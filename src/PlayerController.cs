@@ -118,7 +118,7 @@ public class PlayerController : MonoBehaviour
     /// <summary>
     /// Ground friction per second, scaled by mass.
     /// </summary>
-    float groundFraction = 10f;
+    float groundFriction = 10f;
     bool airControl = true;
     public bool onGround = true;
 
@@ -220,8 +220,7 @@ public class PlayerController : MonoBehaviour
         snowBallFireAnimator = transform.Find("FX_SnowBallFire") != null
             ? transform.Find("FX_SnowBallFire").GetComponent<Animator>()
             : null;
-        spawnSnowBallTransform =
-            transform.Find("SnowBallShotPosition") != null ? transform.Find("SnowBallShotPosition") : null;
+        spawnSnowBallTransform = transform.Find("SnowBallShotPosition");
         snowWalkFx.SetActive(inSnowArea);
         dizzinessFx.SetActive(false);
         snowAttack_skillMask = GameObject.Find("snowAttack_skillMask").GetComponent<Image>();
@@ -327,9 +326,9 @@ public class PlayerController : MonoBehaviour
             // The aim end sits throwPower units along the stick on the ground plane. With
             // throwPower 15 and a full stick (1,0) it is 15 units along x. The throw itself uses
             // half that as impulse, plus bezierUpdater.height upward.
-            Vector2 vec = value * throwPower;
+            Vector2 aimOffset = value * throwPower;
             bezierUpdater.throwLineEnd.position =
-                transform.position + new Vector3(vec.x, 0, vec.y);
+                transform.position + new Vector3(aimOffset.x, 0, aimOffset.y);
         }
     }
 
@@ -524,22 +523,20 @@ public class PlayerController : MonoBehaviour
             {
                 offNavMeshTimer = -1;
 
-                var playerController = this;
-                
                 // Remove the penguin from totalPlayers before the object is destroyed, so loops
                 // over that list no longer see it.
-                GameController.instance.totalPlayers.Remove(playerController);
-                GameController.instance.RebornPlayer(playerController.team, playerController.playerControl,
-                    playerController.type, playerController.playerIndex, playerController.name, playerController.reliveTimer,playerController.hatIndex,playerController.attackType,playerController.playerStatus);
-                playerController.canControl = false;
+                GameController.instance.totalPlayers.Remove(this);
+                GameController.instance.RebornPlayer(team, playerControl,
+                    type, playerIndex, name, reliveTimer,hatIndex,attackType,playerStatus);
+                canControl = false;
                 // The carried fish is parented to this object and is destroyed with it, so a new
                 // fish must be generated.
-                if (playerController.hasFish)
+                if (hasFish)
                 {
                     GameController.instance.GenerateFish(-1);
                 }
                
-                Destroy(playerController.gameObject);
+                Destroy(gameObject);
             }
         }
     }
@@ -590,33 +587,27 @@ public class PlayerController : MonoBehaviour
                     {
                         // The mask shrinks from full to empty as the cooldown runs out. At 0.25 s
                         // of the 0.5 s jump timer it is half full.
-                        float value = jumpTimer >= 0 ? 1 - jumpTimer * 1.0f / jumpInterval : 0;
-                        jump_skillMask.fillAmount = value;
+                        jump_skillMask.fillAmount = jumpTimer >= 0 ? 1 - jumpTimer / jumpInterval : 0;
                     }
                 }
                 else
                 {
                     jump_Num.text = string.Empty;
-                    float value = jumpTimer >= 0 ? 1 - jumpTimer * 1.0f / jumpInterval : 0;
-                    jump_skillMask.fillAmount = value;
+                    jump_skillMask.fillAmount = jumpTimer >= 0 ? 1 - jumpTimer / jumpInterval : 0;
                 }
 
-                float value2 = boomAttackTimer >= 0 ? 1 - boomAttackTimer * 1.0f / boomAttackInterval : 0;
-                boomAttack_skillMask.fillAmount = value2;
+                boomAttack_skillMask.fillAmount = boomAttackTimer >= 0 ? 1 - boomAttackTimer / boomAttackInterval : 0;
 
-                float value3 = sprintTimer >= 0 ? 1 - sprintTimer * 1.0f / sprintInterval : 0;
-                sprintAttack_skillMask.fillAmount = value3;
+                sprintAttack_skillMask.fillAmount = sprintTimer >= 0 ? 1 - sprintTimer / sprintInterval : 0;
 
-                float value4 = antiAttackTimer >= 0 ? 1 - antiAttackTimer * 1.0f / antiAttackInterval : 0;
-                antiAttack_skillMask.fillAmount = value4;
+                antiAttack_skillMask.fillAmount = antiAttackTimer >= 0 ? 1 - antiAttackTimer / antiAttackInterval : 0;
 
 
                 snowAttack_Num.text = "x" + snowBullet;
                 // The mask shows the refill timer only when no snowballs are left.
                 if (snowBullet == 0)
                 {
-                    float value5 = snowAttackTimer >= 0 ? 1 - snowAttackTimer * 1.0f / snowAttackInterval : 0;
-                    snowAttack_skillMask.fillAmount = value5;
+                    snowAttack_skillMask.fillAmount = snowAttackTimer >= 0 ? 1 - snowAttackTimer / snowAttackInterval : 0;
                 }
                 else
                 {
@@ -685,14 +676,14 @@ public class PlayerController : MonoBehaviour
 
     public void ShowFx(GameObject fxPrefab, float time, Vector3 position, bool fixRotation = false)
     {
-        var obj = Instantiate(fxPrefab);
-        obj.transform.position = position;
+        var fx = Instantiate(fxPrefab);
+        fx.transform.position = position;
         if (fixRotation)
         {
-            obj.transform.rotation = transform.rotation;
+            fx.transform.rotation = transform.rotation;
         }
 
-        Destroy(obj, time);
+        Destroy(fx, time);
     }
 
     void lostFish(PlayerController targetPlayerController)
@@ -778,14 +769,14 @@ public class PlayerController : MonoBehaviour
                             // Keep this penguin's velocity from before the hit. The next call
                             // overwrites horizontalVelocity, and the target's result must be
                             // computed from the pre-collision value.
-                            Vector3 tempVelocity = horizontalVelocity;
+                            Vector3 velocityBeforeHit = horizontalVelocity;
                             SetHorizontalVelocity(
                                 getHitAfterVelocity(horizontalVelocity,
                                     targetPlayerController.horizontalVelocity, mass,
                                     targetPlayerController.mass));
                             targetPlayerController.SetHorizontalVelocity(
                                 getHitAfterVelocity(targetPlayerController.horizontalVelocity,
-                                    tempVelocity, targetPlayerController.mass, mass));
+                                    velocityBeforeHit, targetPlayerController.mass, mass));
                             targetPlayerController.sprintTimer = 0;
                             targetPlayerController.canControl = false;
                             targetPlayerController.isSlide = true;
@@ -806,14 +797,10 @@ public class PlayerController : MonoBehaviour
 
     public Vector3 getHitAfterVelocity(Vector3 v1, Vector3 v2, float m1, float m2)
     {
-        Vector3 result;
-
         // Elastic-collision result for body 1: ((m1 - m2)·v1 + 2·m2·v2) / (m1 + m2). With equal
         // masses the bodies swap velocities. For example, m1 = m2 = 1, v1 = (10,0,0) and v2 = 0
         // give 0 for body 1 and (10,0,0) for body 2.
-        result = ((m1 - m2) * v1 + 2 * m2 * v2) / (m1 + m2);
-
-        return result;
+        return ((m1 - m2) * v1 + 2 * m2 * v2) / (m1 + m2);
     }
 
 
@@ -868,8 +855,8 @@ public class PlayerController : MonoBehaviour
                 {
                     Debug.Log("OnTreeColliderHit " + horizontalVelocity + "  " + verticalVelocity + " dotValue: " +
                               Vector3.Dot(hit.normal, horizontalVelocity.normalized));
-                    Vector3 horizon = new Vector3(hit.normal.x, 0, hit.normal.z);
-                    AddHorizonVelocity(horizon * maxSpeed * 1.5f);
+                    Vector3 bounceDirection = new Vector3(hit.normal.x, 0, hit.normal.z);
+                    AddHorizonVelocity(bounceDirection * maxSpeed * 1.5f);
                     // A new tree hit restarts the 2 s air-control lockout instead of stacking a
                     // second timer.
                     Timing.Instance.KillCoroutinesOnInstance("resetAirControl" + gameObject.GetInstanceID());
@@ -1063,9 +1050,9 @@ public class PlayerController : MonoBehaviour
 
         if (aiMoveDirection != Vector3.zero && canControl && !agent.isOnOffMeshLink)
         {
-            Quaternion tmp = Quaternion.LookRotation(aiMoveDirection);
+            Quaternion lookRotation = Quaternion.LookRotation(aiMoveDirection);
             // The AI turns gradually (factor 5 per second), while player input turns instantly.
-            transform.rotation = Quaternion.Slerp(transform.rotation, tmp, Time.deltaTime * 5f);
+            transform.rotation = Quaternion.Slerp(transform.rotation, lookRotation, Time.deltaTime * 5f);
         }
 
         // Speed cap is maxSpeed × speedFactor. At defaults that is 10, 5 holding a fish, 15 in
@@ -1259,15 +1246,14 @@ public class PlayerController : MonoBehaviour
         // would be read as grounded on the next frame and lose its vertical velocity.
         if (jumpTimer == -1)
         {
-            Vector3 p1 = transform.TransformPoint(characterController.center);
+            Vector3 center = transform.TransformPoint(characterController.center);
 
             // Vertical span between the capsule's two sphere centres, plus 0.5. With height 2 and
-            // radius 0.5 this is 1.5, so p3 sits 0.75 below the centre. The probe sphere then
+            // radius 0.5 this is 1.5, so probeCenter sits 0.75 below the centre. The probe sphere then
             // reaches 0.25 below the capsule's bottom.
             float distanceToGround = characterController.height - 2 * characterController.radius + 0.5f;
-            Vector3 p2 = p1 + Vector3.up * distanceToGround / 2;
-            Vector3 p3 = p1 + Vector3.down * distanceToGround / 2;
-            Collider[] hitColliders = Physics.OverlapSphere(p3, characterController.radius,
+            Vector3 probeCenter = center + Vector3.down * distanceToGround / 2;
+            Collider[] hitColliders = Physics.OverlapSphere(probeCenter, characterController.radius,
                 ~((1 << LayerMask.NameToLayer("Tree") | 1 << LayerMask.NameToLayer("Hat"))),
                 QueryTriggerInteraction.Ignore);
             // The probe sphere lies inside this penguin's own capsule, so its own collider is
@@ -1406,16 +1392,15 @@ public class PlayerController : MonoBehaviour
 
     public bool hasWaterInFrontOfMe(Vector3 forward, int dis = 10)
     {
-        PlayerController playerController = this;
         RaycastHit hit;
         for (float i = 1; i <= dis; i += 2)
         {
             // Cast down from 3.75 above, at 1, 3, 5, 7 and 9 ahead for dis 10, including triggers.
             // Any enemy penguin stops the scan; teammates do not.
-            if (Physics.Raycast(playerController.transform.position + playerController.centerOffset * 2.5f + forward.normalized * i,
+            if (Physics.Raycast(transform.position + centerOffset * 2.5f + forward.normalized * i,
                 Vector3.down,
                 out hit,
-                30f, -1, QueryTriggerInteraction.Collide))
+                30f, Physics.AllLayers, QueryTriggerInteraction.Collide))
             {
                 if (hit.collider.gameObject.layer == LayerMask.NameToLayer("Water"))
                 {
@@ -1445,8 +1430,8 @@ public class PlayerController : MonoBehaviour
             // is fine.
             if (distance < 5)
             {
-                Vector3 keyVec = transform.position - attacker.transform.position;
-                keyVec = keyVec.normalized * normalMaxSpeed;
+                Vector3 knockback = transform.position - attacker.transform.position;
+                knockback = knockback.normalized * normalMaxSpeed;
                 Dissiness();
                 if (playerControl&& GameController.instance.levelType != LevelType.story)
                 {
@@ -1454,16 +1439,15 @@ public class PlayerController : MonoBehaviour
                 }
 
                 PlaySound(boomAttackDissnessClip);
-                SetHorizontalVelocity(keyVec);
+                SetHorizontalVelocity(knockback);
             }
         }
     }
 
     public void BeHitBySnowBall(Vector3 snowBallVelocity)
     {
-        Vector3 keyVec = snowBallVelocity;
-        keyVec = keyVec.normalized * normalMaxSpeed;
-        SetHorizontalVelocity(keyVec);
+        Vector3 knockback = snowBallVelocity.normalized * normalMaxSpeed;
+        SetHorizontalVelocity(knockback);
         PlaySound(beSnowBallHit, true);
         PlaySound(snowBallDissnessClip);
 
@@ -1530,11 +1514,11 @@ public class PlayerController : MonoBehaviour
             PlaySound(throwSnowBallClip);
             // The ball spawns 0.2 s after the fire trigger. It uses the facing at that moment, not
             // at the press.
-            var obj = Instantiate(snowBallPrefab, spawnSnowBallTransform.transform.position, transform.rotation);
-            var snowBallRigidbody = obj.GetComponent<Rigidbody>();
+            var snowBall = Instantiate(snowBallPrefab, spawnSnowBallTransform.position, transform.rotation);
+            var snowBallRigidbody = snowBall.GetComponent<Rigidbody>();
             snowBallRigidbody.velocity = transform.forward * 20;
 
-            obj.GetComponent<SnowBall>().team = team;
+            snowBall.GetComponent<SnowBall>().team = team;
         });
 
 
@@ -1566,14 +1550,14 @@ public class PlayerController : MonoBehaviour
                 // Only enemies within 4 units are affected.
                 if (distance < 4)
                 {
-                    Vector3 keyVec = enemyPlayer.transform.position - transform.position;
+                    Vector3 knockback = enemyPlayer.transform.position - transform.position;
                     ShowFx(beHitFx, 3f, enemyPlayer.transform.position + new Vector3(0, 1.5f, 0));
                     // Sprinting enemies are sent sliding for 1.5 s at slideMaxSpeed instead of
                     // being stunned.
                     if (!enemyPlayer.isSprint)
                     {
-                        keyVec = keyVec.normalized * normalMaxSpeed;
-                        enemyPlayer.SetHorizontalVelocity(keyVec);
+                        knockback = knockback.normalized * normalMaxSpeed;
+                        enemyPlayer.SetHorizontalVelocity(knockback);
                         PlaySound(boomAttackDissnessClip);
                         if (GameController.instance.levelType != LevelType.story)
                         {
@@ -1589,17 +1573,16 @@ public class PlayerController : MonoBehaviour
                             Camera.main.DOShakePosition(0.1f, 3);
                         }
 
-                        var tempPlayer = enemyPlayer;
-                        tempPlayer.PlaySound(getRandomHitClip(), true);
-                        tempPlayer.resetSpeedBuff();
-                        tempPlayer.setToSlideMaxSpeed(1.5f);
-                        keyVec = keyVec.normalized * slideMaxSpeed;
-                        tempPlayer.SetHorizontalVelocity(keyVec);
+                        enemyPlayer.PlaySound(getRandomHitClip(), true);
+                        enemyPlayer.resetSpeedBuff();
+                        enemyPlayer.setToSlideMaxSpeed(1.5f);
+                        knockback = knockback.normalized * slideMaxSpeed;
+                        enemyPlayer.SetHorizontalVelocity(knockback);
 
-                        tempPlayer.sprintTimer = 0;
-                        tempPlayer.canControl = false;
-                        tempPlayer.isSlide = true;
-                        tempPlayer.PlayAnimation("Slide");
+                        enemyPlayer.sprintTimer = 0;
+                        enemyPlayer.canControl = false;
+                        enemyPlayer.isSlide = true;
+                        enemyPlayer.PlayAnimation("Slide");
                     }
                 }
             }
@@ -1636,8 +1619,8 @@ public class PlayerController : MonoBehaviour
             }
 
             RaycastHit hit;
-            Vector3 forward = transform.position + transform.forward * 3 + Vector3.up * 2;
-            Debug.DrawLine(forward, forward + Vector3.down * 3, Color.red, 3);
+            Vector3 probeStart = transform.position + transform.forward * 3 + Vector3.up * 2;
+            Debug.DrawLine(probeStart, probeStart + Vector3.down * 3, Color.red, 3);
             // Probe 3 ahead and 2 up, looking down 5 units. The effect and the knockback happen
             // only if this ray hits something.
             if (Physics.Raycast(transform.position + transform.forward * 3 + Vector3.up * 2,
@@ -1649,7 +1632,7 @@ public class PlayerController : MonoBehaviour
                     var mat = ice.GetComponent<Renderer>().material;
                     // Moving the ice off its layer and rebuilding the NavMesh lets agents stop
                     // pathing over it before it disappears.
-                    ice.gameObject.layer = LayerMask.NameToLayer("NPC");
+                    ice.layer = LayerMask.NameToLayer("NPC");
                     foreach (var navSurface in GameController.instance.navMeshSurface)
                     {
                         navSurface.BuildNavMesh();
@@ -1713,18 +1696,18 @@ public class PlayerController : MonoBehaviour
 
     public void SwitchPlayer()
     {
-        var tempPlayerArr = GameController.instance.totalPlayers.Where(a => a.team == team && a != this);
+        var teammates = GameController.instance.totalPlayers.Where(a => a.team == team && a != this);
         if (GameController.instance.fish != null)
         {
             // Nearest teammates to the fish come first. Without a fish, list order decides.
-            tempPlayerArr = tempPlayerArr.OrderBy(a =>
+            teammates = teammates.OrderBy(a =>
                 Vector3.SqrMagnitude(a.transform.position - GameController.instance.fish.position));
         }
 
-        var temp = tempPlayerArr.FirstOrDefault();
-        if (temp != null && cameraFollow.enabled)
+        var nextPlayer = teammates.FirstOrDefault();
+        if (nextPlayer != null && cameraFollow.enabled)
         {
-            cameraFollow.SetTarget(temp);
+            cameraFollow.SetTarget(nextPlayer);
         }
     }
 
@@ -1807,8 +1790,7 @@ public class PlayerController : MonoBehaviour
             }
         }
 
-        bool isLoop = AnimationConstant.isLoop(name);
-        if (isLoop)
+        if (AnimationConstant.isLoop(name))
         {
             // A looping state that is already playing is not restarted. One-shot states always
             // restart from the start.
@@ -1868,7 +1850,7 @@ public class PlayerController : MonoBehaviour
     }
 
     private const float sleepThreshold = 0.2f;
-    private const float airFraction = 3f;
+    private const float airFriction = 3f;
 
     public void Move()
     {
@@ -1883,7 +1865,7 @@ public class PlayerController : MonoBehaviour
                 // Below 0.2, velocity snaps to zero so that friction does not flip its direction.
                 if (horizontalVelocity.magnitude > sleepThreshold)
                 {
-                    horizontalVelocity -= horizontalVelocity.normalized * groundFraction * mass * Time.deltaTime;
+                    horizontalVelocity -= horizontalVelocity.normalized * groundFriction * mass * Time.deltaTime;
                 }
                 else
                 {
@@ -1894,7 +1876,7 @@ public class PlayerController : MonoBehaviour
             {
                 if (horizontalVelocity.magnitude > sleepThreshold)
                 {
-                    horizontalVelocity -= horizontalVelocity.normalized * airFraction * mass * Time.deltaTime;
+                    horizontalVelocity -= horizontalVelocity.normalized * airFriction * mass * Time.deltaTime;
                 }
                 else
                 {
